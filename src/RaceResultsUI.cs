@@ -1,0 +1,246 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Race results screen: placing horseshoe, ribbons for the top three, the results table, level-up
+/// message, rewards and a done button.
+/// </summary>
+[Serializable]
+public class RaceResultsUI : ScriptableObject
+{
+    private RaceResultsUIAssets m_assets;
+    private bool m_victory_sound_played = false;
+
+    // Textures
+    private Texture m_blue_ribbon_texture;
+    private Texture m_red_ribbon_texture;
+    private Texture m_yellow_ribbon_texture;
+    private Texture m_rank_texture;
+
+    public virtual void init (RaceResultsUIAssets race_results_ui_assets)
+    {
+        m_assets = race_results_ui_assets;
+        m_blue_ribbon_texture = m_assets.m_blue_ribbon_texture;
+        m_red_ribbon_texture = m_assets.m_red_ribbon_texture;
+        m_yellow_ribbon_texture = m_assets.m_yellow_ribbon_texture;
+        m_rank_texture = m_assets.m_rank_texture;
+    }
+
+    public virtual void update_race_results_ui(Game game_logic)
+    {
+
+    }
+
+    public virtual void  on_race_results_ui(Game game_logic, b main_logic, GameplayRace gameplay_race,
+        Garage garage, LeagueMgr league_mgr, Player the_player, TutorialMgr tutorial_mgr, PopUpUI pop_up)
+    {
+        if(!league_mgr) { Debug.LogError("League Mgr is invalid"); return; }
+
+        // The tutorial can take over the screen or change what the done button does.
+        TUTORIAL_RACE_RESULT tutorial_race_result = tutorial_mgr.handle_on_race_results_ui(main_logic, game_logic, the_player);
+        if(tutorial_race_result == TUTORIAL_RACE_RESULT.HANDLED) { return; }
+
+        if(!game_logic.is_race_result_screen_up()) { return; }
+        UIHelperFunctions.draw_background(m_assets.m_background_texture);
+        GUIStyle placement_skin = UIHelperFunctions.find_gui_style("default_button");
+
+        // LOCATIONS
+        int x = BaseHelperFunctions.compute_size_either(10);
+        int y = x;
+        // The box starts below the main display area start, with a margin.
+        int size_y = (int)(MainUI.display_area_start_y() + x);
+        int size_x = Screen.width - 2 * x;
+        int size_z = Screen.height - size_y - x;
+
+        int result_size_x = BaseHelperFunctions.compute_size_x(256);
+        int result_size_y = BaseHelperFunctions.compute_size_y(256);
+
+        int result_pos_x = (size_x - result_size_x) / 2;
+        // Results chart sits a third of the way down the free box height rather than centred.
+        int result_pos_y = (size_z - result_size_y) / 3;
+
+        int results_rel_x = BaseHelperFunctions.compute_size_x(10);
+        int results_start_y = BaseHelperFunctions.compute_size_y(55);
+        int results_size_y = BaseHelperFunctions.compute_size_y(145);
+
+        int level_up_start_x = BaseHelperFunctions.compute_size_x(96);
+        int level_up_start_y = BaseHelperFunctions.compute_size_y(96);
+        int level_up_pos_x = (size_x - level_up_start_x) / 2;
+
+        int place_image_start_y = BaseHelperFunctions.compute_size_y(0);
+        int ribbon_image_start_y = BaseHelperFunctions.compute_size_y(4);
+
+        int ribbon_offset_x = BaseHelperFunctions.compute_size_either(64);
+        int ribbon_size_x = BaseHelperFunctions.compute_size_x(64);
+        int ribbon_size_y = BaseHelperFunctions.compute_size_y(128);
+
+        int level_up_end_y = result_size_y - BaseHelperFunctions.compute_size_y(4);
+        int level_up_msg_size_y = BaseHelperFunctions.compute_size_y(20);
+        int reward_start_y = result_size_y + BaseHelperFunctions.compute_size_y(12);
+
+
+        GUIStyle label_style = null;
+
+        LeagueResults league_results = game_logic.league_results();
+        // Only logged; a null result still reaches the member accesses below.
+        if(league_results == null) { Debug.LogError("Invalid League Results"); }
+
+        if(game_logic.is_race_result_screen_up())
+        {
+            UIHelperFunctions.begin_big_box_group(x, size_y, size_x, size_z, m_assets.m_race_big_box);
+
+            // Big Horseshoes that display the place
+            if (MathHelper.within(league_results.m_race_position - 1, 0, m_assets.m_place_textures.Length))
+            {
+                GUI.DrawTexture(new Rect(level_up_pos_x, place_image_start_y, level_up_start_x, level_up_start_y),
+                    m_assets.m_place_textures[league_results.m_race_position - 1]);
+            }
+            else { Debug.LogError("league_results.m_race_position-1 out of bounds: " + (league_results.m_race_position - 1)
+                + "m_assets.m_place_textures.length: " + m_assets.m_place_textures.Length); }
+
+            // Ribbons
+            if (league_results.m_race_position <= 3)
+            {
+                Texture icon_to_draw = null;
+                switch (league_results.m_race_position)
+                {
+                    case 1:
+                        icon_to_draw = m_blue_ribbon_texture;
+                        break;
+                    case 2:
+                        icon_to_draw = m_red_ribbon_texture;
+                        break;
+                    case 3:
+                        icon_to_draw = m_yellow_ribbon_texture;
+                        break;
+                }
+                GUI.DrawTexture(new Rect(ribbon_offset_x - ribbon_size_x / 2, ribbon_image_start_y, ribbon_size_x, ribbon_size_y),
+                    icon_to_draw);
+                GUI.DrawTexture(new Rect(size_x - ribbon_offset_x - ribbon_size_x / 2, ribbon_image_start_y, ribbon_size_x, ribbon_size_y),
+                    icon_to_draw);
+            }
+
+            GUI.DrawTexture(new Rect(result_pos_x, result_pos_y, result_size_x, result_size_y), m_assets.m_race_results_chart);
+            display_race_results(new Rect(result_pos_x + results_rel_x, result_pos_y + results_start_y,
+                result_size_x - 2 * results_rel_x, results_size_y), league_mgr, garage.selected_racer(), gameplay_race, league_results);
+            // Only updates a local that is not read again.
+            size_y += result_size_y;
+
+            // Level Up Results
+            if (league_results.m_levels_gained > 0)
+            {
+                label_style = UIHelperFunctions.setup_mutable_label_style(null, Color.white);
+
+                // A gain of exactly one level uses the singular message.
+                String reward_str = league_results.m_levels_gained <= 1 ? "You've gained a level!"
+                    : "You've gained " + league_results.m_levels_gained + " levels!";
+                GUI.Label(new Rect(0, level_up_end_y, size_x, level_up_msg_size_y), reward_str, label_style);
+            }
+
+            UIHelperFunctions.draw_reward(league_results.m_total_level_rewards_gained, size_x / 2, reward_start_y,
+                m_assets.m_horseshoe_texture, m_assets.m_energy_texture, m_assets.m_coins_texture);
+
+
+            UIHelperFunctions.end_big_box_group();
+
+            // Here the done button is hidden and the screen stays up until the tutorial changes
+            // it.
+            if (tutorial_race_result == TUTORIAL_RACE_RESULT.DONT_SHOW_DONE_BUTTON) { return; }
+            if (UIHelperFunctions.done_button(m_assets.m_race_done_button, m_assets.m_done_button_sound, false))
+            {
+                game_logic.change_race_result_screen_up(false);
+
+                if (tutorial_race_result == TUTORIAL_RACE_RESULT.SEND_TO_LEAGUE_UI)
+                {
+                    // Menu 1 after a league position is won or a tutorial says so, otherwise menu
+                    // 5.
+                    main_logic.change_current_menu(1);
+                }
+                else if (tutorial_race_result == TUTORIAL_RACE_RESULT.SEND_TO_STABLE)
+                {
+                    main_logic.change_current_menu(5);
+                }
+                else if (league_results.m_league_positions_won != 0)
+                {
+                    main_logic.change_current_menu(1);
+                }
+                else { main_logic.change_current_menu(5); }
+            }
+            // Cleared every frame the screen is up, so the background is set up again.
+            main_logic.m_is_background_setup = false;
+        }
+    }
+
+    /// <summary>
+    /// Draws one row per racer in the race: ordinal place, name and coin payout.
+    /// </summary>
+    private void display_race_results(Rect pos, LeagueMgr league_mgr, Racer player_racer, GameplayRace gameplay_race, LeagueResults league_results)
+    {
+        if(league_mgr == null) { Debug.LogError("invalid league_mgr passed into display_race_results()"); return; }
+        int num_participants = gameplay_race.num_gameplay_racers();
+
+        int place_offset_x = (int)(pos.width / 7);
+        int racer_name_offset_x = (int)(pos.width * 5 / 7);
+        // Row height is the table height split evenly over the racers. With zero racers this
+        // divides by zero.
+        int rely_y = (int)(pos.height / num_participants);
+
+        int coin_size_y = rely_y / 2;
+
+        int coin_start_x = 10;
+        int height_diff = (rely_y - coin_size_y) / 2;
+
+        LeagueTemplate league_template = league_mgr.current_league_template();
+        if(league_template == null) { return; }
+
+        int m_place;
+        LeagueInstance league_instance = league_mgr.league_instance();
+        if (league_instance == null) { Debug.LogError("Invalid league instance"); return; }
+
+        int[] participant_permutation = league_instance.participant_permutation();
+        // A null permutation is only logged and then fails at its Length below.
+        if (participant_permutation == null) { Debug.LogError("invalid permutation grabbed"); }
+
+        for (m_place = 0; m_place < num_participants; ++m_place)
+        {
+            // Setting the style for the racer
+            GUIStyle label_style = null;
+            String racer_name_label = null;
+
+            // The payout table must have at least as many entries as there are racers.
+            String prize_label = "" + league_template.m_coin_payout[m_place];
+
+            // The player's row is highlighted in red and shows the player's racer name.
+            if (m_place == league_results.m_race_position - 1)
+            {
+                label_style = UIHelperFunctions.setup_mutable_label_style(m_assets.m_race_highlight, Color.red);
+                racer_name_label = player_racer.racer_name();
+            }
+            else
+            {
+                label_style = UIHelperFunctions.setup_mutable_label_style(null, Color.black);
+
+                // Rows past the permutation, or with no participant, fall back to a placeholder
+                // name.
+                if(MathHelper.within(m_place, 0, participant_permutation.Length))
+                {
+                    Participant participant = league_instance.participant(participant_permutation[m_place]);
+                    if(participant != null) { racer_name_label = participant.m_name; }
+                    else { racer_name_label = "Backup Racer"; }
+                }
+                else { racer_name_label = "Backup Racer"; }
+            }
+
+            String place_label = MathHelper.make_ordinal(m_place + 1);
+            int cur_y = (int)(pos.y + m_place * rely_y);
+
+            GUI.Label(new Rect(pos.x, cur_y, place_offset_x, rely_y), new GUIContent(place_label), label_style);
+            GUI.Label(new Rect(pos.x + place_offset_x, cur_y, racer_name_offset_x, rely_y), new GUIContent(racer_name_label), label_style);
+            GUI.Label(new Rect(pos.x + place_offset_x + racer_name_offset_x, cur_y, pos.width - racer_name_offset_x - place_offset_x, rely_y),
+                new GUIContent(prize_label), label_style);
+
+            // The coin icon sits just left of the payout column, vertically centred in its row.
+            GUI.DrawTexture(new Rect(pos.x + place_offset_x + racer_name_offset_x - coin_size_y / 2 - coin_start_x, cur_y + height_diff, coin_size_y, coin_size_y), m_assets.m_coins_texture);
+        }
+    }
+}
