@@ -469,7 +469,7 @@ public class GarageUI : ScriptableObject
 							// Scroll resets to the top each time the trade picker opens.
 							scrolling_helper.change_scroll_position(Vector2.zero);
 							
-							main_logic.change_current_menu(MainLogicStates.TRADE_SELECT);
+							main_logic.change_current_menu((int)GAME_MENU.RACER_SELECTION_MENU);
 							break;
 				}
 			}

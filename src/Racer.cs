@@ -2,22 +2,6 @@ using UnityEngine;
 using System;
 using UnityScript.Lang;
 
-/// <summary>
-/// The ordinal of each value indexes m_ability_base_value, so the order must match
-/// fill_ability_base_values and any saved ability keys.
-/// </summary>
-[Serializable]
-public enum RACER_ABILITIES {
-	PASS_THE_BALL,
-	UNITS_PER_RUN,
-	UNITS_PER_TROT,
-	UNITS_PER_WALK,
-	UNITS_CHANCE_PERCENT,
-	EXTRA_COIN_PERCENT,
-	EXTRA_ENERGY_PERCENT,
-	EXTRA_XP_PERCENT,
-}
-
 [Serializable]
 public class Racer : ScriptableObject
 {
@@ -477,7 +461,7 @@ public class Racer : ScriptableObject
 		if (!racer_template) {
 			return;
 		}
-		// Indices follow the RACER_ABILITIES order; index 0 is PASS_THE_BALL.
+		// Indices follow the RACER_ABILITIES order; index 0 is UNITS_PER_HOLE.
 		m_ability_base_value[0] = racer_template.m_units_per_hole;
 		m_ability_base_value[1] = racer_template.m_units_per_run;
 		m_ability_base_value[2] = racer_template.m_units_per_trot;

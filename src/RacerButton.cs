@@ -98,8 +98,8 @@ public class RacerButton : ScriptableObject
 		m_racer_button.change_all_textures(m_racer.racer_texture());
 		// Always clickable but shown inactive; the selection highlight comes from m_selected
 		// through the toggle style.
-		m_racer_button.change_always_allow_click(allow: true);
-		m_racer_button.change_is_active(active: false);
+		m_racer_button.change_always_allow_click(true);
+		m_racer_button.change_is_active(false);
 	}
 
 	public virtual void setup_textures(Texture name_texture, Texture energy_label_texture, Texture attribute_label_texture, Texture fill_energy_bar_texture, Texture fill_ability_bar_texture, Texture speed_buff_texture, Texture background_texture, Texture time_to_race_texture, Texture ready_to_race_texture, Texture background_selected)

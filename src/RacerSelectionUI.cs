@@ -137,7 +137,7 @@ public class RacerSelectionUI : ScriptableObject {
 				BaseObject context_button_base_object = ScriptableObject.CreateInstance("BaseObject") as BaseObject;
 				context_button_base_object.init(CONTEXT_BUTTON_IS_NEW[i], CONTEXT_BUTTON_IS_LOCKED[i], CONTEXT_BUTTON_IS_AVAILABLE[i], CONTEXT_BUTTON_NAMES[i], string.Empty);
 				
-				m_selection_context_buttons[i].change_position(ContextButton.LEFT);
+				m_selection_context_buttons[i].change_position((int)POSITION.LEFT);
 				m_selection_context_buttons[i].init(m_context_button_start_x, available_start_y, BaseHelperFunctions.resolution_x(), available_start_y + m_context_button_height, context_button_base_object);
 
 				BaseButton context_button_base_button = m_selection_context_buttons[i].base_button();
@@ -300,7 +300,7 @@ public class RacerSelectionUI : ScriptableObject {
 					RacerButton horse_button = garage_ui.horse_button(garage.selected_racer_index());
 					if (horse_button) horse_button.update_racer_button(replace_me);
 					
-					main_logic.change_current_menu(MENU.MAIN);
+					main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU);
 				}
 				else Debug.LogError("Trying to buy a horse when a slot on the garage has not been selected");						
 			}	
@@ -357,12 +357,12 @@ public class RacerSelectionUI : ScriptableObject {
 			AudioSource done_button_sound = m_assets.m_done_button_sound;
 			done_button_sound.Play();
 			
-			main_logic.change_current_menu(MENU.MAIN);
+			main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU);
 		}
 		else {
 			// On Android the back key leaves the screen just like Done.
 			if (Application.platform == RuntimePlatform.Android && Input.GetKeyUp(KeyCode.Escape))
-				main_logic.change_current_menu(MENU.MAIN);
+				main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU);
 			
 			if (m_is_warning_about_horse_trade == true) {
 				generic_label = UIHelperFunctions.setup_mutable_label_style(m_assets.m_warning_box, Color.black,

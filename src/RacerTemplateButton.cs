@@ -83,7 +83,7 @@ public class RacerTemplateButton : ScriptableObject
 		m_racer_template_button = (BaseButton)ScriptableObject.CreateInstance("BaseButton");
 		m_racer_template_button.init(start_x, start_y, end_x, end_y, m_base_object);
 		m_racer_template_button.change_all_textures(m_racer_template.texture());
-		m_racer_template_button.change_always_allow_click(allow: true);
+		m_racer_template_button.change_always_allow_click(true);
 		m_center_racer_name = false;
 	}
 

@@ -83,4 +83,18 @@ public enum ARROW_DIR {
 [Serializable]
 public class RacingHelperFunctions : MonoBehaviour
 {
+	/// <summary>
+	/// Joins one random piece from each list with single spaces; empty pieces add nothing.
+	/// </summary>
+	public static string generate_racer_name(string[] names_0, string[] names_1, string[] names_2)
+	{
+		string racer_name = string.Empty;
+		foreach (string[] names in new string[][] { names_0, names_1, names_2 }) {
+			string piece = names[UnityEngine.Random.Range(0, names.Length)];
+			if (piece.Length > 0) {
+				racer_name += (racer_name.Length > 0 ? " " : string.Empty) + piece;
+			}
+		}
+		return racer_name;
+	}
 }

@@ -148,12 +148,12 @@ public class ShopUI : ScriptableObject {
 		GUI.Label(label_rect, m_status_string, generic_label);
 		
 		if (Application.platform == RuntimePlatform.Android && Input.GetKeyUp(KeyCode.Escape))
-			main_logic.change_current_menu(MENU.MAIN);
+			main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU);
 			
 		// The tutorial can hide the Done button, but the Android back key still leaves the screen.
 		if (tutorial_shop_ui != TUTORIAL_SHOP_UI.DONT_SHOW_DONE_BUTTON &&
 			UIHelperFunctions.done_button(m_assets.m_done_button, m_assets.m_done_button_sound, false)) {
-			main_logic.change_current_menu(MENU.MAIN);
+			main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU);
 		}
 	}
 	
@@ -165,7 +165,7 @@ public class ShopUI : ScriptableObject {
 		// usable buttons even if the purchase result has not arrived.
 		if (UIHelperFunctions.done_button(m_assets.m_done_button, m_assets.m_done_button_sound, false)) {
 			change_shop_state(SHOP_STATES.NORMAL, "Select an Item to purchase");
-			main_logic.change_current_menu(MENU.MAIN);
+			main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU);
 		}
 	}
 	
@@ -177,7 +177,7 @@ public class ShopUI : ScriptableObject {
 
 		if (UIHelperFunctions.done_button(m_assets.m_done_button, m_assets.m_done_button_sound, false)) {
 			change_shop_state(SHOP_STATES.NORMAL, "Select an Item to purchase");
-			main_logic.change_current_menu(MENU.MAIN);
+			main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU);
 		}
 	}
 	
@@ -187,7 +187,7 @@ public class ShopUI : ScriptableObject {
 		
 		if (UIHelperFunctions.done_button(m_assets.m_done_button, m_assets.m_done_button_sound, false)) {
 			change_shop_state(SHOP_STATES.NORMAL, "Select an Item to purchase");
-			main_logic.change_current_menu(MENU.MAIN);
+			main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU);
 		}
 	}
 

@@ -344,7 +344,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
         // and closes the results screen.
         if (this.m_tutorial_current_stage <= TUTOR_STAGES.STAGE_STABLE_FIRST_TIME)
         {
-            main_logic.change_current_menu((int) GAME_MENU.GARAGE);
+            main_logic.change_current_menu((int) GAME_MENU.GARAGE_MENU);
             game_logic.change_race_result_screen_up(false);
             return true;
         }
@@ -357,24 +357,24 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     Player the_player)
     {
         if (tutorials_disabled())
-            return TUTORIAL_RACE_RESULT.NORMAL;
+            return TUTORIAL_RACE_RESULT.NOT_HANDLED;
         if (!game_logic.is_first_race_over())
-            return TUTORIAL_RACE_RESULT.RACE_ONE;
-        // From the second race on, the results lesson is shown once. Replay stays hidden only
+            return TUTORIAL_RACE_RESULT.SEND_TO_STABLE;
+        // From the second race on, the results lesson is shown once. Done stays hidden only
         // while that stage is current.
         if (game_logic.num_total_races() >= 2)
         {
             this.ensure_tutorial_stage(TUTOR_STAGES.STAGE_RESULTS);
             if (tutorial_stage() == TUTOR_STAGES.STAGE_RESULTS)
-                return TUTORIAL_RACE_RESULT.RACE_ONE_HIDE_REPLAY;
+                return TUTORIAL_RACE_RESULT.DONT_SHOW_DONE_BUTTON;
         }
-        return tutorial_stage() == TUTOR_STAGES.STAGE_STANDING_EXPLAIN ? TUTORIAL_RACE_RESULT.RACE_ONE_NO_ACTIONS : TUTORIAL_RACE_RESULT.IN_TUTORIAL;
+        return tutorial_stage() == TUTOR_STAGES.STAGE_STANDING_EXPLAIN ? TUTORIAL_RACE_RESULT.SEND_TO_LEAGUE_UI : TUTORIAL_RACE_RESULT.SEND_TO_STABLE;
     }
 
     public virtual TUTORIAL_SHOP_UI handle_shop_ui()
     {
-        // Both branches return NORMAL, so the shop is never changed by the tutorial.
-        return tutorials_disabled() ? TUTORIAL_SHOP_UI.NORMAL : TUTORIAL_SHOP_UI.NORMAL;
+        // Both branches return NOT_HANDLED, so the shop is never changed by the tutorial.
+        return tutorials_disabled() ? TUTORIAL_SHOP_UI.NOT_HANDLED : TUTORIAL_SHOP_UI.NOT_HANDLED;
     }
 
     /// <summary>
@@ -394,7 +394,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     {
         if (tutorials_disabled())
             return false;
-        main_logic.change_current_menu((int) GAME_MENU.GARAGE);
+        main_logic.change_current_menu((int) GAME_MENU.GARAGE_MENU);
         game_logic.change_welcome_screen_up(false);
         return true;
     }
@@ -652,14 +652,14 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     public virtual TUTORIAL_LEAGUE_RESULT handle_on_league_ui()
     {
         if (tutorials_disabled())
-            return TUTORIAL_LEAGUE_RESULT.NORMAL;
-        // Opening the league screen at or before the standings stage forces that stage. BEST_CASE
-        // is returned only while it is current.
+            return TUTORIAL_LEAGUE_RESULT.NOT_HANDLED;
+        // Opening the league screen at or before the standings stage forces that stage. Done is
+        // hidden only while it is current.
         this.ensure_tutorial_stage(TUTOR_STAGES.STAGE_STANDING_EXPLAIN);
         if (tutorial_stage() != TUTOR_STAGES.STAGE_STANDING_EXPLAIN)
-            return TUTORIAL_LEAGUE_RESULT.NORMAL;
+            return TUTORIAL_LEAGUE_RESULT.NOT_HANDLED;
         this.change_current_tutor_play_state(TUTOR_PLAY_STATES.TUTOR_PLAY);
-        return TUTORIAL_LEAGUE_RESULT.BEST_CASE;
+        return TUTORIAL_LEAGUE_RESULT.DONT_SHOW_DONE_BUTTON;
     }
 
     public virtual bool is_tutorial_message_up()
