@@ -243,7 +243,7 @@ public class FirstPlayUI : ScriptableObject
 
                     // Leaving the first-play screen happens even if the garage racer was missing,
                     // so the flow cannot stall here.
-                    main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU);
+                    main_logic.change_current_menu((int)GAME_MENU.RACE_MENU);
                     game_logic.change_first_play_screen_up(false);
                 }
 
