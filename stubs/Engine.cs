@@ -26,6 +26,14 @@ namespace UnityEngine
 		static readonly List<MonoBehaviour> m_new_behaviours = new List<MonoBehaviour>();
 		static bool m_building;
 
+		/// <summary>A new run: no errors, answers or quit left from the last one.</summary>
+		public static void reset()
+		{
+			errors.Clear();
+			m_plugin_messages.Clear();
+			quit_requested = false;
+		}
+
 		/// <summary>Creates every object of the scene first, then Awake on all, then Start on all.</summary>
 		public static void load_scene(string scene_name)
 		{
@@ -33,13 +41,13 @@ namespace UnityEngine
 			objects.Clear();
 			m_new_behaviours.Clear();
 			Physics.reset();
+			pending_level = null;
 			m_building = true;
 			scenes[scene_name]();
 			m_building = false;
 			var built = m_new_behaviours.ToList();
 			foreach (MonoBehaviour m in built) awake(m);
 			foreach (MonoBehaviour m in built) start(m);
-			pending_level = null;
 		}
 
 		/// <summary>One frame at the fixed time step.</summary>

@@ -61,12 +61,13 @@ namespace UnityEngine
 	{
 		public string kind, text, image;
 		public Rect rect;
-		public bool enabled;
+		public bool enabled, on;
 		public override string ToString()
 		{
 			string s = kind + " " + rect;
 			if (!string.IsNullOrEmpty(image)) s += " " + image;
 			if (!string.IsNullOrEmpty(text)) s += " \"" + text.Replace("\n", "\\n") + "\"";
+			if (on) s += " (on)";
 			if (!enabled) s += " (disabled)";
 			return s;
 		}
@@ -89,13 +90,16 @@ namespace UnityEngine
 
 		internal static void begin_frame()
 		{
-			drawn = m_drawing;
 			m_drawing = new List<DrawnItem>();
 			m_groups.Clear();
 			m_angle = 0;
 		}
 
-		internal static void end_frame() { m_click = null; }
+		internal static void end_frame()
+		{
+			drawn = m_drawing;
+			m_click = null;
+		}
 
 		static Rect place(Rect r)
 		{
@@ -156,7 +160,9 @@ namespace UnityEngine
 		public static bool Toggle(Rect rect, bool value, GUIContent content, GUIStyle style)
 		{
 			Texture image = content.image ? content.image : (style == null ? null : (value ? style.onNormal : style.normal).background);
-			return clicked(add("toggle", rect, content.text, image)) ? !value : value;
+			bool now = clicked(add("toggle", rect, content.text, image)) ? !value : value;
+			m_drawing[m_drawing.Count - 1].on = now;
+			return now;
 		}
 
 		public static void DrawTexture(Rect rect, Texture image) { add("texture", rect, null, image); }

@@ -93,6 +93,7 @@ namespace UnityEngine
 		internal readonly List<Component> m_components = new List<Component>();
 		bool m_active = true;
 		public string tag = "Untagged";
+		public int layer;
 		internal bool m_is_prefab;
 
 		/// <summary>A new object joins the scene being built or run.</summary>
@@ -119,6 +120,7 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent(typeof(Renderer)) as Renderer; } }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 
 		public Component AddComponent(Type type)
 		{
@@ -166,6 +168,7 @@ namespace UnityEngine
 		{
 			GameObject copy = new GameObject(name + "(Clone)", true);
 			copy.tag = tag;
+			copy.layer = layer;
 			copy.m_components.Clear();
 			var map = new Dictionary<Object, Object> { { this, copy } };
 			foreach (Component c in m_components)

@@ -56,8 +56,10 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		/// <summary>Half the height of the view in world units; the camera looks along +z.</summary>
+		/// <summary>Half the height of the view in world units (an orthographic camera).</summary>
 		public float orthographicSize = 5;
+		/// <summary>The camera's axes in the world (rotations are not simulated); right is up x forward.</summary>
+		public Vector3 forward = new Vector3(0, 0, 1), up = new Vector3(0, 1, 0);
 
 		public static Camera main
 		{
@@ -68,20 +70,13 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>An orthographic view: a screen point (bottom-left origin) becomes a ray along +z.</summary>
+		/// <summary>A screen point (bottom-left origin) becomes a ray along the camera's forward.</summary>
 		public Ray ScreenPointToRay(Vector3 screen_point)
 		{
 			float units_per_pixel = orthographicSize * 2 / Screen.height;
-			Vector3 origin = transform.position + new Vector3((screen_point.x - Screen.width / 2f) * units_per_pixel, (screen_point.y - Screen.height / 2f) * units_per_pixel, 0);
-			return new Ray(origin, new Vector3(0, 0, 1));
-		}
-
-		/// <summary>Where a world point shows on the screen (bottom-left origin).</summary>
-		public Vector3 WorldToScreenPoint(Vector3 world)
-		{
-			float units_per_pixel = orthographicSize * 2 / Screen.height;
-			Vector3 d = world - transform.position;
-			return new Vector3(d.x / units_per_pixel + Screen.width / 2f, d.y / units_per_pixel + Screen.height / 2f, d.z);
+			Vector3 right = new Vector3(up.y * forward.z - up.z * forward.y, up.z * forward.x - up.x * forward.z, up.x * forward.y - up.y * forward.x);
+			Vector3 origin = transform.position + right * ((screen_point.x - Screen.width / 2f) * units_per_pixel) + up * ((screen_point.y - Screen.height / 2f) * units_per_pixel);
+			return new Ray(origin, forward);
 		}
 	}
 
@@ -167,6 +162,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		public const int IGNORE_RAYCAST_LAYER = 2;
 		static readonly List<Collider> m_colliders = new List<Collider>();
 		static readonly HashSet<(Collider, Collider)> m_touching = new HashSet<(Collider, Collider)>();
 
@@ -177,7 +173,8 @@ namespace UnityEngine
 		{
 			hit = new RaycastHit();
 			float best = distance;
-			foreach (Collider c in m_colliders.Where(c => c.live))
+			// As Unity's default layer mask: objects on layer 2 ("Ignore Raycast") are not hit.
+			foreach (Collider c in m_colliders.Where(c => c.live && c.gameObject.layer != IGNORE_RAYCAST_LAYER))
 			{
 				float? t = c.hit_distance(ray);
 				if (t == null || t.Value > best) continue;
