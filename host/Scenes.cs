@@ -151,6 +151,20 @@ public static class Scenes
 		new GameObject("HorseShoeParticleSystem").AddComponent<ParticleEmitter>();
 	}
 
+	/// <summary>What the race camera shows, in words: each horse's distance from the start post,
+	/// the ball's screen point and the race messages alive (walk, trot, run, countdown, bonus...).</summary>
+	public static string world_view()
+	{
+		var view = new System.Text.StringBuilder("world:");
+		for (int i = 0; i < NUM_HORSES; i++)
+			view.Append(" Horse" + i + "=" + (GameObject.Find("Horse" + i).transform.position.z).ToString("0.00"));
+		Vector3 p = GameObject.Find("Ball").transform.position;
+		view.Append(" | ball " + Mathf.Round(p.z * 100 + 160) + "," + Mathf.Round(p.x * 100 + 240));
+		foreach (GameObject go in Engine.objects)
+			if (go.name.EndsWith("(Clone)")) view.Append(" | " + go.name.Replace("(Clone)", ""));
+		return view.ToString();
+	}
+
 	static GameplayCollider hole(string name, MoveTypes type, float x, float z, GameplayMessageMgr messages)
 	{
 		GameObject go = trigger(new GameObject(name), new Vector3(x, 0, z), new Vector3(0.3f, 0.2f, 0.3f));

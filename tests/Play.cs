@@ -23,6 +23,19 @@ public class Play : IDisposable
 		screen = host.screen();
 	}
 
+	/// <summary>A saved game past the tutorial: a new player takes Cahoots, then the save says the
+	/// first race is over and the tutorial done; the start shows the welcome screen, DONE the garage.</summary>
+	public static Play past_tutorial()
+	{
+		Play play = new Play();
+		play.run("click 80 250", "click 160 440", "quit");
+		PlayerPrefs.SetInt("m_is_first_race_over", 1);
+		PlayerPrefs.SetInt("m_tutorial_current_stage", (int)TUTOR_STAGES.STAGE_TUTORIAL_DONE);
+		play.start();
+		play.run("wait 1", "click 160 440");
+		return play;
+	}
+
 	public string run(params string[] commands)
 	{
 		foreach (string command in commands) screen = host.run(command);
