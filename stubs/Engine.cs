@@ -122,7 +122,7 @@ namespace UnityEngine
 		{
 			obj.m_destroyed = true;
 			GameObject go = obj as GameObject;
-			if (go == null) return;
+			if (ReferenceEquals(go, null)) return;
 			foreach (Component c in go.m_components) c.m_destroyed = true;
 			objects.Remove(go);
 		}
