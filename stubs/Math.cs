@@ -39,7 +39,6 @@ namespace UnityEngine
 	/// <summary>Rotations are not simulated: every Quaternion is the identity.</summary>
 	public struct Quaternion
 	{
-		public static Quaternion identity { get { return new Quaternion(); } }
 	}
 
 	public struct Color

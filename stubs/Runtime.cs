@@ -8,10 +8,10 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { None, Escape, Menu, Home }
-	public enum RuntimePlatform { WindowsEditor, Android }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
+	public enum KeyCode { Escape, Menu, Home }
+	public enum RuntimePlatform { Android }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Time
 	{

@@ -27,7 +27,6 @@ namespace UnityEngine
 		public Vector2 GetTextureOffset(string property) { Vector2 v; return m_offsets.TryGetValue(property, out v) ? v : Vector2.zero; }
 		public void SetTextureOffset(string property, Vector2 offset) { m_offsets[property] = offset; }
 		public void SetTexture(string property, Texture texture) { m_textures[property] = texture; }
-		public Texture GetTexture(string property) { Texture t; return m_textures.TryGetValue(property, out t) ? t : null; }
 	}
 
 	public class Renderer : Component
@@ -50,8 +49,8 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool emit;
-		public int particleCount { get; private set; }
-		public void ClearParticles() { particleCount = 0; }
+		/// <summary>There are no particles to clear: nothing is drawn.</summary>
+		public void ClearParticles() { }
 	}
 
 	public class Camera : Behaviour
@@ -91,7 +90,6 @@ namespace UnityEngine
 	{
 		public Collider collider;
 		public Vector3 point;
-		public float distance;
 	}
 
 	public class Rigidbody : Component
@@ -179,7 +177,7 @@ namespace UnityEngine
 				float? t = c.hit_distance(ray);
 				if (t == null || t.Value > best) continue;
 				best = t.Value;
-				hit = new RaycastHit { collider = c, point = ray.GetPoint(t.Value), distance = t.Value };
+				hit = new RaycastHit { collider = c, point = ray.GetPoint(t.Value) };
 			}
 			return hit.collider != null;
 		}
