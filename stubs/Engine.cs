@@ -21,7 +21,7 @@ namespace UnityEngine
 
 		/// <summary>The object that plug-ins send their answers to (Unity's UnitySendMessage).</summary>
 		public static string plugin_receiver;
-		static readonly Queue<Action> m_plugin_messages = new Queue<Action>();
+		static readonly List<(float due, Action deliver)> m_plugin_messages = new List<(float, Action)>();
 
 		static readonly List<MonoBehaviour> m_new_behaviours = new List<MonoBehaviour>();
 		static bool m_building;
@@ -55,7 +55,11 @@ namespace UnityEngine
 		{
 			Time.advance(fixed_delta_time);
 			GUI.begin_frame();
-			while (m_plugin_messages.Count > 0) m_plugin_messages.Dequeue()();
+			foreach (var message in m_plugin_messages.Where(m => m.due <= Time.time).ToList())
+			{
+				m_plugin_messages.Remove(message);
+				message.deliver();
+			}
 			foreach (MonoBehaviour m in behaviours()) start(m);
 			foreach (MonoBehaviour m in behaviours()) if (m.enabled && m.gameObject.active) call(m, "Update", null);
 			Physics.step(fixed_delta_time);
@@ -66,14 +70,15 @@ namespace UnityEngine
 			else if (pending_level != null) load_scene(pending_level);
 		}
 
-		/// <summary>A plug-in's answer, delivered at the start of the next frame to the receiver object.</summary>
-		public static void send_message(string method_name, object value)
+		/// <summary>A plug-in's answer, delivered to the receiver object at the start of the first frame
+		/// after the delay (in seconds of game time).</summary>
+		public static void send_message(string method_name, object value, float delay = 0)
 		{
-			m_plugin_messages.Enqueue(() =>
+			m_plugin_messages.Add((Time.time + delay, () =>
 			{
 				GameObject receiver = find(plugin_receiver);
 				if (receiver) receiver.SendMessage(method_name, value);
-			});
+			}));
 		}
 
 		/// <summary>The application losing (true) or regaining (false) the focus.</summary>

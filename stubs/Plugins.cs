@@ -5,6 +5,9 @@ using UnityEngine;
 
 public static class IABAndroid
 {
+	/// <summary>Seconds of game time the purchase dialog takes to answer.</summary>
+	public const float PURCHASE_ANSWER_DELAY = 1;
+
 	/// <summary>Set only by a test's own call: the next purchase answers as paid.</summary>
 	public static bool next_purchase_paid;
 
@@ -18,11 +21,11 @@ public static class IABAndroid
 		if (next_purchase_paid)
 		{
 			next_purchase_paid = false;
-			Engine.send_message("purchase_successful", product_id);
+			Engine.send_message("purchase_successful", product_id, PURCHASE_ANSWER_DELAY);
 		}
 		else
 		{
-			Engine.send_message("purchase_failed", "no payment was made for " + product_id);
+			Engine.send_message("purchase_failed", "no payment was made for " + product_id, PURCHASE_ANSWER_DELAY);
 		}
 	}
 }
