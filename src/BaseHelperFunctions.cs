@@ -19,7 +19,7 @@ public class BaseHelperFunctions : MonoBehaviour {
     public static void log_off_time() {
         // Stored as two strings in PlayerPrefs; readers must parse the same formats.
         PlayerPrefs.SetString("last_logoff_date", DateTime.Now.ToString("MM/dd/yyyy"));
-        PlayerPrefs.SetString("last_logoff_time", DateTime.Now.ToString("hh:mm:ss"));
+        PlayerPrefs.SetString("last_logoff_time", DateTime.Now.ToString("HH:mm:ss"));
     }
 
     //should be 40x40 on the 320x480 for iphone..

@@ -88,9 +88,8 @@ public class Game : ScriptableObject {
 		
         // Get save and current times in integers for easy subtraction
         String[] todays_date = DateTime.Now.ToString("MM/dd/yyyy").Split('/');
-        // "hh" is a 12-hour clock, so times on either side of noon or midnight can be 12 hours
-        // off. The clamp below stops a negative total from draining energy.
-        String[] the_time	 = DateTime.Now.ToString("hh:mm:ss").Split(':');
+        // The clamp below stops a negative total from draining energy.
+        String[] the_time	 = DateTime.Now.ToString("HH:mm:ss").Split(':');
         int seconds_elapsed = 0;
         seconds_elapsed += ( (Convert.ToInt16(todays_date[0])-Convert.ToInt16(date[0]))* 2629800 );
         seconds_elapsed += ( (Convert.ToInt16(todays_date[1])-Convert.ToInt16(date[1]))* 24 * 60 * 60);
