@@ -437,9 +437,9 @@ public class GarageUI : ScriptableObject
 							if(selected_racer.current_train_cooldown() <= 0)
 							{
 								selected_racer.increase_ability_level(Game.TRAIN_AMOUNT_ATTRIBUTE_GAINED);
-								// Cost is read again after the level rises, so the charge uses the
-								// post-training cost.
-								the_player.decrement_coin(selected_racer.current_train_cost(Game.BASE_TRAIN_COST));
+								// The cost shown on the button, read before the level rises, is
+								// the cost charged.
+								the_player.decrement_coin(next_train_cost);
 								selected_racer.start_train_cooldown();
 								BaseObject train_base_object = m_garage_context_buttons[1].base_button().base_object();
 								train_base_object.change_is_cooling_down(true);
