@@ -137,7 +137,7 @@ public class RacerSelectionUI : ScriptableObject {
 				BaseObject context_button_base_object = ScriptableObject.CreateInstance("BaseObject") as BaseObject;
 				context_button_base_object.init(CONTEXT_BUTTON_IS_NEW[i], CONTEXT_BUTTON_IS_LOCKED[i], CONTEXT_BUTTON_IS_AVAILABLE[i], CONTEXT_BUTTON_NAMES[i], string.Empty);
 				
-				m_selection_context_buttons[i].change_position((int)POSITION.LEFT);
+				m_selection_context_buttons[i].change_position((int)POSITION.RIGHT);
 				m_selection_context_buttons[i].init(m_context_button_start_x, available_start_y, BaseHelperFunctions.resolution_x(), available_start_y + m_context_button_height, context_button_base_object);
 
 				BaseButton context_button_base_button = m_selection_context_buttons[i].base_button();
@@ -162,6 +162,8 @@ public class RacerSelectionUI : ScriptableObject {
 		int available_start_x = 0;
 		
 		clear_horse_template_buttons();
+		m_selected_template = null;
+		m_current_horse_selected = 0;
 		
 		RacerTemplate r;
 		for (int i = 0; i < m_racer_templates.length; ++i) {
