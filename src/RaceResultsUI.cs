@@ -197,10 +197,6 @@ public class RaceResultsUI : ScriptableObject
         LeagueInstance league_instance = league_mgr.league_instance();
         if (league_instance == null) { Debug.LogError("Invalid league instance"); return; }
 
-        int[] participant_permutation = league_instance.participant_permutation();
-        // A null permutation is only logged and then fails at its Length below.
-        if (participant_permutation == null) { Debug.LogError("invalid permutation grabbed"); }
-
         for (m_place = 0; m_place < num_participants; ++m_place)
         {
             // Setting the style for the racer
@@ -220,15 +216,20 @@ public class RaceResultsUI : ScriptableObject
             {
                 label_style = UIHelperFunctions.setup_mutable_label_style(null, Color.black);
 
-                // Rows past the permutation, or with no participant, fall back to a placeholder
-                // name.
-                if(MathHelper.within(m_place, 0, participant_permutation.Length))
+                // The horse that raced to this place: one that finished by its finish position, ones
+                // still running when the race ended behind the player by the distance they ran.
+                for(int i = 0; i < num_participants; ++i)
                 {
-                    Participant participant = league_instance.participant(participant_permutation[m_place]);
-                    if(participant != null) { racer_name_label = participant.m_name; }
-                    else { racer_name_label = "Backup Racer"; }
+                    GameplayRacer gameplay_racer = gameplay_race.m_gameplay_racers[i];
+                    int place = gameplay_racer.has_valid_finish_position() ? gameplay_racer.finish_position() : league_results.m_race_position;
+                    for(int j = 0; j < num_participants && !gameplay_racer.has_valid_finish_position(); ++j)
+                    {
+                        GameplayRacer other_racer = gameplay_race.m_gameplay_racers[j];
+                        float distance = gameplay_racer.total_distance_moved(), other_distance = other_racer.total_distance_moved();
+                        if(!other_racer.has_valid_finish_position() && (other_distance > distance || (other_distance == distance && j < i))) { place++; }
+                    }
+                    if(place == m_place) { racer_name_label = gameplay_racer.racer_name(); }
                 }
-                else { racer_name_label = "Backup Racer"; }
             }
 
             String place_label = MathHelper.make_ordinal(m_place + 1);
