@@ -45,6 +45,7 @@ public class RaceUI : ScriptableObject {
 	}
 	
 	virtual public void on_race_ui(Game game_logic, b main_logic, GameplayRace gameplay_race, Garage garage, LeagueMgr league_mgr, Player the_player, TutorialMgr tutorial_mgr, PopUpUI pop_up) {
+		if (tutorial_mgr.handle_on_race_ui(main_logic, game_logic)) return;
 		// The button is only drawn and clicked while no race is running and no result screen is
 		// shown, so it cannot start a second race over the first one.
 		if (game_logic.is_racing() == false && game_logic.is_race_result_screen_up() == false) {
