@@ -2,7 +2,8 @@
 // The engine stand-in is one static world, so the tests run one at a time.
 using System;
 using System.IO;
-using System.Linq;
+using System.Globalization;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +41,23 @@ public class Play : IDisposable
 	{
 		foreach (string command in commands) screen = host.run(command);
 		return screen;
+	}
+
+	/// <summary>Clicks the middle of the button (or the label over a bare one) drawn with that art, once it has slid into place.</summary>
+	public string press(string art)
+	{
+		run("wait 0.5");
+		Match m = Regex.Match(screen, @"(?:button|label) \[(-?[\d.]+),(-?[\d.]+) ([\d.]+)x([\d.]+)\] " + art);
+		Assert.True(m.Success, art + " is not on the screen:\n" + screen);
+		float[] r = new float[4];
+		for (int i = 0; i < 4; i++) r[i] = float.Parse(m.Groups[i + 1].Value, CultureInfo.InvariantCulture);
+		return run(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", r[0] + r[2] / 2, r[1] + r[3] / 2));
+	}
+
+	/// <summary>Waits for the AI horses to finish the race (the player rolls no more).</summary>
+	public void finish_race()
+	{
+		for (int i = 0; i < 30 && screen.Contains("world:") && !screen.Contains("m_race_results_chart"); i++) run("wait 5");
 	}
 
 	public void Dispose()
