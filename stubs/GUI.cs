@@ -80,6 +80,7 @@ namespace UnityEngine
 		/// <summary>What the last OnGUI pass drew, in order.</summary>
 		public static List<DrawnItem> drawn = new List<DrawnItem>();
 		static List<DrawnItem> m_drawing = new List<DrawnItem>();
+		/// <summary>The open groups' rects on the screen, innermost on top.</summary>
 		static readonly Stack<Rect> m_groups = new Stack<Rect>();
 		static Vector2? m_click;
 		internal static float m_angle;
@@ -101,9 +102,10 @@ namespace UnityEngine
 			m_click = null;
 		}
 
+		/// <summary>A rect in the innermost group's space, on the screen.</summary>
 		static Rect place(Rect r)
 		{
-			foreach (Rect g in m_groups) { r.x += g.x; r.y += g.y; }
+			if (m_groups.Count > 0) { r.x += m_groups.Peek().x; r.y += m_groups.Peek().y; }
 			return r;
 		}
 
@@ -125,20 +127,10 @@ namespace UnityEngine
 				p = new Vector2((float)(m_pivot.x + dx * Math.Cos(a) - dy * Math.Sin(a)), (float)(m_pivot.y + dx * Math.Sin(a) + dy * Math.Cos(a)));
 			}
 			if (!r.Contains(p)) return false;
-			foreach (Rect g in m_groups_on_screen()) if (!g.Contains(p)) return false;
+			// A group clips what it holds.
+			foreach (Rect g in m_groups) if (!g.Contains(p)) return false;
 			m_click = null;
 			return true;
-		}
-
-		static IEnumerable<Rect> m_groups_on_screen()
-		{
-			Rect[] inner_first = m_groups.ToArray();
-			for (int i = 0; i < inner_first.Length; i++)
-			{
-				Rect g = inner_first[i];
-				for (int j = i + 1; j < inner_first.Length; j++) { g.x += inner_first[j].x; g.y += inner_first[j].y; }
-				yield return g;
-			}
 		}
 
 		static Texture image_of(GUIContent content, GUIStyle style)
@@ -167,7 +159,7 @@ namespace UnityEngine
 
 		public static void DrawTexture(Rect rect, Texture image) { add("texture", rect, null, image); }
 
-		public static void BeginGroup(Rect rect) { m_groups.Push(rect); }
+		public static void BeginGroup(Rect rect) { m_groups.Push(place(rect)); }
 		public static void EndGroup() { m_groups.Pop(); }
 	}
 
