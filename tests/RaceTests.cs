@@ -33,7 +33,8 @@ public class RaceTests
 			Assert.Contains("label [243,289 35x36] m_race_highlight \"20\"", play.screen);
 			play.run("click 160 440");
 			Assert.DoesNotContain("m_race_done_button", play.screen);
-			Assert.Contains("\"(10/20)\"", play.screen);
+			// The 10 energy fee is taken; an energy bonus hole may have given one or two back.
+			Assert.Matches("\"\\(1[0-2]/20\\)\"", play.screen);
 		}
 	}
 
