@@ -37,6 +37,17 @@ public class Play : IDisposable
 		return play;
 	}
 
+	/// <summary>The saved game past the tutorial, changed by hand and started again: on the welcome screen.</summary>
+	public static Play saved_game(Action edit)
+	{
+		Play play = past_tutorial();
+		play.run("quit");
+		edit();
+		play.start();
+		play.run("wait 1");
+		return play;
+	}
+
 	public string run(params string[] commands)
 	{
 		foreach (string command in commands) screen = host.run(command);

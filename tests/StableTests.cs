@@ -18,11 +18,8 @@ public class StableTests
 	/// a start again; on the garage, the main buttons slid in.</summary>
 	static Play garage(Action saved_game)
 	{
-		Play play = Play.past_tutorial();
-		play.run("quit");
-		saved_game();
-		play.start();
-		play.run("wait 1", DONE, "wait 1");
+		Play play = Play.saved_game(saved_game);
+		play.run(DONE, "wait 1");
 		return play;
 	}
 
@@ -32,7 +29,7 @@ public class StableTests
 	{
 		play.run(HORSESHOE, "wait 1", RACE_MENU, "wait 1", "click 160 240", "wait 4");
 		for (int i = 0; i < rolls; i++) play.run("drag 160 420 160 100", "wait 1.5");
-		for (int i = 0; i < 40 && !play.screen.Contains("m_race_results_chart"); i++) play.run("wait 5");
+		play.finish_race();
 		return play.screen;
 	}
 

@@ -10,17 +10,6 @@ public class TimeAwayTests
 	const string DONE = "click 160 440", RACE = "click 25 135", START_RACE = "click 160 240", LEAGUE = "click 25 185",
 		YES = "click 115 290", NO = "click 205 290", RUN_HOLE = "drag 160 420 160 100";
 
-	/// <summary>The saved game past the tutorial, changed by hand and started again (on the welcome screen).</summary>
-	static Play saved_game(Action edit)
-	{
-		Play play = Play.past_tutorial();
-		play.run("quit");
-		edit();
-		play.start();
-		play.run("wait 1");
-		return play;
-	}
-
 	/// <summary>Writes the last log-off as the game does.</summary>
 	static void log_off(DateTime when)
 	{
@@ -31,7 +20,7 @@ public class TimeAwayTests
 	[Fact]
 	public void energy_comes_back_and_cooldowns_run_out_over_play_time()
 	{
-		using (Play play = saved_game(() =>
+		using (Play play = Play.saved_game(() =>
 		{
 			PlayerPrefs.SetFloat("m_current_energy0", 9);
 			PlayerPrefs.SetFloat("m_current_feed_cooldown0", 30);
@@ -52,7 +41,7 @@ public class TimeAwayTests
 	[Fact]
 	public void welcome_back_after_a_day_away_says_the_horse_is_fully_rested()
 	{
-		using (Play play = saved_game(() => { PlayerPrefs.SetFloat("m_current_energy0", 5); log_off(DateTime.Now.AddDays(-1)); }))
+		using (Play play = Play.saved_game(() => { PlayerPrefs.SetFloat("m_current_energy0", 5); log_off(DateTime.Now.AddDays(-1)); }))
 		{
 			Assert.Contains("\"Cahoots\\nis fully\\nrested!\"", play.screen);
 			play.run(DONE);
@@ -66,7 +55,7 @@ public class TimeAwayTests
 		// Two hours away (kept within today), so 12 energy at one per 600 s. Read on a 12-hour
 		// clock, an afternoon start came out 10 hours before the log-off and gave none.
 		int tens_of_minutes = Math.Min(12, (int)(DateTime.Now.TimeOfDay.TotalSeconds / 600));
-		using (Play play = saved_game(() => { PlayerPrefs.SetFloat("m_current_energy0", 5); log_off(DateTime.Now.AddSeconds(-600 * tens_of_minutes)); }))
+		using (Play play = Play.saved_game(() => { PlayerPrefs.SetFloat("m_current_energy0", 5); log_off(DateTime.Now.AddSeconds(-600 * tens_of_minutes)); }))
 		{
 			Assert.Contains("\"Cahoots\\nhas gained\\n" + tens_of_minutes + " Energy\"", play.screen);
 		}
@@ -75,7 +64,7 @@ public class TimeAwayTests
 	[Fact]
 	public void pause_saves_and_resume_applies_the_time_away()
 	{
-		using (Play play = saved_game(() => PlayerPrefs.SetFloat("m_current_train_cooldown0", 18000)))
+		using (Play play = Play.saved_game(() => PlayerPrefs.SetFloat("m_current_train_cooldown0", 18000)))
 		{
 			play.run(DONE, "wait 60", "pause");
 			Assert.InRange(PlayerPrefs.GetFloat("m_current_train_cooldown0", 0), 17900, 17950);
@@ -110,7 +99,8 @@ public class TimeAwayTests
 		{
 			play.run("wait 1", RACE, START_RACE, "wait 4");
 			for (int i = 0; i < 11; i++) play.run(RUN_HOLE, "wait 1.2");
-			string garage = texts(play.run("wait 60", DONE, "wait 1")), league = texts(play.run(LEAGUE));
+			play.finish_race();
+			string garage = texts(play.run(DONE, "wait 1")), league = texts(play.run(LEAGUE));
 			Assert.Contains("m_level_texture \"2\"", garage);
 			Assert.Contains("\"Cahoots\" \"5Pts\"", league);
 			play.run(DONE, "quit");
