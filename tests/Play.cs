@@ -42,10 +42,19 @@ public class Play : IDisposable
 	{
 		Play play = past_tutorial();
 		play.run("quit");
+		// No time away between the quit and the start, whatever the wall clock does, unless the edit says so.
+		log_off(DateTime.Now.AddMinutes(1));
 		edit();
 		play.start();
 		play.run("wait 1");
 		return play;
+	}
+
+	/// <summary>Writes the last log-off as the game does; one ahead of now counts as no time away.</summary>
+	public static void log_off(DateTime when)
+	{
+		PlayerPrefs.SetString("last_logoff_date", when.ToString("MM/dd/yyyy"));
+		PlayerPrefs.SetString("last_logoff_time", when.ToString("HH:mm:ss"));
 	}
 
 	public string run(params string[] commands)

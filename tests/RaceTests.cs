@@ -23,8 +23,9 @@ public class RaceTests
 	{
 		using (Play play = race_started())
 		{
-			float run = horse(play.run("drag 160 420 160 100", "wait 3"), 0);
-			float walk = horse(play.run("drag 160 420 80 220", "wait 3"), 0) - run;
+			// The walk first: no bonus hole is up yet so soon after GO.
+			float walk = horse(play.run("drag 160 420 80 220", "wait 3"), 0);
+			float run = horse(play.run("drag 160 420 160 100", "wait 3"), 0) - walk;
 			Assert.InRange(walk, 0.01f, run - 0.01f);
 			Assert.True(horse(play.screen, 1) > 0 && horse(play.screen, 2) > 0 && horse(play.screen, 3) > 0);
 			play.run("wait 90");

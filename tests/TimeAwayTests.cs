@@ -10,13 +10,6 @@ public class TimeAwayTests
 	const string DONE = "click 160 440", RACE = "click 25 135", START_RACE = "click 160 240", LEAGUE = "click 25 185",
 		YES = "click 115 290", NO = "click 205 290", RUN_HOLE = "drag 160 420 160 100";
 
-	/// <summary>Writes the last log-off as the game does.</summary>
-	static void log_off(DateTime when)
-	{
-		PlayerPrefs.SetString("last_logoff_date", when.ToString("MM/dd/yyyy"));
-		PlayerPrefs.SetString("last_logoff_time", when.ToString("HH:mm:ss"));
-	}
-
 	[Fact]
 	public void energy_comes_back_and_cooldowns_run_out_over_play_time()
 	{
@@ -41,7 +34,7 @@ public class TimeAwayTests
 	[Fact]
 	public void welcome_back_after_a_day_away_says_the_horse_is_fully_rested()
 	{
-		using (Play play = Play.saved_game(() => { PlayerPrefs.SetFloat("m_current_energy0", 5); log_off(DateTime.Now.AddDays(-1)); }))
+		using (Play play = Play.saved_game(() => { PlayerPrefs.SetFloat("m_current_energy0", 5); Play.log_off(DateTime.Now.AddDays(-1)); }))
 		{
 			Assert.Contains("\"Cahoots\\nis fully\\nrested!\"", play.screen);
 			play.run(DONE);
@@ -55,7 +48,7 @@ public class TimeAwayTests
 		// Two hours away (kept within today), so 12 energy at one per 600 s. Read on a 12-hour
 		// clock, an afternoon start came out 10 hours before the log-off and gave none.
 		int tens_of_minutes = Math.Min(12, (int)(DateTime.Now.TimeOfDay.TotalSeconds / 600));
-		using (Play play = Play.saved_game(() => { PlayerPrefs.SetFloat("m_current_energy0", 5); log_off(DateTime.Now.AddSeconds(-600 * tens_of_minutes)); }))
+		using (Play play = Play.saved_game(() => { PlayerPrefs.SetFloat("m_current_energy0", 5); Play.log_off(DateTime.Now.AddSeconds(-600 * tens_of_minutes)); }))
 		{
 			Assert.Contains("\"Cahoots\\nhas gained\\n" + tens_of_minutes + " Energy\"", play.screen);
 		}
@@ -68,7 +61,7 @@ public class TimeAwayTests
 		{
 			play.run(DONE, "wait 60", "pause");
 			Assert.InRange(PlayerPrefs.GetFloat("m_current_train_cooldown0", 0), 17900, 17950);
-			log_off(DateTime.Now.AddDays(-1));
+			Play.log_off(DateTime.Now.AddDays(-1));
 			Assert.Contains("\"clock\"", play.screen);
 			play.run("resume");
 			Assert.DoesNotContain("\"clock\"", play.screen);
