@@ -27,6 +27,8 @@ public class RaceTests
 			float walk = horse(play.run("drag 160 420 80 220", "wait 3"), 0);
 			float run = horse(play.run("drag 160 420 160 100", "wait 3"), 0) - walk;
 			Assert.InRange(walk, 0.01f, run - 0.01f);
+			// Each AI horse rolls every second or so (a roll may be a miss).
+			play.run("wait 10");
 			Assert.True(horse(play.screen, 1) > 0 && horse(play.screen, 2) > 0 && horse(play.screen, 3) > 0);
 			play.run("wait 90");
 			Assert.Contains("label [42,289 33x36] m_race_highlight \"4th\"", play.screen);
