@@ -100,8 +100,9 @@ namespace UnityEngine
 		{
 			if (c is Collider) Physics.add((Collider)c);
 			if (!(c is MonoBehaviour)) return;
-			m_new_behaviours.Add((MonoBehaviour)c);
-			if (!m_building) awake((MonoBehaviour)c);
+			// Built with a scene: awake once the whole scene is there; added later: awake at once.
+			if (m_building) m_new_behaviours.Add((MonoBehaviour)c);
+			else awake((MonoBehaviour)c);
 		}
 
 		static void awake(MonoBehaviour m)
