@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 [System.Serializable]
 public class BaseHelperFunctions : MonoBehaviour {
@@ -18,8 +19,8 @@ public class BaseHelperFunctions : MonoBehaviour {
 
     public static void log_off_time() {
         // Stored as two strings in PlayerPrefs; readers must parse the same formats.
-        PlayerPrefs.SetString("last_logoff_date", DateTime.Now.ToString("MM/dd/yyyy"));
-        PlayerPrefs.SetString("last_logoff_time", DateTime.Now.ToString("HH:mm:ss"));
+        PlayerPrefs.SetString("last_logoff_date", DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture));
+        PlayerPrefs.SetString("last_logoff_time", DateTime.Now.ToString("HH:mm:ss", CultureInfo.InvariantCulture));
     }
 
     //should be 40x40 on the 320x480 for iphone..

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 [System.Serializable]
 public class Game : ScriptableObject {
@@ -87,13 +88,13 @@ public class Game : ScriptableObject {
 		if( date[0] == String.Empty ) { return; }
 		
         // Get save and current times in integers for easy subtraction
-        String[] todays_date = DateTime.Now.ToString("MM/dd/yyyy").Split('/');
+        String[] todays_date = DateTime.Now.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture).Split('/');
         // The clamp below stops a negative total from draining energy.
-        String[] the_time	 = DateTime.Now.ToString("HH:mm:ss").Split(':');
+        String[] the_time	 = DateTime.Now.ToString("HH:mm:ss", CultureInfo.InvariantCulture).Split(':');
         int seconds_elapsed = 0;
-        seconds_elapsed += ( (Convert.ToInt16(todays_date[0])-Convert.ToInt16(date[0]))* 2629800 );
-        seconds_elapsed += ( (Convert.ToInt16(todays_date[1])-Convert.ToInt16(date[1]))* 24 * 60 * 60);
-        seconds_elapsed += ( (Convert.ToInt16(todays_date[2])-Convert.ToInt16(date[2]))* 31557600 );
+        // Days between the two dates as the calendar counts them, across month and year ends.
+        seconds_elapsed += (int)( new DateTime(Convert.ToInt16(todays_date[2]), Convert.ToInt16(todays_date[0]), Convert.ToInt16(todays_date[1]))
+                                - new DateTime(Convert.ToInt16(date[2]), Convert.ToInt16(date[0]), Convert.ToInt16(date[1])) ).TotalSeconds;
 		
         // Time elapsed in seconds
         seconds_elapsed += ( (Convert.ToInt16(the_time[0])-Convert.ToInt16(time[0]))* 60 * 60 );

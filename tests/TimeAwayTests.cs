@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -66,6 +67,24 @@ public class TimeAwayTests
 			play.run("resume");
 			Assert.DoesNotContain("\"clock\"", play.screen);
 		}
+	}
+
+	[Fact]
+	public void pause_and_resume_work_where_dates_are_not_written_with_slashes()
+	{
+		CultureInfo dotted = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		dotted.DateTimeFormat.DateSeparator = ".";
+		try
+		{
+			using (Play play = Play.saved_game(() => PlayerPrefs.SetFloat("m_current_energy0", 5)))
+			{
+				play.run(DONE);
+				CultureInfo.CurrentCulture = dotted;
+				play.run("pause", "resume");
+				Assert.Contains("\"(5/20)\"", play.screen);
+			}
+		}
+		finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
 	}
 
 	[Fact]
