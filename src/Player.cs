@@ -208,10 +208,9 @@ public class Player : ScriptableObject
 		int amount = checked(num_tap_points_earned - m_redeemed_tap_points);
 		if (amount > 0)
 		{
-			increment_stored_energy(amount);
-			// Set after increment_stored_energy has saved, so this baseline reaches PlayerPrefs
-			// only on the next save.
+			// Set before increment_stored_energy saves, so the baseline is saved with the energy.
 			m_redeemed_tap_points = num_tap_points_earned;
+			increment_stored_energy(amount);
 		}
 	}
 
@@ -227,8 +226,8 @@ public class Player : ScriptableObject
 		int amount = checked(num_crosspromo_points_earned - m_redeemed_cross_promo_points);
 		if (amount > 0)
 		{
-			increment_stored_energy(amount);
 			m_redeemed_cross_promo_points = num_crosspromo_points_earned;
+			increment_stored_energy(amount);
 		}
 	}
 

@@ -57,6 +57,10 @@ public class ShopTests
 				TapjoyAndroid.tap_points = 30;
 				play.run("pause", "resume");
 				Assert.Contains("m_apple_buff_texture \"10\"", play.screen);
+				// Stopped with no save after that, the next start pays the same points no more.
+				play.start();
+				play.run("wait 1", DONE);
+				Assert.Contains("m_apple_buff_texture \"10\"", play.screen);
 			}
 		}
 		finally { TapjoyAndroid.tap_points = 0; }
