@@ -190,7 +190,9 @@ public class MainUI : ScriptableObject {
 			this.m_menu_buttons[i].update_context_button();
 		}
 
-		// While tutorials run, the League, Shop and Stats buttons are kept slid away.
+		// The garage shows the main buttons, but while tutorials run, the League, Shop and Stats
+		// buttons are kept slid away.
+		if(main_logic.current_menu() == (int)GAME_MENU.GARAGE_MENU) hide_main_buttons(false);
 		if(tutorial_mgr.tutorials_disabled() == false) {
 			m_menu_buttons[2].change_slide_hide(true);
 			m_menu_buttons[1].change_slide_hide(true);
@@ -211,7 +213,6 @@ public class MainUI : ScriptableObject {
 			if(garage_sound && !garage_sound.isPlaying) {
 				garage_sound.Play();
 			}
-			hide_main_buttons(false);
 			Racer racer = garage.selected_racer();
 			// The Race button is only unlocked and pulsing when the selected racer can race. With
 			// no selected racer, its last state is kept.

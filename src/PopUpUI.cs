@@ -132,13 +132,13 @@ public class PopUpUI : ScriptableObject
         bool ret_value = false;
         GUIStyle text_style = UIHelperFunctions.find_gui_style(m_skin_str);
 
-        int compute_x = m_start_x;
-        int compute_y = m_start_y;
+        // Stored positions are scaled here, at draw time, but the box size is used unscaled.
+        int compute_x = BaseHelperFunctions.compute_size_x(m_start_x);
+        int compute_y = BaseHelperFunctions.compute_size_y(m_start_y);
         int size_x = m_size_x;
         int size_y = m_size_y;
 
-        // Stored positions are scaled here, at draw time, but the box size is used unscaled.
-        GUI.Label(new Rect(BaseHelperFunctions.compute_size_x(compute_x), BaseHelperFunctions.compute_size_y(compute_y), size_x, size_y),
+        GUI.Label(new Rect(compute_x, compute_y, size_x, size_y),
                   new GUIContent(m_text), text_style);
 
 
@@ -154,9 +154,8 @@ public class PopUpUI : ScriptableObject
             // Base comptue
             int final_button_size_x = m_tap_to_continue_button_size_x;
             int final_button_size_y = m_tap_to_continue_button_size_y;
-            // The button is placed a third of its width left of the box centre, not half, so it
-            // sits off centre.
-            int button_start_x = compute_x + size_x / 2 - final_button_size_x / 3;
+            // Centred under the box.
+            int button_start_x = compute_x + size_x / 2 - final_button_size_x / 2;
             // By default the button overlaps the bottom edge of the box.
             int button_start_y = compute_y + size_y - BaseHelperFunctions.compute_size_y(20);
 

@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -12,6 +14,14 @@ public class TutorialTests
 		play.press("m_tap_to_continue_texture");
 	}
 
+	/// <summary>The middle, across, of what is drawn first with that art or text.</summary>
+	static float centre_x(string screen, string art)
+	{
+		Match m = Regex.Match(screen, @"\[(-?[\d.]+),-?[\d.]+ ([\d.]+)x[\d.]+\] " + Regex.Escape(art));
+		Assert.True(m.Success, art + " is not on the screen:\n" + screen);
+		return float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture) + float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture) / 2;
+	}
+
 	static void start_race(Play play, string pop_up)
 	{
 		Assert.Contains(pop_up, play.screen);
@@ -24,12 +34,16 @@ public class TutorialTests
 	{
 		play.run("click 80 250", "click 160 440");
 		play.press("m_race_button");
+		// The tap to continue sits centred under the pop-up's text.
+		Assert.InRange(centre_x(play.screen, "m_tap_to_continue_texture") - centre_x(play.screen, "\"" + text.m_stage_first_race_intro), -2, 2);
 		lesson(play, text.m_stage_first_race_intro);
 		play.run("wait 20");
 		lesson(play, text.m_stage_first_race_key);
 		play.run("wait 20");
 		lesson(play, text.m_stage_first_where_is_horse);
 		play.finish_race();
+		// While the tutorial runs, the stable keeps League, Shop and Stats slid away.
+		Assert.DoesNotMatch(@"button \[0,\d+ 50x50\] m_main_buttons[123]", play.screen);
 		lesson(play, text.m_stage_garage_first_time);
 		lesson(play, text.m_stage_garage_need_energy);
 		Assert.Contains(text.m_stage_garage_feed_horse, play.screen);
