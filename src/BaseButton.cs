@@ -359,9 +359,11 @@ public class BaseButton : ScriptableObject {
         if (base_object.is_locked())
         {
 			GUI.Label(new Rect(start_x, start_y, size_x, size_y), "locked", lock_style);
-			//prevent gui from activating since we're locked
-			if( m_always_allow_click == false )
-				gui_pressed = false;
+			//prevent gui from activating since we're locked; a toggle keeps its current value
+			if( m_always_allow_click == false ){
+				gui_pressed = cur_val;
+				gui_pressed_changed = false;
+			}
         } 
 
 
@@ -383,8 +385,10 @@ public class BaseButton : ScriptableObject {
             int new_start_y = start_y + size_y - new_size_y;
             GUI.Label(new Rect(cooldown_new_start_x, new_start_y, cooldown_size_x, cooldown_size_y), "clock", cooldown_style);
 			 //prevent gui from activating since we're on cooldown..
-			if( m_always_allow_click == false )
-            	gui_pressed = false;
+			if( m_always_allow_click == false ){
+            	gui_pressed = cur_val;
+            	gui_pressed_changed = false;
+			}
         }
 		
 		//if its a button and its active, then play a start button sound...

@@ -134,8 +134,7 @@ public class RacerButton : ScriptableObject
 
 	public virtual bool on_racer_button_ui(int time_to_next_race)
 	{
-		// Disabled buttons grey out every control drawn below. GUI.enabled is restored only on the
-		// unlocked path, so a locked racer leaves it at m_enabled.
+		// A disabled button greys out its own controls; GUI.enabled is restored on either way out.
 		GUI.enabled = m_enabled;
 		GUIStyle on_gui_style = null;
 		on_gui_style = UIHelperFunctions.setup_mutable_button_style(m_background_texture, m_background_selected_texture);
@@ -159,7 +158,7 @@ public class RacerButton : ScriptableObject
 		gUIStyle = null;
 		if (!m_racer.base_object().is_locked())
 		{
-			x = checked(m_racer_button.start_x() + BaseHelperFunctions.compute_size_y(15));
+			x = checked(m_racer_button.start_x() + BaseHelperFunctions.compute_size_x(15));
 			// Energy goes on the upper of two stacked rows; the ability bar sits on the bottom
 			// row.
 			y = checked(m_racer_button.end_y() - m_attribute_label_size_y * 2 - BaseHelperFunctions.compute_size_y(2));
@@ -169,7 +168,7 @@ public class RacerButton : ScriptableObject
 			}
 			if (m_racer.has_ability())
 			{
-				x = checked(m_racer_button.start_x() + BaseHelperFunctions.compute_size_y(15));
+				x = checked(m_racer_button.start_x() + BaseHelperFunctions.compute_size_x(15));
 				y = checked(m_racer_button.end_y() - m_attribute_label_size_y);
 				UIHelperFunctions.draw_percent_bar(x, y, m_attribute_label_size_x, m_attribute_label_size_y, m_racer.ability_current_level(), m_racer.ability_max_level(), m_attribute_label_texture, m_fill_ability_bar_texture);
 			}
@@ -202,6 +201,7 @@ public class RacerButton : ScriptableObject
 			GUI.enabled = true;
 			return result;
 		}
+		GUI.enabled = true;
 		return false;
 	}
 

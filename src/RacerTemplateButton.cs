@@ -101,7 +101,7 @@ public class RacerTemplateButton : ScriptableObject
 		on_gui_style = null;
 		int num = BaseHelperFunctions.compute_size_x(130);
 		int num2 = BaseHelperFunctions.compute_size_y(30);
-		int num3 = checked(m_start_x + BaseHelperFunctions.compute_size_y(5));
+		int num3 = checked(m_start_x + BaseHelperFunctions.compute_size_x(5));
 		int num4 = m_start_y;
 		if (m_center_racer_name)
 		{
