@@ -63,7 +63,7 @@ public class GameplayMessageMgr : MonoBehaviour {
             if (!!the_message) {
                 message_script = (the_message.GetComponent(typeof(GameplayMessage)) as GameplayMessage);
 
-                if (!message_script.is_alive()) {
+                if (!!message_script && !message_script.is_alive()) {
                     // Destroying the object and dropping the entry go together, so the list never
                     // keeps an expired message.
                     Destroy(the_message);

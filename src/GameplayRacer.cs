@@ -166,9 +166,8 @@ public class GameplayRacer : MonoBehaviour
 		this.gallop(delta_moved_distance);
 		
 		if (m_is_player && m_you_label) {
-			// This reads m_moved_distance after it has been reduced, so the label moves slightly
-			// less than the horse unless the rate makes up for it.
-			new_z = m_you_label.transform.position.z + m_moved_distance* delta_time * m_you_arrow_movement_rate;
+			// The label moves the horse's own step, scaled by its rate.
+			new_z = m_you_label.transform.position.z + delta_moved_distance * m_you_arrow_movement_rate;
 			new_position = m_you_label.transform.position;
 			new_position.z = new_z;
 			m_you_label.transform.position = new_position;

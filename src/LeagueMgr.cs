@@ -399,12 +399,11 @@ public class LeagueMgr : ScriptableObject
 		Participant to_update = null;
 		int new_player_position = 0;
 		int num_athletes = m_league_instance.num_participants();
-		// Matches by name without checking m_is_ai, and the last match wins, so an AI sharing the
-		// racer's name can be the one updated.
+		// Matches the player's participant by name, as find_racer_current_league_position does.
 		for (int i=0; i<num_athletes; i++)
 		{
 			Participant p = m_league_instance.participant(i);
-			if (racer_name == p.m_name)
+			if (racer_name == p.m_name && !p.m_is_ai)
 			{
 				found = true;
 				to_update = p;

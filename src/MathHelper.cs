@@ -18,9 +18,9 @@ public class MathHelper : MonoBehaviour {
     }
 
     /// <summary>
-    /// Arguments are passed by value, so the clamped result is not visible to the caller.
+    /// The value is passed by reference and clamped in place.
     /// </summary>
-    public static void clamp_int(int value_to_clamp, int min_clamp, int max_clamp) {
+    public static void clamp_int(ref int value_to_clamp, int min_clamp, int max_clamp) {
         if (value_to_clamp > max_clamp)
             value_to_clamp = max_clamp;
         if (value_to_clamp < min_clamp)
@@ -99,11 +99,10 @@ public class MathHelper : MonoBehaviour {
 
     public static bool aabb_intersection(Rect A, Rect B)
     {
-        // Halves are truncated to ints, so odd widths lose half a pixel in the centre test.
-        int half_A_X = (int)(A.width/2);
-        int half_B_X = (int)(B.width/2);
-        int half_A_Y = (int)(A.height/2);
-        int half_B_Y = (int)(B.height/2);
+        float half_A_X = A.width/2;
+        float half_B_X = B.width/2;
+        float half_A_Y = A.height/2;
+        float half_B_Y = B.height/2;
         // Compares centre distance to the half extents sum; touching edges do not count as
         // intersecting.
         bool intersection = Mathf.Abs(A.x - B.x + half_A_X - half_B_X ) < half_A_X + half_B_X ;

@@ -271,12 +271,10 @@ public class RacerSelectionUI : ScriptableObject {
 				
 				m_is_warning_about_horse_trade = false;
 				
-				// Coins are taken before the slot is checked, so the cost is already paid when the
-				// error branch for a missing slot runs.
-				the_player.decrement_coin(m_selected_template.m_buy_cost);
-					
 				Racer replace_me = garage.selected_racer();
 				if (replace_me) {			
+					// Coins are taken only once there is a slot to put the horse in.
+					the_player.decrement_coin(m_selected_template.m_buy_cost);
 					string old_name = replace_me.racer_name();
 					string new_name = m_selected_template.m_display_name;
 					
@@ -396,7 +394,7 @@ public class RacerSelectionUI : ScriptableObject {
 	
 	virtual public void return_buttons_to_normal() {
 		if (m_selection_context_buttons[1]) {
-			m_selection_context_buttons[1].change_is_locked(false);
+			m_selection_context_buttons[1].change_slide_hide(false);
 			m_selection_context_buttons[1].change_is_locked(false);
 		}
 		

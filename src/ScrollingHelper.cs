@@ -38,10 +38,10 @@ public class ScrollingHelper : ScriptableObject {
 	
 	public void change_minmax_positions(Rect new_view_rect, Rect new_virtual_rect){
 		m_min_position = new Vector2(new_virtual_rect.x, new_virtual_rect.y);
-		// The far bound is the virtual size minus the view size, so with a virtual height of 1000
+		// The far bound is the virtual end minus the view size, so with a virtual height of 1000
 		// and a view of 400 the view can move 600.
-		m_max_position = new Vector2(	new_virtual_rect.width - new_view_rect.width,
-		                              	new_virtual_rect.height - new_view_rect.height );
+		m_max_position = new Vector2(	new_virtual_rect.x + new_virtual_rect.width - new_view_rect.width,
+		                              	new_virtual_rect.y + new_virtual_rect.height - new_view_rect.height );
 		// When the content is smaller than the view, both bounds collapse to the minimum and
 		// nothing scrolls.
 		if( m_max_position.x < m_min_position.x ){ m_max_position.x = m_min_position.x; }
@@ -93,9 +93,9 @@ public class ScrollingHelper : ScriptableObject {
 	public bool has_scrolled(){ return !(m_total_distanced_scrolled.x < m_has_scrolled_threshold && m_total_distanced_scrolled.y < m_has_scrolled_threshold); }
 	
 	/// <summary>
-	/// Only positive speed is tested, so scrolling with a negative speed reports false.
+	/// True while the view still moves either way on either axis.
 	/// </summary>
-	public bool is_scrolling(){ return m_scroll_speed.x > 0.01f || m_scroll_speed.y > 0.01f ; }
+	public bool is_scrolling(){ return Mathf.Abs(m_scroll_speed.x) > 0.01f || Mathf.Abs(m_scroll_speed.y) > 0.01f ; }
 	
 	
 	void clamp_scroll_position(){
