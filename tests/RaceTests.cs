@@ -12,6 +12,8 @@ public class RaceTests
 	static Play race_started()
 	{
 		Play play = Play.past_tutorial();
+		// The same draws each run: a bonus hole is up at GO, on a hole of chance.
+		UnityEngine.Random.seed = 1;
 		Assert.Contains("\"(20/20)\"", play.screen);
 		play.run("wait 1", "click 25 135", "click 160 240", "wait 3.2");
 		Assert.Contains("GoMessage", play.screen);
