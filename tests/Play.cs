@@ -67,11 +67,18 @@ public class Play : IDisposable
 	public string press(string art)
 	{
 		run("wait 0.5");
+		float[] r = rect(art);
+		return run(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", r[0] + r[2] / 2, r[1] + r[3] / 2));
+	}
+
+	/// <summary>x, y, width and height of the first button or label drawn with that art or text (a regex).</summary>
+	public float[] rect(string art)
+	{
 		Match m = Regex.Match(screen, @"(?:button|label) \[(-?[\d.]+),(-?[\d.]+) ([\d.]+)x([\d.]+)\] " + art);
 		Assert.True(m.Success, art + " is not on the screen:\n" + screen);
 		float[] r = new float[4];
 		for (int i = 0; i < 4; i++) r[i] = float.Parse(m.Groups[i + 1].Value, CultureInfo.InvariantCulture);
-		return run(string.Format(CultureInfo.InvariantCulture, "click {0} {1}", r[0] + r[2] / 2, r[1] + r[3] / 2));
+		return r;
 	}
 
 	/// <summary>Waits for the AI horses to finish the race (the player rolls no more).</summary>

@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -15,11 +14,10 @@ public class TutorialTests
 	}
 
 	/// <summary>The middle, across, of what is drawn first with that art or text.</summary>
-	static float centre_x(string screen, string art)
+	static float centre_x(Play play, string art)
 	{
-		Match m = Regex.Match(screen, @"\[(-?[\d.]+),-?[\d.]+ ([\d.]+)x[\d.]+\] " + Regex.Escape(art));
-		Assert.True(m.Success, art + " is not on the screen:\n" + screen);
-		return float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture) + float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture) / 2;
+		float[] r = play.rect(Regex.Escape(art));
+		return r[0] + r[2] / 2;
 	}
 
 	static void start_race(Play play, string pop_up)
@@ -35,7 +33,7 @@ public class TutorialTests
 		play.run("click 80 250", "click 160 440");
 		play.press("m_race_button");
 		// The tap to continue sits centred under the pop-up's text.
-		Assert.InRange(centre_x(play.screen, "m_tap_to_continue_texture") - centre_x(play.screen, "\"" + text.m_stage_first_race_intro), -2, 2);
+		Assert.InRange(centre_x(play, "m_tap_to_continue_texture") - centre_x(play, "\"" + text.m_stage_first_race_intro), -2, 2);
 		lesson(play, text.m_stage_first_race_intro);
 		play.run("wait 20");
 		lesson(play, text.m_stage_first_race_key);
