@@ -97,7 +97,7 @@ public class Host
 		text.AppendLine("-- t=" + Time.time.ToString("0.0", CultureInfo.InvariantCulture) + (quit ? " (quit)" : ""));
 		foreach (DrawnItem item in GUI.drawn) text.AppendLine(item.ToString());
 		GameObject main_logic = GameObject.Find(Scenes.MAIN_LOGIC);
-		if (main_logic && main_logic.GetComponent<b>().current_menu() == (int)GAME_MENU.RACE_MENU) text.AppendLine(Scenes.world_view());
+		if (main_logic && main_logic.GetComponent<MainLogic>().current_menu() == (int)GAME_MENU.RACE_MENU) text.AppendLine(Scenes.world_view());
 		return text.ToString();
 	}
 

@@ -66,7 +66,7 @@ public static class Scenes
 		build_race();
 
 		GameObject main_logic = new GameObject(MAIN_LOGIC);
-		main_logic.AddComponent<b>().m_game_skin = skin();
+		main_logic.AddComponent<MainLogic>().m_game_skin = skin();
 	}
 
 	/// <summary>The race field: camera, ball, holes, horses and the objects GameplayRace reads.</summary>

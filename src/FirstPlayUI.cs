@@ -117,7 +117,7 @@ public class FirstPlayUI : ScriptableObject
 	// -------------------------------------
 	// On_UI
 	// -------------------------------------		
-	public virtual void on_first_play_ui(b main_logic, Garage garage, Player the_player, Game game_logic,  
+	public virtual void on_first_play_ui(MainLogic main_logic, Garage garage, Player the_player, Game game_logic,  
 		LeagueMgr league_mgr, GarageUI garage_ui, TutorialMgr tutorial_mgr, PopUpUI pop_up)
 	{
 		UIHelperFunctions.draw_background(m_assets.m_background_texture);

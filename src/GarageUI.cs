@@ -340,7 +340,7 @@ public class GarageUI : ScriptableObject
     // -------------------------------------
     // On_UI
     // -------------------------------------		
-    public virtual void on_garage_ui(Garage garage, Player the_player, Game game_logic, b main_logic, LeagueMgr league_mgr,
+    public virtual void on_garage_ui(Garage garage, Player the_player, Game game_logic, MainLogic main_logic, LeagueMgr league_mgr,
 										TutorialMgr tutorial_mgr, PopUpUI pop_up, RacerSelectionUI horse_selection_ui, Array racer_templates)
     {
 		// The tutorial runs first; if it handles the frame, lock-state updates are skipped but

@@ -94,7 +94,7 @@ public class LeagueUI : ScriptableObject {
 	/// Draws the standings, then the done button. Participants are stored lowest-ranked first, so
 	/// the last index is the leader.
 	/// </summary>
-	public virtual void on_league_ui(LeagueMgr league_mgr,b main_logic,Game game_logic,TutorialMgr tutorial_mgr) {
+	public virtual void on_league_ui(LeagueMgr league_mgr,MainLogic main_logic,Game game_logic,TutorialMgr tutorial_mgr) {
 		
 		UIHelperFunctions.draw_background(m_assets.m_background_texture);
 		TUTORIAL_LEAGUE_RESULT tutorial_result = tutorial_mgr.handle_on_league_ui();

@@ -19,7 +19,7 @@ public class LeagueVictoryUI : ScriptableObject {
 		m_garage = garage;
 	}
 	
-	public virtual void on_league_victory_ui(b main_logic,Game game_logic) {
+	public virtual void on_league_victory_ui(MainLogic main_logic,Game game_logic) {
 		UIHelperFunctions.draw_background(m_assets.m_background_texture);
 		LeagueTemplate league_template = m_league_mgr.current_league_template();
 

@@ -184,7 +184,7 @@ public class MainUI : ScriptableObject {
 	/// <summary>
 	/// Runs every frame, and the menu and tutorial state are reapplied on each call.
 	/// </summary>
-	public virtual void update_main_ui(Game game_logic,b main_logic,LeagueMgr league_mgr,Garage garage,TutorialMgr tutorial_mgr) {
+	public virtual void update_main_ui(Game game_logic,MainLogic main_logic,LeagueMgr league_mgr,Garage garage,TutorialMgr tutorial_mgr) {
 
 		for(int i = 0; i < this.m_menu_buttons.Length; i++) {
 			this.m_menu_buttons[i].update_context_button();
@@ -303,7 +303,7 @@ public class MainUI : ScriptableObject {
 		}		
 	}
 
-	public virtual void on_main_ui(Game game_logic,b main_logic,TutorialMgr tutorial_mgr) {		
+	public virtual void on_main_ui(Game game_logic,MainLogic main_logic,TutorialMgr tutorial_mgr) {		
 		GUIStyle style = null;
 		GUIContent content = null;
 		// 999 means "nothing pressed" and is still handed to the tutorial, cast to GAME_MENU.

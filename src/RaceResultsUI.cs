@@ -31,7 +31,7 @@ public class RaceResultsUI : ScriptableObject
 
     }
 
-    public virtual void  on_race_results_ui(Game game_logic, b main_logic, GameplayRace gameplay_race,
+    public virtual void  on_race_results_ui(Game game_logic, MainLogic main_logic, GameplayRace gameplay_race,
         Garage garage, LeagueMgr league_mgr, Player the_player, TutorialMgr tutorial_mgr, PopUpUI pop_up)
     {
         if(!league_mgr) { Debug.LogError("League Mgr is invalid"); return; }

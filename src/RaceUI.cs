@@ -44,7 +44,7 @@ public class RaceUI : ScriptableObject {
 		m_start_race_button.update_base_button();
 	}
 	
-	virtual public void on_race_ui(Game game_logic, b main_logic, GameplayRace gameplay_race, Garage garage, LeagueMgr league_mgr, Player the_player, TutorialMgr tutorial_mgr, PopUpUI pop_up) {
+	virtual public void on_race_ui(Game game_logic, MainLogic main_logic, GameplayRace gameplay_race, Garage garage, LeagueMgr league_mgr, Player the_player, TutorialMgr tutorial_mgr, PopUpUI pop_up) {
 		if (tutorial_mgr.handle_on_race_ui(main_logic, game_logic)) return;
 		// The button is only drawn and clicked while no race is running and no result screen is
 		// shown, so it cannot start a second race over the first one.

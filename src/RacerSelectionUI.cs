@@ -238,7 +238,7 @@ public class RacerSelectionUI : ScriptableObject {
 		}
 	}
 	
-	virtual public void on_racer_selection_ui(Garage garage, Player the_player, Game game_logic, b main_logic, LeagueMgr league_mgr, GarageUI garage_ui, TutorialMgr tutorial_mgr) {
+	virtual public void on_racer_selection_ui(Garage garage, Player the_player, Game game_logic, MainLogic main_logic, LeagueMgr league_mgr, GarageUI garage_ui, TutorialMgr tutorial_mgr) {
 		UIHelperFunctions.draw_background(m_assets.m_background_texture);
 		
 		// When the tutorial drives this screen it owns the button states, and the normal lock and

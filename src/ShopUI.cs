@@ -32,7 +32,7 @@ public class ShopUI : ScriptableObject {
 		m_shop_state 	= new_state;
 	}
 	
-	virtual public void on_shop_ui(b main_logic, Player the_player, TutorialMgr tutorial_mgr) {
+	virtual public void on_shop_ui(MainLogic main_logic, Player the_player, TutorialMgr tutorial_mgr) {
 		TUTORIAL_SHOP_UI tutorial_shop_ui = tutorial_mgr.handle_shop_ui();
 		bool billing_supported = main_logic.is_billing_supported();
 		
@@ -141,7 +141,7 @@ public class ShopUI : ScriptableObject {
 		}
 	}
 	
-	virtual public void on_normal_shop_ui(Rect label_rect, b main_logic, TutorialMgr tutorial_mgr) {
+	virtual public void on_normal_shop_ui(Rect label_rect, MainLogic main_logic, TutorialMgr tutorial_mgr) {
 		TUTORIAL_SHOP_UI tutorial_shop_ui = tutorial_mgr.handle_shop_ui();
 		
 		GUIStyle generic_label = UIHelperFunctions.setup_mutable_label_style(m_assets.m_description_label_bg, Color.black);
@@ -157,7 +157,7 @@ public class ShopUI : ScriptableObject {
 		}
 	}
 	
-	virtual public void on_purchase_shop_wait(Rect label_rect, b main_logic) {
+	virtual public void on_purchase_shop_wait(Rect label_rect, MainLogic main_logic) {
 		GUIStyle generic_label = UIHelperFunctions.setup_mutable_label_style(m_assets.m_description_label_bg, Color.black);
 		GUI.Label(label_rect, m_status_string, generic_label);
 	
@@ -169,7 +169,7 @@ public class ShopUI : ScriptableObject {
 		}
 	}
 	
-	virtual public void on_purchase_shop_success(Rect label_rect, Player the_player, b main_logic) {
+	virtual public void on_purchase_shop_success(Rect label_rect, Player the_player, MainLogic main_logic) {
 		GUIStyle generic_label = UIHelperFunctions.setup_mutable_label_style(m_assets.m_description_label_bg, Color.black);
 		// Amount and type come from the Player's record of its last in-app purchase, not from the
 		// button that was pressed.
@@ -181,7 +181,7 @@ public class ShopUI : ScriptableObject {
 		}
 	}
 	
-	virtual public void on_purchase_shop_fail(Rect label_rect, b main_logic) {
+	virtual public void on_purchase_shop_fail(Rect label_rect, MainLogic main_logic) {
 		GUIStyle generic_label = UIHelperFunctions.setup_mutable_label_style(m_assets.m_description_label_bg, Color.black);
 		GUI.Label(label_rect, m_status_string, generic_label);
 		

@@ -55,7 +55,7 @@ public class StatsUI : ScriptableObject
 	/// Must run inside OnGUI, since it calls GUI.Label and reads Input.GetKeyUp, which holds true
 	/// only in the frame the key comes up.
 	/// </summary>
-	public virtual void on_stats_ui(Game game_logic, b main_logic, LeagueMgr league_mgr)
+	public virtual void on_stats_ui(Game game_logic, MainLogic main_logic, LeagueMgr league_mgr)
 	{
 		if (!game_logic)
 		{

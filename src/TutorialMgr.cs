@@ -334,7 +334,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
         return false;
     }
 
-    public virtual bool handle_on_race_ui(b main_logic, Game game_logic)
+    public virtual bool handle_on_race_ui(MainLogic main_logic, Game game_logic)
     {
         if (tutorials_disabled())
             return false;
@@ -352,7 +352,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     }
 
     public virtual TUTORIAL_RACE_RESULT handle_on_race_results_ui(
-    b main_logic,
+    MainLogic main_logic,
     Game game_logic,
     Player the_player)
     {
@@ -390,7 +390,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
         this.change_current_tutor_play_state(TUTOR_PLAY_STATES.TUTOR_PLAY);
     }
 
-    public virtual bool handle_on_welcome_ui(b main_logic, Game game_logic)
+    public virtual bool handle_on_welcome_ui(MainLogic main_logic, Game game_logic)
     {
         if (tutorials_disabled())
             return false;
@@ -400,7 +400,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     }
 
     public virtual bool handle_on_garage_ui(
-    b main_logic,
+    MainLogic main_logic,
     Game game_logic,
     Garage garage,
     Player the_player,
@@ -611,7 +611,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
 
     public virtual bool handle_on_racer_selection_ui(
     Garage garage,
-    b main_logic,
+    MainLogic main_logic,
     Game game_logic,
     Player the_player,
     ContextButton[] context_buttons,

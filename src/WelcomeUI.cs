@@ -39,7 +39,7 @@ public class WelcomeUI : ScriptableObject {
     // when you logon to Horse Frenzy.
     // It tells you the training you did
     // when you were offline.
-    public void on_welcome_ui(b           main_logic,
+    public void on_welcome_ui(MainLogic   main_logic,
                               Game        game_logic, 
                               Player      the_player,
                               GameplayRace gameplay_race,

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [System.Serializable]
-public class b : MonoBehaviour
+public class MainLogic : MonoBehaviour
 {
         private bool can_make_payments;
         
@@ -105,7 +105,7 @@ public class b : MonoBehaviour
         public virtual void Awake()
         {
                 
-                b self = this;
+                MainLogic self = this;
                 m_main_object = gameObject;
                 m_game = (ScriptableObject.CreateInstance("Game") as Game);
                 m_player = (ScriptableObject.CreateInstance("Player") as Player);
@@ -182,7 +182,7 @@ public class b : MonoBehaviour
         public virtual void Update()
         {
                 
-                b self = this;
+                MainLogic self = this;
                 if((Application.platform == RuntimePlatform.Android))
                 {
                         if((Input.GetKeyDown(KeyCode.Menu) || Input.GetKeyDown(KeyCode.Escape)))
@@ -240,7 +240,7 @@ public class b : MonoBehaviour
         public virtual void OnApplicationPause(bool pause)
         {
                 
-                b self = this;
+                MainLogic self = this;
                 if((Time.time > 0))
                 {
                         if(pause)
@@ -409,7 +409,7 @@ public class b : MonoBehaviour
         public virtual void OnApplicationQuit()
         {
                 
-                b self = this;
+                MainLogic self = this;
                 if(m_game)
                 {
                         if(m_game.is_racing())
