@@ -70,10 +70,8 @@ public class LeagueUI : ScriptableObject {
 	/// m_min_x while a league is selected and right back to m_max_x otherwise.
 	/// </summary>
 	public virtual void update_league_ui() {
-		bool selected = true;
-
 		m_scrolling_helper.update_scrolling_helper();
-		if(m_has_league_selected == selected) {
+		if(m_has_league_selected) {
 			m_context_buttons_clickable = true;
 			// Context buttons become clickable as soon as a league is selected, but they are only
 			// turned off again while the panel is actually sliding out.
@@ -212,8 +210,7 @@ public class LeagueUI : ScriptableObject {
 				main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU);
 			}
 			else {
-				AudioSource victory_sound = m_assets.m_victory_sound;
-				victory_sound.Play();
+				m_assets.m_victory_sound.Play();
 				game_logic.change_league_victory_screen_up(true);
 			}
 		}

@@ -104,8 +104,6 @@ public class MainLogic : MonoBehaviour
         
         public virtual void Awake()
         {
-                
-                MainLogic self = this;
                 m_main_object = gameObject;
                 m_game = (ScriptableObject.CreateInstance("Game") as Game);
                 m_player = (ScriptableObject.CreateInstance("Player") as Player);
@@ -127,8 +125,8 @@ public class MainLogic : MonoBehaviour
                 m_welcome_ui = (ScriptableObject.CreateInstance("WelcomeUI") as WelcomeUI);
                 m_quit_ui = (ScriptableObject.CreateInstance("QuitUI") as QuitUI);
                 UIHelperFunctions.setup_game_skin(m_game_skin);
-                self.load_racer_templates();
-                self.load_level_template();
+                load_racer_templates();
+                load_level_template();
                 GameObject string_table_object = GameObject.Find("StringTable");
                 if (string_table_object)
                 {
@@ -168,8 +166,8 @@ public class MainLogic : MonoBehaviour
                 m_league_victory_ui.init((ui_assets_object.GetComponent(typeof(LeagueVictoryUIAssets)) as LeagueVictoryUIAssets), m_league_mgr, m_player, m_garage);
                 m_welcome_ui.init((ui_assets_object.GetComponent(typeof(WelcomeUIAssets)) as WelcomeUIAssets), m_garage, m_league_mgr);
                 m_quit_ui.init((ui_assets_object.GetComponent(typeof(QuitUIAssets)) as QuitUIAssets));
-                self.init_game_machine(m_player, m_garage, m_league_mgr);
-                self.init_gameplay_message_mgr();
+                init_game_machine(m_player, m_garage, m_league_mgr);
+                init_gameplay_message_mgr();
                 m_game.process_logon_update(m_garage, m_player);
                 m_game.change_welcome_screen_up(m_game.is_first_race_over());
                 UIHelperFunctions.turn_of_auto_orientation();
@@ -181,8 +179,6 @@ public class MainLogic : MonoBehaviour
         
         public virtual void Update()
         {
-                
-                MainLogic self = this;
                 if((Application.platform == RuntimePlatform.Android))
                 {
                         if((Input.GetKeyDown(KeyCode.Menu) || Input.GetKeyDown(KeyCode.Escape)))
@@ -209,7 +205,7 @@ public class MainLogic : MonoBehaviour
                                 m_game.end_race(m_game, m_league_mgr, m_garage.selected_racer(), m_player, m_gameplay_race.player_finish_position(), m_game.league_results(), m_garage, m_tutorial_mgr);
                                 m_race_ui.play_victory_sound();
                                 m_game.change_race_result_screen_up(true);
-                                self.save_all_instance_data();
+                                save_all_instance_data();
                         }
                 }
                 else
@@ -239,13 +235,11 @@ public class MainLogic : MonoBehaviour
         
         public virtual void OnApplicationPause(bool pause)
         {
-                
-                MainLogic self = this;
                 if((Time.time > 0))
                 {
                         if(pause)
                         {
-                                self.save_all_instance_data();
+                                save_all_instance_data();
                         }
                         else
                         {
@@ -408,8 +402,6 @@ public class MainLogic : MonoBehaviour
         
         public virtual void OnApplicationQuit()
         {
-                
-                MainLogic self = this;
                 if(m_game)
                 {
                         if(m_game.is_racing())
@@ -421,7 +413,7 @@ public class MainLogic : MonoBehaviour
                                 }
                         }
                 }
-                self.save_all_instance_data();
+                save_all_instance_data();
         }
         
         public virtual int current_menu()
@@ -595,8 +587,7 @@ public class MainLogic : MonoBehaviour
                 m_game.save_instance_data();
                 m_player.save_instance_data();
                 m_garage.save_instance_data();
-                LeagueInstance league_instance = m_league_mgr.league_instance();
-                league_instance.save_instance_data();
+                m_league_mgr.league_instance().save_instance_data();
                 m_tutorial_mgr.save_instance_data();
                 BaseHelperFunctions.log_off_time();
         }

@@ -479,8 +479,7 @@ public class Player : ScriptableObject
 	/// </summary>
 	private int level_cap()
 	{
-		float[] xp_to_next = m_level_template.m_xp_to_next;
-		return xp_to_next.Length;
+		return m_level_template.m_xp_to_next.Length;
 	}
 
 	public virtual bool give_in_app_purchase(string product_id_string)

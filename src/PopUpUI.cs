@@ -179,8 +179,7 @@ public class PopUpUI : ScriptableObject
 
             if(m_done_button.on_base_button_ui(new GUIContent(""), tap_to_continue_style))
             {
-                AudioSource done_button_sound = m_assets.m_done_button_sound;
-                done_button_sound.Play();
+                m_assets.m_done_button_sound.Play();
                 ret_value = true;
             }
 

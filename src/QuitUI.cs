@@ -51,7 +51,6 @@ public class QuitUI : ScriptableObject
         UIHelperFunctions.draw_background(m_assets.m_background_texture);
 
         int x = BaseHelperFunctions.compute_size_x(10);
-        int y = x;
         // The box starts below the ad area with a margin, and spans the screen width less a margin
         // on each side.
         int size_y = (int)(BaseHelperFunctions.ad_size() + x);

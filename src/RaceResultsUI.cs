@@ -46,7 +46,6 @@ public class RaceResultsUI : ScriptableObject
 
         // LOCATIONS
         int x = BaseHelperFunctions.compute_size_either(10);
-        int y = x;
         // The box starts below the main display area start, with a margin.
         int size_y = (int)(MainUI.display_area_start_y() + x);
         int size_x = Screen.width - 2 * x;

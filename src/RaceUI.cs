@@ -68,8 +68,7 @@ public class RaceUI : ScriptableObject {
 						return;
 					}
 					
-					AudioSource race_sound = m_assets.m_race_button_sound;
-					race_sound.Play();
+					m_assets.m_race_button_sound.Play();
 					tutorial_mgr.handle_start_race(game_logic, the_player, garage);
 					gameplay_race.start_race(league_mgr, tutorial_mgr.tutorials_disabled());
 				}
@@ -84,8 +83,7 @@ public class RaceUI : ScriptableObject {
 	/// m_cheer_sound must be assigned in the assets, or this throws.
 	/// </summary>
 	virtual public void play_victory_sound() {
-		AudioSource cheer_sound = m_assets.m_cheer_sound;
-		cheer_sound.Play();
+		m_assets.m_cheer_sound.Play();
 	}
 	
 	virtual public void Main() {

@@ -311,8 +311,7 @@ public class Racer : ScriptableObject
 	virtual public float ability_value ( RACER_ABILITIES ability_type )  {
 		float base_value = m_ability_base_value[(int)ability_type];
 		// Every ability scales linearly with the shared current level.
-		float value = base_value * m_ability_current_level;
-		return value;
+		return base_value * m_ability_current_level;
 	}
 	
 	//abilities

@@ -266,8 +266,7 @@ public class RacerSelectionUI : ScriptableObject {
 		if (m_is_warning_about_horse_trade == true) {
 			generic_label = UIHelperFunctions.setup_mutable_label_style(null);
 			if (GUI.Button(new Rect(m_warning_yes_x, m_warning_yes_no_y, m_warning_yes_no_size_x, m_warning_yes_no_size_y), new GUIContent(string.Empty), generic_label)) {
-				AudioSource buy_sound = m_assets.m_buy_sound;
-				buy_sound.Play();
+				m_assets.m_buy_sound.Play();
 				
 				m_is_warning_about_horse_trade = false;
 				
@@ -354,8 +353,7 @@ public class RacerSelectionUI : ScriptableObject {
 		
 		generic_label = UIHelperFunctions.setup_mutable_button_style(m_assets.m_horse_back_context_texture);
 		if (m_selection_context_buttons[1].on_context_button_ui(new GUIContent(string.Empty), generic_label)) {
-			AudioSource done_button_sound = m_assets.m_done_button_sound;
-			done_button_sound.Play();
+			m_assets.m_done_button_sound.Play();
 			
 			main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU);
 		}

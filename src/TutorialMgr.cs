@@ -169,7 +169,6 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     /// </summary>
     public virtual void init(PopUpUI pop_up, MainUI main_ui)
     {
-        TutorialMgr self_ = this;
         if (!(bool) ((UnityEngine.Object) main_ui))
         {
             UnityEngine.Debug.LogError((object) "invalid main passed into tutorial mgr init");
@@ -178,7 +177,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
         {
             pop_up.change_skin("tutorial_popup_style");
             m_main_ui = main_ui;
-            self_.setup_stages();
+            this.setup_stages();
         }
     }
 
@@ -270,8 +269,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
 
     public virtual void handle_end_race(Game game_logic, Player the_player, Garage garage)
     {
-        TutorialMgr self_ = this;
-        self_.ensure_level_up(game_logic, the_player, garage);
+        this.ensure_level_up(game_logic, the_player, garage);
     }
 
     public virtual void handle_start_race(Game game_logic, Player the_player, Garage garage)
@@ -680,10 +678,9 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     /// </summary>
     public virtual void change_tutorial_stage(TUTOR_STAGES new_stage)
     {
-        TutorialMgr self_ = this;
         if (new_stage < this.m_tutorial_current_stage)
             return;
-        self_.change_tutorial_stage_internal(new_stage);
+        this.change_tutorial_stage_internal(new_stage);
         this.change_current_tutor_play_state(TUTOR_PLAY_STATES.TUTOR_PLAY);
     }
 
@@ -718,14 +715,12 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     public virtual void handle_selection_disable_all_context_buttons(
     ContextButton[] selection_context_buttons)
     {
-        TutorialMgr self_ = this;
-        self_.handle_selection_context_helper(selection_context_buttons, true, true);
+        this.handle_selection_context_helper(selection_context_buttons, true, true);
     }
 
     public virtual void handle_selection_buy_button(ContextButton[] selection_context_buttons)
     {
-        TutorialMgr self_ = this;
-        self_.handle_selection_context_helper(selection_context_buttons, false, true);
+        this.handle_selection_context_helper(selection_context_buttons, false, true);
     }
 
     public virtual void handle_garage_first_time_buttons(
@@ -743,11 +738,10 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     ContextButton golden_apple_button,
     ContextButton golden_horseshoe_button)
     {
-        TutorialMgr tutorialMgr = this;
-        tutorialMgr.handle_garage_context_helper(garage_context_buttons, false, true, true);
-        tutorialMgr.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, true, true);
-        tutorialMgr.handle_racer_buttons_helper(racer_buttons, 0);
-        tutorialMgr.handle_main_ui_buttons_helper(true);
+        this.handle_garage_context_helper(garage_context_buttons, false, true, true);
+        this.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, true, true);
+        this.handle_racer_buttons_helper(racer_buttons, 0);
+        this.handle_main_ui_buttons_helper(true);
     }
 
     public virtual void handle_garage_race_again_buttons(
@@ -756,12 +750,11 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     ContextButton golden_apple_button,
     ContextButton golden_horseshoe_button)
     {
-        TutorialMgr tutorialMgr = this;
-        tutorialMgr.handle_garage_context_helper(garage_context_buttons, true, true, true);
-        tutorialMgr.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, true, true);
-        tutorialMgr.handle_racer_buttons_helper(racer_buttons, 0);
-        tutorialMgr.handle_main_ui_buttons_helper(true);
-        tutorialMgr.disable_main_ui_button_helper(GAME_MENU.RACE_MENU, false);
+        this.handle_garage_context_helper(garage_context_buttons, true, true, true);
+        this.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, true, true);
+        this.handle_racer_buttons_helper(racer_buttons, 0);
+        this.handle_main_ui_buttons_helper(true);
+        this.disable_main_ui_button_helper(GAME_MENU.RACE_MENU, false);
         // The race button is shown alone among the main buttons, marked new and pulsing, so it is
         // the only way forward.
         this.m_main_ui.change_is_new_main_ui_button(GAME_MENU.RACE_MENU, true);
@@ -774,11 +767,10 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     ContextButton golden_apple_button,
     ContextButton golden_horseshoe_button)
     {
-        TutorialMgr tutorialMgr = this;
-        tutorialMgr.handle_garage_context_helper(garage_context_buttons, true, true, true);
-        tutorialMgr.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, false, true);
-        tutorialMgr.handle_racer_buttons_helper(racer_buttons, 0);
-        tutorialMgr.handle_main_ui_buttons_helper(true);
+        this.handle_garage_context_helper(garage_context_buttons, true, true, true);
+        this.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, false, true);
+        this.handle_racer_buttons_helper(racer_buttons, 0);
+        this.handle_main_ui_buttons_helper(true);
     }
 
     public virtual void handle_garage_golden_horseshoe_buttons(
@@ -787,11 +779,10 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     ContextButton golden_apple_button,
     ContextButton golden_horseshoe_button)
     {
-        TutorialMgr tutorialMgr = this;
-        tutorialMgr.handle_garage_context_helper(garage_context_buttons, true, true, true);
-        tutorialMgr.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, true, true);
-        tutorialMgr.handle_racer_buttons_helper(racer_buttons, 0);
-        tutorialMgr.handle_main_ui_buttons_helper(true);
+        this.handle_garage_context_helper(garage_context_buttons, true, true, true);
+        this.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, true, true);
+        this.handle_racer_buttons_helper(racer_buttons, 0);
+        this.handle_main_ui_buttons_helper(true);
     }
 
     public virtual void handle_in_app_purchase_explain_buttons(
@@ -809,16 +800,15 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     ContextButton golden_apple_button,
     ContextButton golden_horseshoe_button)
     {
-        TutorialMgr tutorialMgr = this;
-        tutorialMgr.handle_garage_context_helper(garage_context_buttons, true, true, true);
-        tutorialMgr.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, true, false);
+        this.handle_garage_context_helper(garage_context_buttons, true, true, true);
+        this.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, true, false);
         // The apple was hidden or locked by the helper above. It is re-enabled here without
         // pulsing, so only the horseshoe is highlighted but both stay usable.
         BaseButton baseButton = (golden_apple_button.base_button());
         baseButton.change_pulsate(false);
         baseButton.change_enabled(true);
-        tutorialMgr.handle_racer_buttons_helper(racer_buttons, 0);
-        tutorialMgr.handle_main_ui_buttons_helper(true);
+        this.handle_racer_buttons_helper(racer_buttons, 0);
+        this.handle_main_ui_buttons_helper(true);
     }
 
     public virtual void handle_corral_unlocked_buttons(
@@ -827,11 +817,10 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     ContextButton golden_apple_button,
     ContextButton golden_horseshoe_button)
     {
-        TutorialMgr tutorialMgr = this;
-        tutorialMgr.handle_garage_context_helper(garage_context_buttons, true, true, true);
-        tutorialMgr.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, true, true);
-        tutorialMgr.handle_racer_buttons_helper(racer_buttons, 1);
-        tutorialMgr.handle_main_ui_buttons_helper(true);
+        this.handle_garage_context_helper(garage_context_buttons, true, true, true);
+        this.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, true, true);
+        this.handle_racer_buttons_helper(racer_buttons, 1);
+        this.handle_main_ui_buttons_helper(true);
     }
 
     public virtual void handle_garage_disable_all_buttons(
@@ -840,11 +829,10 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     ContextButton golden_apple_button,
     ContextButton golden_horseshoe_button)
     {
-        TutorialMgr tutorialMgr = this;
-        tutorialMgr.handle_garage_context_helper(garage_context_buttons, true, true, true);
-        tutorialMgr.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, true, true);
-        tutorialMgr.handle_racer_buttons_helper(racer_buttons, -1);
-        tutorialMgr.handle_main_ui_buttons_helper(true);
+        this.handle_garage_context_helper(garage_context_buttons, true, true, true);
+        this.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, true, true);
+        this.handle_racer_buttons_helper(racer_buttons, -1);
+        this.handle_main_ui_buttons_helper(true);
     }
 
     public virtual void handle_train_buttons(
@@ -853,11 +841,10 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     ContextButton golden_apple_button,
     ContextButton golden_horseshoe_button)
     {
-        TutorialMgr self_ = this;
-        self_.handle_garage_context_helper(garage_context_buttons, true, false, true);
-        self_.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, true, true);
-        self_.handle_racer_buttons_helper(racer_buttons, 1);
-        self_.handle_main_ui_buttons_helper(true);
+        this.handle_garage_context_helper(garage_context_buttons, true, false, true);
+        this.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, true, true);
+        this.handle_racer_buttons_helper(racer_buttons, 1);
+        this.handle_main_ui_buttons_helper(true);
     }
 
     public virtual void handle_trade_buttons(
@@ -866,11 +853,10 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     ContextButton golden_apple_button,
     ContextButton golden_horseshoe_button)
     {
-        TutorialMgr self_ = this;
-        self_.handle_garage_context_helper(garage_context_buttons, true, true, false);
-        self_.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, true, true);
-        self_.handle_racer_buttons_helper(racer_buttons, 1);
-        self_.handle_main_ui_buttons_helper(true);
+        this.handle_garage_context_helper(garage_context_buttons, true, true, false);
+        this.handle_golden_buttons_helper(golden_apple_button, golden_horseshoe_button, true, true);
+        this.handle_racer_buttons_helper(racer_buttons, 1);
+        this.handle_main_ui_buttons_helper(true);
     }
 
     private void return_context_button_to_normal(ContextButton context_button)
@@ -910,12 +896,11 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     ContextButton golden_apple_button,
     ContextButton golden_horseshoe_button)
     {
-        TutorialMgr tutorialMgr = this;
-        tutorialMgr.return_context_button_to_normal(garage_context_buttons[0]);
-        tutorialMgr.return_context_button_to_normal(garage_context_buttons[1]);
-        tutorialMgr.return_context_button_to_normal(garage_context_buttons[2]);
-        tutorialMgr.return_context_button_to_normal(golden_apple_button);
-        tutorialMgr.return_context_button_to_normal(golden_horseshoe_button);
+        this.return_context_button_to_normal(garage_context_buttons[0]);
+        this.return_context_button_to_normal(garage_context_buttons[1]);
+        this.return_context_button_to_normal(garage_context_buttons[2]);
+        this.return_context_button_to_normal(golden_apple_button);
+        this.return_context_button_to_normal(golden_horseshoe_button);
         for (int index = 0; index < racer_buttons.Length; ++index)
         {
             RacerButton racerButton = racer_buttons[index];
@@ -1037,7 +1022,6 @@ public class TutorialMgr : UnityEngine.ScriptableObject
 
     public virtual void tutorial_mgr_on_ui(PopUpUI pop_up, StringTable string_table)
     {
-        TutorialMgr self_ = this;
         if (tutorials_disabled())
             return;
         // Pop-ups are drawn only while the play state is TUTOR_PLAY. Paused stages wait here until
@@ -1298,7 +1282,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
                 pop_up.change_text(string_table.m_stage_feed_train_reminder);
             }
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_CLEAN_UP)
-                self_.change_tutorial_stage_internal(m_tutorial_current_stage + 1);
+                this.change_tutorial_stage_internal(m_tutorial_current_stage + 1);
         }
         bool advance_on_tap = false;
         // The stage enum value is used directly as an index into the per-stage tables.
@@ -1319,7 +1303,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             this.change_current_tutor_play_state(this.m_stage_play_states[(int) this.m_tutorial_current_stage]);
             // The internal setter is used so the play state just chosen is not overwritten by
             // change_tutorial_stage, which always switches to TUTOR_PLAY.
-            self_.change_tutorial_stage_internal(this.m_tutorial_current_stage + 1);
+            this.change_tutorial_stage_internal(this.m_tutorial_current_stage + 1);
         }
     }
 
@@ -1327,7 +1311,6 @@ public class TutorialMgr : UnityEngine.ScriptableObject
 
     public virtual void handle_checkpoints(Game game_logic, Garage garage, Player player)
     {
-        TutorialMgr self_ = this;
         if (tutorials_disabled())
             return;
         if (!(bool) ((UnityEngine.Object) game_logic))
@@ -1349,23 +1332,22 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             // nothing from before the first garage visit is kept. Later spans reset game counters
             // and items so the replayed lessons can be finished again.
             if (this.m_tutorial_current_stage <= (TUTOR_STAGES) this.checkpoint1)
-                self_.change_tutorial_stage_internal((TUTOR_STAGES) this.checkpoint0);
+                this.change_tutorial_stage_internal((TUTOR_STAGES) this.checkpoint0);
             else if (this.m_tutorial_current_stage > (TUTOR_STAGES) this.checkpoint1 && this.m_tutorial_current_stage < (TUTOR_STAGES) this.checkpoint2)
-                self_.handle_checkpoint1(game_logic, garage, player);
+                this.handle_checkpoint1(game_logic, garage, player);
             else if (this.m_tutorial_current_stage >= (TUTOR_STAGES) this.checkpoint2 && this.m_tutorial_current_stage < (TUTOR_STAGES) this.checkpoint3)
-                self_.handle_checkpoint2(game_logic, garage, player);
+                this.handle_checkpoint2(game_logic, garage, player);
             else if (this.m_tutorial_current_stage >= (TUTOR_STAGES) this.checkpoint3 && this.m_tutorial_current_stage < (TUTOR_STAGES) this.checkpoint4)
-                self_.handle_checkpoint3(game_logic, garage, player);
+                this.handle_checkpoint3(game_logic, garage, player);
             else if (this.m_tutorial_current_stage >= (TUTOR_STAGES) this.checkpoint4 && this.m_tutorial_current_stage < (TUTOR_STAGES) this.checkpoint5)
-                self_.handle_checkpoint4(game_logic, garage, player);
+                this.handle_checkpoint4(game_logic, garage, player);
             else if (this.m_tutorial_current_stage >= (TUTOR_STAGES) this.checkpoint5 && !tutorials_disabled())
-                self_.handle_checkpoint5(game_logic, garage, player);
+                this.handle_checkpoint5(game_logic, garage, player);
         }
     }
 
     private void handle_checkpoint1(Game game_logic, Garage garage, Player player)
     {
-        TutorialMgr self_ = this;
         game_logic.change_num_total_races(1);
         game_logic.reset_times_fed();
         Racer racer = garage.racer_slot(0);
@@ -1373,12 +1355,11 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             racer.reset_feed_cooldown();
         player.reset_xp();
         player.reset_level();
-        self_.change_tutorial_stage_internal((TUTOR_STAGES) this.checkpoint1);
+        this.change_tutorial_stage_internal((TUTOR_STAGES) this.checkpoint1);
     }
 
     private void handle_checkpoint2(Game game_logic, Garage garage, Player player)
     {
-        TutorialMgr self_ = this;
         // Stages 12 to 19 replay the golden apple and horseshoe lessons. Energy is emptied and
         // stored energy is topped up so that using the apple is the only way to race.
         game_logic.change_num_total_races(2);
@@ -1397,22 +1378,20 @@ public class TutorialMgr : UnityEngine.ScriptableObject
         player.reset_horseshoes();
         player.reset_times_stored_energy_used();
         player.reset_times_horseshoe_used();
-        self_.change_tutorial_stage_internal((TUTOR_STAGES) this.checkpoint2);
+        this.change_tutorial_stage_internal((TUTOR_STAGES) this.checkpoint2);
     }
 
     private void handle_checkpoint3(Game game_logic, Garage garage, Player player)
     {
-        TutorialMgr self_ = this;
         game_logic.change_num_total_races(3);
         Racer racer = garage.racer_slot(1);
         if ((bool) ((UnityEngine.Object) racer))
             racer.change_current_energy(racer.max_energy());
-        self_.change_tutorial_stage_internal((TUTOR_STAGES) this.checkpoint3);
+        this.change_tutorial_stage_internal((TUTOR_STAGES) this.checkpoint3);
     }
 
     private void handle_checkpoint4(Game game_logic, Garage garage, Player player)
     {
-        TutorialMgr self_ = this;
         game_logic.change_num_total_races(4);
         Racer racer = garage.racer_slot(1);
         if ((bool) ((UnityEngine.Object) racer))
@@ -1425,16 +1404,15 @@ public class TutorialMgr : UnityEngine.ScriptableObject
                 racer.change_current_energy((float) game_logic.league_energy_fee());
         }
         game_logic.reset_times_trained();
-        self_.change_tutorial_stage_internal((TUTOR_STAGES) this.checkpoint4);
+        this.change_tutorial_stage_internal((TUTOR_STAGES) this.checkpoint4);
     }
 
     private void handle_checkpoint5(Game game_logic, Garage garage, Player player)
     {
-        TutorialMgr self_ = this;
         // Only the race count is rewound here. The in-app purchase and reminder stages need no
         // items to be finished.
         game_logic.change_num_total_races(5);
-        self_.change_tutorial_stage_internal((TUTOR_STAGES) this.checkpoint5);
+        this.change_tutorial_stage_internal((TUTOR_STAGES) this.checkpoint5);
     }
 
     private void setup_stages()

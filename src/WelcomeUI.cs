@@ -51,7 +51,6 @@ public class WelcomeUI : ScriptableObject {
         UIHelperFunctions.draw_background(m_assets.m_background_texture);
 
         int border_size_x      = BaseHelperFunctions.compute_size_x(10);
-        int border_size_y      = border_size_x;
         // Vertical space reserved at the top for the ad plus one border, so the big box starts
         // below it.
         int ad_space_y         = (int)(BaseHelperFunctions.ad_size() + border_size_x);
@@ -82,7 +81,7 @@ public class WelcomeUI : ScriptableObject {
 
         GUIStyle the_styles = null;
 
-        UIHelperFunctions.begin_big_box_group(border_size_y, ad_space_y, big_group_size_x, big_group_size_y, m_assets.m_background_box);
+        UIHelperFunctions.begin_big_box_group(border_size_x, ad_space_y, big_group_size_x, big_group_size_y, m_assets.m_background_box);
 
         // Display the Horse Frenzy logo on top
 
