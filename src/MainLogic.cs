@@ -69,7 +69,7 @@ public class MainLogic : MonoBehaviour
         private QuitUI m_quit_ui;
         
         
-        private int m_current_menu = 999;
+        private int m_current_menu = (int)GAME_MENU.NO_MENU;
         
         
         public GUISkin m_game_skin;
@@ -320,27 +320,27 @@ public class MainLogic : MonoBehaviour
                                         {
                                                 switch(m_current_menu)
                                                 {
-                                                        case 0:
+                                                        case (int)GAME_MENU.RACE_MENU:
                                                                 m_race_ui.on_race_ui(m_game, this, m_gameplay_race, m_garage, m_league_mgr, m_player, m_tutorial_mgr, m_pop_up_ui);
                                                                 m_race_results_ui.on_race_results_ui(m_game, this, m_gameplay_race, m_garage, m_league_mgr, m_player, m_tutorial_mgr, m_pop_up_ui);
                                                                 break;
-                                                        case 5:
+                                                        case (int)GAME_MENU.GARAGE_MENU:
                                                                 m_garage_ui.on_garage_ui(m_garage, m_player, m_game, this, m_league_mgr, m_tutorial_mgr, m_pop_up_ui, m_racer_select_ui, m_racer_templates);
                                                                 break;
-                                                        case 6:
+                                                        case (int)GAME_MENU.RACER_SELECTION_MENU:
                                                                 m_racer_select_ui.on_racer_selection_ui(m_garage, m_player, m_game, this, m_league_mgr, m_garage_ui, m_tutorial_mgr);
                                                                 break;
-                                                        case 1:
+                                                        case (int)GAME_MENU.LEAGUE_MENU:
                                                                 m_league_ui.on_league_ui(m_league_mgr, this, m_game, m_tutorial_mgr);
                                                                 break;
-                                                        case 3:
+                                                        case (int)GAME_MENU.STATS_MENU:
                                                                 m_stats_ui.on_stats_ui(m_game, this, m_league_mgr);
                                                                 break;
-                                                        case 2:
+                                                        case (int)GAME_MENU.SHOP_MENU:
                                                                 m_shop_ui.on_shop_ui(this, m_player, m_tutorial_mgr);
                                                                 break;
                                                 }
-                                                if(m_current_menu != 3)
+                                                if(m_current_menu != (int)GAME_MENU.STATS_MENU)
                                                 {
                                                         m_player_info_ui.on_player_info_ui(m_player, m_garage.selected_racer(), m_league_mgr, m_game, m_tutorial_mgr);
                                                 }
@@ -423,7 +423,7 @@ public class MainLogic : MonoBehaviour
         
         public virtual void change_current_menu(int menu)
         {
-                if((menu == 4))
+                if((menu == (int)GAME_MENU.TAPJOY_MENU))
                 {
                         TapjoyAndroid.showOffers();
                 }

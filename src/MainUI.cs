@@ -17,7 +17,7 @@ public class MainUI : ScriptableObject {
 	static string[] BUTTON_NAMES = {"Race","League","Shop","Stats","TapJoy","Garage","Race Selection"};
 	
 	static bool[] IS_NEW = {false,false,false,false,false,false,true};
-	static bool[] IS_LOCKED =  new bool[7];
+	static bool[] IS_LOCKED =  new bool[(int)GAME_MENU.NUM_MENUS];
 	static bool[] IS_AVAILABLE = {true,true,true,true,true,false,false};
 
 	static int m_menu_button_width = BaseHelperFunctions.compute_size_either(50);
@@ -47,7 +47,7 @@ public class MainUI : ScriptableObject {
 	static int m_main_button_to_display_area_gap = BaseHelperFunctions.compute_size_y(5);
 	static int m_display_area_size_y = BaseHelperFunctions.resolution_y() - m_start_y;
 
-	ContextButton[] m_menu_buttons = new ContextButton[7];
+	ContextButton[] m_menu_buttons = new ContextButton[(int)GAME_MENU.NUM_MENUS];
 
 	MainUIAssets m_assets;
 
@@ -63,7 +63,7 @@ public class MainUI : ScriptableObject {
 		
 		m_assets = main_ui_assets;
 		int button_y = m_start_y;
-		for(int i = 0; i < 7; i++) {
+		for(int i = 0; i < (int)GAME_MENU.NUM_MENUS; i++) {
 			BaseObject button_object = ScriptableObject.CreateInstance("BaseObject") as BaseObject;
 			button_object.change_display_name(BUTTON_NAMES[i]);
 			button_object.change_is_new(IS_NEW[i]);
@@ -73,7 +73,7 @@ public class MainUI : ScriptableObject {
 			m_menu_buttons[i] = ScriptableObject.CreateInstance("ContextButton") as ContextButton;
 			// TapJoy's button is 20 px larger in each direction and ends at x = -3, off the left
 			// screen edge, unlike the other buttons.
-			if(i == 4) {
+			if(i == (int)GAME_MENU.TAPJOY_MENU) {
 				int wide_width = m_menu_button_width + 20;
 				int wide_height = m_menu_button_height + 20;
 				m_menu_buttons[i].init(0 - (wide_width+5),button_y,-3,button_y + wide_height,button_object);
@@ -91,7 +91,7 @@ public class MainUI : ScriptableObject {
 			
 			// The Garage button gets no click sound, because its clip is used by update_main_ui as
 			// the garage's own sound, played and stopped per menu.
-			if(i < m_assets.m_main_button_sounds.Length && i != 5) {
+			if(i < m_assets.m_main_button_sounds.Length && i != (int)GAME_MENU.GARAGE_MENU) {
 				button.change_audio_source(m_assets.m_main_button_sounds[i]);
 			}
 		}
@@ -194,15 +194,15 @@ public class MainUI : ScriptableObject {
 		// buttons are kept slid away.
 		if(main_logic.current_menu() == (int)GAME_MENU.GARAGE_MENU) hide_main_buttons(false);
 		if(tutorial_mgr.tutorials_disabled() == false) {
-			m_menu_buttons[2].change_slide_hide(true);
-			m_menu_buttons[1].change_slide_hide(true);
-			m_menu_buttons[3].change_slide_hide(true);
+			m_menu_buttons[(int)GAME_MENU.SHOP_MENU].change_slide_hide(true);
+			m_menu_buttons[(int)GAME_MENU.LEAGUE_MENU].change_slide_hide(true);
+			m_menu_buttons[(int)GAME_MENU.STATS_MENU].change_slide_hide(true);
 		}
 		else {
-			m_menu_buttons[4].change_pulsate(true);
+			m_menu_buttons[(int)GAME_MENU.TAPJOY_MENU].change_pulsate(true);
 		}
 		
-		AudioSource garage_sound = m_assets.m_main_button_sounds[5];
+		AudioSource garage_sound = m_assets.m_main_button_sounds[(int)GAME_MENU.GARAGE_MENU];
 		// Unity's object truth test skips a missing clip. Leaving the garage for a race silences
 		// its sound.
 		if(main_logic.current_menu() == (int)GAME_MENU.RACE_MENU && garage_sound) {
@@ -306,8 +306,8 @@ public class MainUI : ScriptableObject {
 	public virtual void on_main_ui(Game game_logic,MainLogic main_logic,TutorialMgr tutorial_mgr) {		
 		GUIStyle style = null;
 		GUIContent content = null;
-		// 999 means "nothing pressed" and is still handed to the tutorial, cast to GAME_MENU.
-		int pressed_menu = 999;
+		// NO_MENU means "nothing pressed" and is still handed to the tutorial, cast to GAME_MENU.
+		int pressed_menu = (int)GAME_MENU.NO_MENU;
 		ContextButton context_button = null;
 		if(main_logic.current_menu() == (int)GAME_MENU.GARAGE_MENU) {
 			GUIStyle background_style = null;

@@ -151,19 +151,19 @@ public class RaceResultsUI : ScriptableObject
 
                 if (tutorial_race_result == TUTORIAL_RACE_RESULT.SEND_TO_LEAGUE_UI)
                 {
-                    // Menu 1 after a league position is won or a tutorial says so, otherwise menu
-                    // 5.
-                    main_logic.change_current_menu(1);
+                    // The league menu after a league position is won or a tutorial says so, otherwise
+                    // the garage.
+                    main_logic.change_current_menu((int)GAME_MENU.LEAGUE_MENU);
                 }
                 else if (tutorial_race_result == TUTORIAL_RACE_RESULT.SEND_TO_STABLE)
                 {
-                    main_logic.change_current_menu(5);
+                    main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU);
                 }
                 else if (league_results.m_league_positions_won != 0)
                 {
-                    main_logic.change_current_menu(1);
+                    main_logic.change_current_menu((int)GAME_MENU.LEAGUE_MENU);
                 }
-                else { main_logic.change_current_menu(5); }
+                else { main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU); }
             }
             // Cleared every frame the screen is up, so the background is set up again.
             main_logic.m_is_background_setup = false;

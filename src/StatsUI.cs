@@ -121,15 +121,15 @@ public class StatsUI : ScriptableObject
 			style = UIHelperFunctions.setup_mutable_label_style(m_assets.m_yellow_ribbon_texture, TextAnchor.UpperCenter, off_x, off_y);
 			text = string.Empty + game_logic.num_third_place_finish();
 			GUI.Label(new Rect(start_texture_x, start_y, size_x, size_y), new GUIContent(text), style);
-			// The done button and the Android back key both switch to menu 5; both can fire in the
+			// The done button and the Android back key both switch to the garage; both can fire in the
 			// same frame.
 			if (UIHelperFunctions.done_button(m_assets.m_done_button_texture, m_assets.m_done_button_sound, false))
 			{
-				main_logic.change_current_menu(5);
+				main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU);
 			}
 			if (Application.platform == RuntimePlatform.Android && Input.GetKeyUp(KeyCode.Escape))
 			{
-				main_logic.change_current_menu(5);
+				main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU);
 			}
 			// Each nested check draws one more trophy and stops at the current league, so a player
 			// in Gold sees Copper, Bronze and Silver.

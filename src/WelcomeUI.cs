@@ -118,7 +118,7 @@ public class WelcomeUI : ScriptableObject {
         // Closing the screen also clears the welcome flag, so it is not shown again until the game
         // sets it back.
         if (UIHelperFunctions.done_button(m_assets.m_done_button, m_assets.m_done_button_sound, false)) {
-            main_logic.change_current_menu(5);
+            main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU);
             game_logic.change_welcome_screen_up(false);
         }         
     }
