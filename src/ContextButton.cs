@@ -24,7 +24,7 @@ public class ContextButton : ScriptableObject {
 	
 	public ContextButton(){
 		m_horizontal = true ;
-		m_position = 0 ;
+		m_position = (int)POSITION.LEFT ;
 		// Pixels per second; the per-frame step is truncated to an int.
 		m_hiding_speed = 200 ;	
 	}
@@ -104,12 +104,12 @@ public class ContextButton : ScriptableObject {
 			if( m_horizontal ){
 				 // The x branches clamp to start or end on arrival, so the button never overshoots
 				 // there.
-				 if (m_position == 0)
+				 if (m_position == (int)POSITION.LEFT)
 					if (m_base_button.current_x() > m_base_button.start_x())
 						m_base_button.change_current_x(m_base_button.current_x() - hide_counter);
 					 else
 						m_base_button.change_current_x(m_base_button.start_x());
-				 else if (m_position == 1)
+				 else if (m_position == (int)POSITION.RIGHT)
 					if (m_base_button.current_x() < m_base_button.end_x())
 						m_base_button.change_current_x(m_base_button.current_x() + hide_counter);
 					 else
@@ -119,13 +119,13 @@ public class ContextButton : ScriptableObject {
 			// m_vertical is never set true, so this never runs; the y branches also do not clamp
 			// and can overshoot by one step.
 			if( m_vertical ){
-				 if (m_position == 2)
+				 if (m_position == (int)POSITION.TOP)
 				 {
 					if (m_base_button.current_y() > m_base_button.start_y())
 						m_base_button.change_current_y(m_base_button.current_y() - hide_counter);
 					
 				 }
-				 else if (m_position == 3)
+				 else if (m_position == (int)POSITION.BOTTOM)
 				 {
 					if (m_base_button.current_y() < m_base_button.end_y())
 						m_base_button.change_current_y(m_base_button.current_y() + hide_counter);
@@ -136,7 +136,7 @@ public class ContextButton : ScriptableObject {
 			
 			//reverse - show on right side...
 			if( m_horizontal ){
-				if (m_position == 0) 
+				if (m_position == (int)POSITION.LEFT) 
 				 {
 					if (m_base_button.current_x() < m_base_button.end_x())
 						m_base_button.change_current_x(m_base_button.current_x() + hide_counter);
@@ -144,7 +144,7 @@ public class ContextButton : ScriptableObject {
 						m_base_button.change_current_x(m_base_button.end_x());
 				 }
 				
-				 else if (m_position == 1)
+				 else if (m_position == (int)POSITION.RIGHT)
 				 {
 					if (m_base_button.current_x() > m_base_button.start_x())
 						m_base_button.change_current_x(m_base_button.current_x() - hide_counter);
@@ -154,12 +154,12 @@ public class ContextButton : ScriptableObject {
 			}
 		
 			if( m_vertical ){
-				 if (m_position == 3)
+				 if (m_position == (int)POSITION.BOTTOM)
 				 {
 					if (m_base_button.current_y() > m_base_button.start_y())
 						m_base_button.change_current_y(m_base_button.current_y() - hide_counter);
 				 }
-				 else if (m_position == 2)
+				 else if (m_position == (int)POSITION.TOP)
 				 {
 					if (m_base_button.current_y() < m_base_button.end_y())
 						m_base_button.change_current_y(m_base_button.current_y() + hide_counter);

@@ -46,7 +46,7 @@ public class GarageUI : ScriptableObject
 	private int m_racer_buttons_background_size_y;
 
 	// -------------------------------------	
-	private static bool[] CONTEXT_BUTTON_IS_NEW = new bool[4];
+	private static bool[] CONTEXT_BUTTON_IS_NEW = new bool[(int)STABLE_CONTEXT_BUTTONS.NUM_STABLE_CONTEXT_BUTTONS];
 	/// <summary>
 	/// These tables are indexed by button slot 0-3: feed, train, trade, rename; all four must keep
 	/// the same length.
@@ -63,7 +63,7 @@ public class GarageUI : ScriptableObject
 	/// Static, so it is shared by all GarageUI instances and overwritten by whichever one last runs
 	/// init.
 	/// </summary>
-	private static Texture[] CONTEXT_BUTTON_TEXTURE = new Texture[4];
+	private static Texture[] CONTEXT_BUTTON_TEXTURE = new Texture[(int)STABLE_CONTEXT_BUTTONS.NUM_STABLE_CONTEXT_BUTTONS];
 	
 	private ContextButton[] m_garage_context_buttons;
 	
@@ -118,7 +118,7 @@ public class GarageUI : ScriptableObject
 		m_racer_buttons_background_size_x = MainUI.display_area_size_x(true, true) - BaseHelperFunctions.compute_size_x(16);
 		m_racer_buttons_background_size_y = MainUI.display_area_size_y();
 		
-		m_garage_context_buttons = new ContextButton[4];
+		m_garage_context_buttons = new ContextButton[(int)STABLE_CONTEXT_BUTTONS.NUM_STABLE_CONTEXT_BUTTONS];
 		// One button per garage slot; the loops below assume this length equals
 		// Garage.num_racer_slots().
 		m_racer_buttons = new RacerButton[Garage.num_racer_slots()];
@@ -185,7 +185,7 @@ public class GarageUI : ScriptableObject
 									CONTEXT_BUTTON_IS_AVAILABLE[context_button_index],
 									CONTEXT_BUTTON_NAMES[context_button_index], string.Empty);
 									
-			m_garage_context_buttons[context_button_index].change_position(1);
+			m_garage_context_buttons[context_button_index].change_position((int)POSITION.RIGHT);
 									
 			m_garage_context_buttons[context_button_index].init(m_context_current_x, gap_current_context_buttons_y, BaseHelperFunctions.resolution_x(), 
 				                         	    gap_current_context_buttons_y + m_context_button_height, context_button_info);
@@ -215,7 +215,7 @@ public class GarageUI : ScriptableObject
 		
 		base_button_golden_apple.change_all_textures(m_assets.m_apple_buff_texture);
 		base_button_golden_apple.change_audio_source(m_assets.m_apple_sound);
-		m_golden_apple_button.change_position(1);
+		m_golden_apple_button.change_position((int)POSITION.RIGHT);
 			
 		// Do Horse shoe
 		gap_current_context_buttons_y += m_context_button_spacing_y;
@@ -232,7 +232,7 @@ public class GarageUI : ScriptableObject
 		
 		base_button_golden_apple.change_texture(m_assets.m_horshoe_buff_texture);
 		base_button_golden_apple.change_audio_source(m_assets.m_horseshoe_sound);
-		m_golden_horseshoe_button.change_position(1);
+		m_golden_horseshoe_button.change_position((int)POSITION.RIGHT);
 		
 		// The backing panel reaches from 3 units above the first button to 3 units below the
 		// horseshoe button.
@@ -301,11 +301,11 @@ public class GarageUI : ScriptableObject
 		{
 			Racer selected_racer = garage.racer_slot(m_current_horse_selected);
 			BaseObject racer_base_object = selected_racer.base_object();
-			BaseObject feed_base_object = m_garage_context_buttons[0].base_button().base_object();
+			BaseObject feed_base_object = m_garage_context_buttons[(int)STABLE_CONTEXT_BUTTONS.FEED_BUTTON].base_button().base_object();
 			float feed_cooldown = selected_racer.current_feed_cooldown();
 			update_cooldown_object(feed_base_object, feed_cooldown);
 	
-			BaseObject train_base_object = m_garage_context_buttons[1].base_button().base_object();
+			BaseObject train_base_object = m_garage_context_buttons[(int)STABLE_CONTEXT_BUTTONS.TRAIN_BUTTON].base_button().base_object();
 			float train_cooldown = selected_racer.current_train_cooldown();					
 			update_cooldown_object(train_base_object, train_cooldown);		
 		}
@@ -379,7 +379,7 @@ public class GarageUI : ScriptableObject
 			// display racer text
 			MainUI.change_helptext(selected_racer.racer_description());
 			// set up cooldown objects
-			BaseObject feed_base_object = m_garage_context_buttons[0].base_button().base_object();
+			BaseObject feed_base_object = m_garage_context_buttons[(int)STABLE_CONTEXT_BUTTONS.FEED_BUTTON].base_button().base_object();
 
 			// The cost is taken before drawing so the label can turn red when the player cannot
 			// afford it.
@@ -399,7 +399,7 @@ public class GarageUI : ScriptableObject
 				GUIContent content = new GUIContent(string.Empty);
 				
 				// setup train costs
-				if(index == 1)
+				if(index == (int)STABLE_CONTEXT_BUTTONS.TRAIN_BUTTON)
 				{
 					Color font_color = Color.black;
 					if (!can_afford)
@@ -418,7 +418,7 @@ public class GarageUI : ScriptableObject
 					// Index 3 has no case, and a null button is skipped before this point.
 					switch(index)
 					{
-						case 0:
+						case (int)STABLE_CONTEXT_BUTTONS.FEED_BUTTON:
 							
 							// The feed cooldown is checked again on press, so feeding cannot
 							// repeat while a cooldown is running.
@@ -433,7 +433,7 @@ public class GarageUI : ScriptableObject
 							}
 							
 							break;
-						case 1:
+						case (int)STABLE_CONTEXT_BUTTONS.TRAIN_BUTTON:
 							if(selected_racer.current_train_cooldown() <= 0)
 							{
 								selected_racer.increase_ability_level(Game.TRAIN_AMOUNT_ATTRIBUTE_GAINED);
@@ -441,13 +441,13 @@ public class GarageUI : ScriptableObject
 								// the cost charged.
 								the_player.decrement_coin(next_train_cost);
 								selected_racer.start_train_cooldown();
-								BaseObject train_base_object = m_garage_context_buttons[1].base_button().base_object();
+								BaseObject train_base_object = m_garage_context_buttons[(int)STABLE_CONTEXT_BUTTONS.TRAIN_BUTTON].base_button().base_object();
 								train_base_object.change_is_cooling_down(true);
 								
 								game_logic.increment_times_trained();
 							}
 							break;
-						case 2:
+						case (int)STABLE_CONTEXT_BUTTONS.BUY_TRADE_BUTTON:
 							
 							// Despite the name, this collects the templates already in the garage
 							// so the picker can tell them apart.
@@ -578,8 +578,8 @@ public class GarageUI : ScriptableObject
 				CONTEXT_BUTTON_TEXTURE[index] = m_assets.m_horse_generic_context_texture;
 			}
 			
-			CONTEXT_BUTTON_TEXTURE[0] = m_assets.m_horse_feed_context_texture;
-			CONTEXT_BUTTON_TEXTURE[1] = m_assets.m_horse_train_context_texture;
+			CONTEXT_BUTTON_TEXTURE[(int)STABLE_CONTEXT_BUTTONS.FEED_BUTTON] = m_assets.m_horse_feed_context_texture;
+			CONTEXT_BUTTON_TEXTURE[(int)STABLE_CONTEXT_BUTTONS.TRAIN_BUTTON] = m_assets.m_horse_train_context_texture;
 		}
 		else
 		{
@@ -595,8 +595,8 @@ public class GarageUI : ScriptableObject
 		if(selected_racer.is_empty())
 		{
 			// An empty slot locks feed, train and both boosts.
-			m_garage_context_buttons[0].change_is_locked(true);
-			m_garage_context_buttons[1].change_is_locked(true);
+			m_garage_context_buttons[(int)STABLE_CONTEXT_BUTTONS.FEED_BUTTON].change_is_locked(true);
+			m_garage_context_buttons[(int)STABLE_CONTEXT_BUTTONS.TRAIN_BUTTON].change_is_locked(true);
 			m_golden_apple_button.change_is_locked(true);
 			m_golden_horseshoe_button.change_is_locked(true);
 		}
@@ -604,14 +604,14 @@ public class GarageUI : ScriptableObject
 		{
 			// Feed is locked when the player cannot pay or the energy is already full.
 			if(!the_player.can_afford(Game.FEED_COST) || selected_racer.is_energy_full())
-				m_garage_context_buttons[0].change_is_locked(true);
+				m_garage_context_buttons[(int)STABLE_CONTEXT_BUTTONS.FEED_BUTTON].change_is_locked(true);
 			else 
-				m_garage_context_buttons[0].change_is_locked(false);
+				m_garage_context_buttons[(int)STABLE_CONTEXT_BUTTONS.FEED_BUTTON].change_is_locked(false);
 			
 			if(!the_player.can_afford(selected_racer.current_train_cost(Game.BASE_TRAIN_COST)) || !selected_racer.has_ability())
-				m_garage_context_buttons[1].change_is_locked(true);
+				m_garage_context_buttons[(int)STABLE_CONTEXT_BUTTONS.TRAIN_BUTTON].change_is_locked(true);
 			else
-				m_garage_context_buttons[1].change_is_locked(false);
+				m_garage_context_buttons[(int)STABLE_CONTEXT_BUTTONS.TRAIN_BUTTON].change_is_locked(false);
 			
 			m_golden_apple_button.change_is_locked(false);
 			m_golden_horseshoe_button.change_is_locked(false);

@@ -81,7 +81,7 @@ public class MainUI : ScriptableObject {
 			else {
 				m_menu_buttons[i].init(m_min_x,button_y,m_min_x + m_menu_button_width,button_y + m_menu_button_height,button_object);
 			}
-			m_menu_buttons[i].change_position(0); //tell it no to be whatever position it is in
+			m_menu_buttons[i].change_position((int)POSITION.LEFT); //tell it no to be whatever position it is in
 			// The buttons stack with no gap, one button height apart.
 			button_y += m_menu_button_height;
 			m_menu_buttons[i].change_slide_hide(false);

@@ -12,13 +12,13 @@ public class RacerSelectionUI : ScriptableObject {
 	RacerSelectionUIAssets m_assets;
 
 	// context buttons
-	private ContextButton[] m_selection_context_buttons = new ContextButton[2];
+	private ContextButton[] m_selection_context_buttons = new ContextButton[(int)HORSE_SELECTION_CONTEXT_BUTTONS.NUM_BUTTONS];
 	/// <summary>
-	/// Index 0 is the BUY button and index 1 is Done. The code uses fixed indices, so these arrays
-	/// must keep that order.
+	/// Index 0 is the BUY button and index 1 is Done, as HORSE_SELECTION_CONTEXT_BUTTONS numbers
+	/// them, so these arrays must keep that order.
 	/// </summary>
-	private static bool[] CONTEXT_BUTTON_IS_NEW 		= new bool[2];
-	private static bool[] CONTEXT_BUTTON_IS_LOCKED 		= new bool[2];
+	private static bool[] CONTEXT_BUTTON_IS_NEW 		= new bool[(int)HORSE_SELECTION_CONTEXT_BUTTONS.NUM_BUTTONS];
+	private static bool[] CONTEXT_BUTTON_IS_LOCKED 		= new bool[(int)HORSE_SELECTION_CONTEXT_BUTTONS.NUM_BUTTONS];
 	private static bool[] CONTEXT_BUTTON_IS_AVAILABLE	= new bool[] { true, true };
 	private static string[] CONTEXT_BUTTON_NAMES 		= new string[] {"BUY", "Done"};
 	
@@ -331,7 +331,7 @@ public class RacerSelectionUI : ScriptableObject {
 		MainUI.helptext_label();
 	
 		generic_label = UIHelperFunctions.setup_mutable_button_style(m_assets.m_horse_buy_context_texture);
-		if (m_selection_context_buttons[0].on_context_button_ui(new GUIContent(string.Empty), generic_label)) {
+		if (m_selection_context_buttons[(int)HORSE_SELECTION_CONTEXT_BUTTONS.BUY_BUTTON].on_context_button_ui(new GUIContent(string.Empty), generic_label)) {
 			if (m_selected_template == false) {
 				Debug.LogWarning("Buy button pressed but no horse has been selected");
 				return;
@@ -352,7 +352,7 @@ public class RacerSelectionUI : ScriptableObject {
 		}	
 		
 		generic_label = UIHelperFunctions.setup_mutable_button_style(m_assets.m_horse_back_context_texture);
-		if (m_selection_context_buttons[1].on_context_button_ui(new GUIContent(string.Empty), generic_label)) {
+		if (m_selection_context_buttons[(int)HORSE_SELECTION_CONTEXT_BUTTONS.DONE_BUTTON].on_context_button_ui(new GUIContent(string.Empty), generic_label)) {
 			m_assets.m_done_button_sound.Play();
 			
 			main_logic.change_current_menu((int)GAME_MENU.GARAGE_MENU);
@@ -391,14 +391,14 @@ public class RacerSelectionUI : ScriptableObject {
 	}
 	
 	virtual public void return_buttons_to_normal() {
-		if (m_selection_context_buttons[1]) {
-			m_selection_context_buttons[1].change_slide_hide(false);
-			m_selection_context_buttons[1].change_is_locked(false);
+		if (m_selection_context_buttons[(int)HORSE_SELECTION_CONTEXT_BUTTONS.DONE_BUTTON]) {
+			m_selection_context_buttons[(int)HORSE_SELECTION_CONTEXT_BUTTONS.DONE_BUTTON].change_slide_hide(false);
+			m_selection_context_buttons[(int)HORSE_SELECTION_CONTEXT_BUTTONS.DONE_BUTTON].change_is_locked(false);
 		}
 		
-		if (m_selection_context_buttons[0]) {
-			m_selection_context_buttons[0].change_slide_hide(false);
-			m_selection_context_buttons[0].change_is_locked(false);
+		if (m_selection_context_buttons[(int)HORSE_SELECTION_CONTEXT_BUTTONS.BUY_BUTTON]) {
+			m_selection_context_buttons[(int)HORSE_SELECTION_CONTEXT_BUTTONS.BUY_BUTTON].change_slide_hide(false);
+			m_selection_context_buttons[(int)HORSE_SELECTION_CONTEXT_BUTTONS.BUY_BUTTON].change_is_locked(false);
 		}		
 	}
 	
@@ -416,7 +416,7 @@ public class RacerSelectionUI : ScriptableObject {
 	private void handle_context_buttons(Player the_player, RacerTemplate selected_horse, Game game_logic, bool handled_by_tutorial) {
 		if (handled_by_tutorial == true) return;
 		
-		ContextButton buy_context_button = m_selection_context_buttons[0];
+		ContextButton buy_context_button = m_selection_context_buttons[(int)HORSE_SELECTION_CONTEXT_BUTTONS.BUY_BUTTON];
 		handle_context_button(buy_context_button, true);
 		
 		BaseObject buy_context_button_base_object = buy_context_button.base_button().base_object();

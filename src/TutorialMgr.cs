@@ -896,9 +896,9 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     ContextButton golden_apple_button,
     ContextButton golden_horseshoe_button)
     {
-        this.return_context_button_to_normal(garage_context_buttons[0]);
-        this.return_context_button_to_normal(garage_context_buttons[1]);
-        this.return_context_button_to_normal(garage_context_buttons[2]);
+        this.return_context_button_to_normal(garage_context_buttons[(int) STABLE_CONTEXT_BUTTONS.FEED_BUTTON]);
+        this.return_context_button_to_normal(garage_context_buttons[(int) STABLE_CONTEXT_BUTTONS.TRAIN_BUTTON]);
+        this.return_context_button_to_normal(garage_context_buttons[(int) STABLE_CONTEXT_BUTTONS.BUY_TRADE_BUTTON]);
         this.return_context_button_to_normal(golden_apple_button);
         this.return_context_button_to_normal(golden_horseshoe_button);
         for (int index = 0; index < racer_buttons.Length; ++index)
@@ -924,22 +924,22 @@ public class TutorialMgr : UnityEngine.ScriptableObject
         // highlight flags are set the same way either way.
         if (UIHelperFunctions.use_hide_system())
         {
-            garage_context_buttons[0].change_slide_hide(disable_feed);
-            garage_context_buttons[1].change_slide_hide(disable_train);
-            garage_context_buttons[2].change_slide_hide(disable_trade);
+            garage_context_buttons[(int) STABLE_CONTEXT_BUTTONS.FEED_BUTTON].change_slide_hide(disable_feed);
+            garage_context_buttons[(int) STABLE_CONTEXT_BUTTONS.TRAIN_BUTTON].change_slide_hide(disable_train);
+            garage_context_buttons[(int) STABLE_CONTEXT_BUTTONS.BUY_TRADE_BUTTON].change_slide_hide(disable_trade);
         }
         else
         {
-            garage_context_buttons[0].change_is_locked(disable_feed);
-            garage_context_buttons[1].change_is_locked(disable_train);
-            garage_context_buttons[2].change_is_locked(disable_trade);
+            garage_context_buttons[(int) STABLE_CONTEXT_BUTTONS.FEED_BUTTON].change_is_locked(disable_feed);
+            garage_context_buttons[(int) STABLE_CONTEXT_BUTTONS.TRAIN_BUTTON].change_is_locked(disable_train);
+            garage_context_buttons[(int) STABLE_CONTEXT_BUTTONS.BUY_TRADE_BUTTON].change_is_locked(disable_trade);
         }
-        garage_context_buttons[0].change_pulsate(!disable_feed);
-        garage_context_buttons[0].change_is_new(!disable_feed);
-        garage_context_buttons[1].change_pulsate(!disable_train);
-        garage_context_buttons[1].change_is_new(!disable_train);
-        garage_context_buttons[2].change_pulsate(!disable_trade);
-        garage_context_buttons[2].change_is_new(!disable_trade);
+        garage_context_buttons[(int) STABLE_CONTEXT_BUTTONS.FEED_BUTTON].change_pulsate(!disable_feed);
+        garage_context_buttons[(int) STABLE_CONTEXT_BUTTONS.FEED_BUTTON].change_is_new(!disable_feed);
+        garage_context_buttons[(int) STABLE_CONTEXT_BUTTONS.TRAIN_BUTTON].change_pulsate(!disable_train);
+        garage_context_buttons[(int) STABLE_CONTEXT_BUTTONS.TRAIN_BUTTON].change_is_new(!disable_train);
+        garage_context_buttons[(int) STABLE_CONTEXT_BUTTONS.BUY_TRADE_BUTTON].change_pulsate(!disable_trade);
+        garage_context_buttons[(int) STABLE_CONTEXT_BUTTONS.BUY_TRADE_BUTTON].change_is_new(!disable_trade);
     }
 
     /// <summary>
@@ -953,18 +953,18 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     {
         if (UIHelperFunctions.use_hide_system())
         {
-            selection_context_buttons[0].change_slide_hide(disable_buy);
-            selection_context_buttons[1].change_slide_hide(disable_done);
+            selection_context_buttons[(int) HORSE_SELECTION_CONTEXT_BUTTONS.BUY_BUTTON].change_slide_hide(disable_buy);
+            selection_context_buttons[(int) HORSE_SELECTION_CONTEXT_BUTTONS.DONE_BUTTON].change_slide_hide(disable_done);
         }
         else
         {
-            selection_context_buttons[0].change_is_locked(disable_buy);
-            selection_context_buttons[1].change_is_locked(disable_done);
+            selection_context_buttons[(int) HORSE_SELECTION_CONTEXT_BUTTONS.BUY_BUTTON].change_is_locked(disable_buy);
+            selection_context_buttons[(int) HORSE_SELECTION_CONTEXT_BUTTONS.DONE_BUTTON].change_is_locked(disable_done);
         }
-        selection_context_buttons[0].change_pulsate(!disable_buy);
-        selection_context_buttons[0].change_is_new(!disable_buy);
-        selection_context_buttons[1].change_pulsate(!disable_done);
-        selection_context_buttons[1].change_is_new(!disable_done);
+        selection_context_buttons[(int) HORSE_SELECTION_CONTEXT_BUTTONS.BUY_BUTTON].change_pulsate(!disable_buy);
+        selection_context_buttons[(int) HORSE_SELECTION_CONTEXT_BUTTONS.BUY_BUTTON].change_is_new(!disable_buy);
+        selection_context_buttons[(int) HORSE_SELECTION_CONTEXT_BUTTONS.DONE_BUTTON].change_pulsate(!disable_done);
+        selection_context_buttons[(int) HORSE_SELECTION_CONTEXT_BUTTONS.DONE_BUTTON].change_is_new(!disable_done);
     }
 
     /// <summary>
