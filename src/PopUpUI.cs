@@ -92,28 +92,28 @@ public class PopUpUI : ScriptableObject
     {
         switch(direction)
         {
-            case 0:
+            case (int)ARROW_DIR.N_ARROW:
                 m_cur_arrow_texture = m_assets.m_arrow_n_texture;
                 break;
-            case 1:
+            case (int)ARROW_DIR.NE_ARROW:
                 m_cur_arrow_texture = m_assets.m_arrow_ne_texture;
                 break;
-            case 2:
+            case (int)ARROW_DIR.NW_ARROW:
                 m_cur_arrow_texture = m_assets.m_arrow_nw_texture;
                 break;
-            case 3:
+            case (int)ARROW_DIR.S_ARROW:
                 m_cur_arrow_texture = m_assets.m_arrow_s_texture;
                 break;
-            case 4:
+            case (int)ARROW_DIR.SE_ARROW:
                 m_cur_arrow_texture = m_assets.m_arrow_se_texture;
                 break;
-            case 5:
+            case (int)ARROW_DIR.SW_ARROW:
                 m_cur_arrow_texture = m_assets.m_arrow_sw_texture;
                 break;
-            case 6:
+            case (int)ARROW_DIR.E_ARROW:
                 m_cur_arrow_texture = m_assets.m_arrow_e_texture;
                 break;
-            case 7:
+            case (int)ARROW_DIR.W_ARROW:
                 m_cur_arrow_texture = m_assets.m_arrow_w_texture;
                 break;
         }

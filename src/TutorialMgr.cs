@@ -150,16 +150,16 @@ public class TutorialMgr : UnityEngine.ScriptableObject
         // The checkpoint values are TUTOR_STAGES values that mark where replays restart: 2 is the
         // first race intro, 5 the first garage visit, 12 the golden apple, 20 the horse-buy
         // reminder, 23 training, and 26 the in-app purchase explanation.
-        this.checkpoint0 = 2;
-        this.checkpoint1 = 5;
-        this.checkpoint2 = 12;
-        this.checkpoint3 = 20;
-        this.checkpoint4 = 23;
-        this.checkpoint5 = 26;
+        this.checkpoint0 = (int) TUTOR_STAGES.STAGE_FIRST_RACE_INTRO;
+        this.checkpoint1 = (int) TUTOR_STAGES.STAGE_STABLE_FIRST_TIME;
+        this.checkpoint2 = (int) TUTOR_STAGES.STAGE_GOLDEN_APPLE;
+        this.checkpoint3 = (int) TUTOR_STAGES.STATE_HORSE_BUY_REMINDER;
+        this.checkpoint4 = (int) TUTOR_STAGES.STATE_STABLE_TRAIN;
+        this.checkpoint5 = (int) TUTOR_STAGES.STAGE_IN_APP_PURCHASE_EXPLAIN;
         // There are 30 slots so that every stage value up to the feed-train reminder (27) can be
         // indexed directly.
-        this.m_stage_advance_types = new TUTOR_ADVANCE_TYPES[30];
-        this.m_stage_play_states = new TUTOR_PLAY_STATES[30];
+        this.m_stage_advance_types = new TUTOR_ADVANCE_TYPES[(int) TUTOR_STAGES.NUM_STAGES];
+        this.m_stage_play_states = new TUTOR_PLAY_STATES[(int) TUTOR_STAGES.NUM_STAGES];
         this.m_current_tutor_play_state = TUTOR_PLAY_STATES.TUTOR_STOP;
     }
 
@@ -709,7 +709,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     {
         // The stage defaults to 1 when nothing has been saved yet. The play state is not saved,
         // and handle_checkpoints is expected to move the stage to a replayable value afterward.
-        this.m_tutorial_current_stage = (TUTOR_STAGES) PlayerPrefs.GetInt("m_tutorial_current_stage", 1);
+        this.m_tutorial_current_stage = (TUTOR_STAGES) PlayerPrefs.GetInt("m_tutorial_current_stage", (int) TUTOR_STAGES.STAGE_INITIAL);
     }
 
     public virtual void handle_selection_disable_all_context_buttons(
@@ -1043,7 +1043,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_FIRST_RACE_KEY)
             {
                 pop_up.change_icon_enable(true);
-                pop_up.change_arrow_direction(5);
+                pop_up.change_arrow_direction((int) ARROW_DIR.SW_ARROW);
                 pop_up.resize((int) PopUpUI.DEFAULT_SMALL_SIZE_X, (int) (PopUpUI.DEFAULT_SMALL_SIZE_Y - 100));
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X + 97, PopUpUI.DEFAULT_LOC_Y + 6);
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X + 70), (float) (PopUpUI.DEFAULT_ICON_LOC_Y + 63));
@@ -1054,7 +1054,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_WHERE_IS_HORSE)
             {
                 pop_up.change_icon_enable(true);
-                pop_up.change_arrow_direction(0);
+                pop_up.change_arrow_direction((int) ARROW_DIR.N_ARROW);
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X + 65), (float) (PopUpUI.DEFAULT_ICON_LOC_Y + 85));
                 pop_up.resize(PopUpUI.DEFAULT_REG_SIZE_X, PopUpUI.DEFAULT_REG_SIZE_Y - 60);
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X, PopUpUI.DEFAULT_LOC_Y + 175);
@@ -1072,7 +1072,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_STABLE_NEED_ENERGY)
             {
                 pop_up.change_icon_enable(true);
-                pop_up.change_arrow_direction(0);
+                pop_up.change_arrow_direction((int) ARROW_DIR.N_ARROW);
                 pop_up.resize((int) (PopUpUI.DEFAULT_SMALL_SIZE_X + 20), (int) (PopUpUI.DEFAULT_SMALL_SIZE_Y - 30));
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X + 30), (float) (PopUpUI.DEFAULT_ICON_LOC_Y + 65));
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X, PopUpUI.DEFAULT_LOC_Y + 140);
@@ -1081,7 +1081,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             }
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_STABLE_FEED_HORSE)
             {
-                pop_up.change_arrow_direction(1);
+                pop_up.change_arrow_direction((int) ARROW_DIR.NE_ARROW);
                 pop_up.resize((int) PopUpUI.DEFAULT_SMALL_SIZE_X, (int) (PopUpUI.DEFAULT_SMALL_SIZE_Y - 60));
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X + 150), (float) (PopUpUI.DEFAULT_ICON_LOC_Y + 10));
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X + 70, PopUpUI.DEFAULT_LOC_Y + 45);
@@ -1090,7 +1090,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             }
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_RACE2)
             {
-                pop_up.change_arrow_direction(2);
+                pop_up.change_arrow_direction((int) ARROW_DIR.NW_ARROW);
                 pop_up.resize((int) PopUpUI.DEFAULT_SMALL_SIZE_X, (int) (PopUpUI.DEFAULT_SMALL_SIZE_Y - 60));
                 pop_up.change_icon_position((float) PopUpUI.DEFAULT_ICON_LOC_X, (float) (PopUpUI.DEFAULT_ICON_LOC_Y + 10));
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X + 28, PopUpUI.DEFAULT_LOC_Y + 43);
@@ -1100,7 +1100,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_BONUS_INTRO)
             {
                 pop_up.change_icon_enable(true);
-                pop_up.change_arrow_direction(3);
+                pop_up.change_arrow_direction((int) ARROW_DIR.S_ARROW);
                 pop_up.resize((int) PopUpUI.DEFAULT_SMALL_SIZE_X, (int) (PopUpUI.DEFAULT_SMALL_SIZE_Y - 50));
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X + 97, PopUpUI.DEFAULT_LOC_Y - 50);
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X + 60), (float) (PopUpUI.DEFAULT_ICON_LOC_Y + 60));
@@ -1111,7 +1111,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_LEVEL_UP_INTRO)
             {
                 pop_up.change_icon_enable(true);
-                pop_up.change_arrow_direction(0);
+                pop_up.change_arrow_direction((int) ARROW_DIR.N_ARROW);
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X - 65), (float) (PopUpUI.DEFAULT_ICON_LOC_Y - 70));
                 pop_up.resize((int) PopUpUI.DEFAULT_SMALL_SIZE_X, (int) (PopUpUI.DEFAULT_SMALL_SIZE_Y - 50));
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X - 30, PopUpUI.DEFAULT_LOC_Y - 40);
@@ -1121,7 +1121,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_RESULTS)
             {
                 pop_up.change_icon_enable(true);
-                pop_up.change_arrow_direction(3);
+                pop_up.change_arrow_direction((int) ARROW_DIR.S_ARROW);
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X + 64), (float) (PopUpUI.DEFAULT_ICON_LOC_Y + 140));
                 pop_up.resize(PopUpUI.DEFAULT_REG_SIZE_X, PopUpUI.DEFAULT_REG_SIZE_Y - 50);
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X, PopUpUI.DEFAULT_LOC_Y + 30);
@@ -1133,7 +1133,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             {
                 pop_up.change_icon_enable(true);
                 pop_up.resize(PopUpUI.DEFAULT_REG_SIZE_X - 50, PopUpUI.DEFAULT_REG_SIZE_Y - 100);
-                pop_up.change_arrow_direction(6);
+                pop_up.change_arrow_direction((int) ARROW_DIR.E_ARROW);
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X + 145), (float) (PopUpUI.DEFAULT_ICON_LOC_Y + 125));
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X + 18, PopUpUI.DEFAULT_LOC_Y + 150);
                 pop_up.skin_style().alignment = TextAnchor.LowerCenter;
@@ -1150,7 +1150,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_GOLDEN_HORSESHOE_USE)
             {
                 pop_up.change_icon_enable(true);
-                pop_up.change_arrow_direction(6);
+                pop_up.change_arrow_direction((int) ARROW_DIR.E_ARROW);
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X + 145), (float) (PopUpUI.DEFAULT_ICON_LOC_Y + 180));
                 pop_up.resize(PopUpUI.DEFAULT_REG_SIZE_X - 50, PopUpUI.DEFAULT_REG_SIZE_Y - 100);
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X + 18, PopUpUI.DEFAULT_LOC_Y + 150);
@@ -1159,7 +1159,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             }
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_RACE3)
             {
-                pop_up.change_arrow_direction(2);
+                pop_up.change_arrow_direction((int) ARROW_DIR.NW_ARROW);
                 pop_up.resize((int) PopUpUI.DEFAULT_SMALL_SIZE_X, (int) (PopUpUI.DEFAULT_SMALL_SIZE_Y - 150));
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X - 20), (float) (PopUpUI.DEFAULT_ICON_LOC_Y + 10));
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X + 5, PopUpUI.DEFAULT_LOC_Y + 45);
@@ -1169,7 +1169,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_RACE4)
             {
                 pop_up.change_icon_enable(true);
-                pop_up.change_arrow_direction(7);
+                pop_up.change_arrow_direction((int) ARROW_DIR.W_ARROW);
                 pop_up.resize(PopUpUI.DEFAULT_REG_SIZE_X - 100, PopUpUI.DEFAULT_REG_SIZE_Y - 140);
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X - 10), (float) (PopUpUI.DEFAULT_ICON_LOC_Y - 30));
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X + 15, PopUpUI.DEFAULT_LOC_Y - 50);
@@ -1179,7 +1179,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_GOLDEN_HORSESHOE_EXPLAIN)
             {
                 pop_up.change_icon_enable(true);
-                pop_up.change_arrow_direction(0);
+                pop_up.change_arrow_direction((int) ARROW_DIR.N_ARROW);
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X + 65), (float) (PopUpUI.DEFAULT_ICON_LOC_Y + 75));
                 pop_up.resize(PopUpUI.DEFAULT_REG_SIZE_X, PopUpUI.DEFAULT_REG_SIZE_Y - 100);
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X, PopUpUI.DEFAULT_LOC_Y + 140);
@@ -1189,7 +1189,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_CORRAL_UNLOCKED)
             {
                 pop_up.change_icon_enable(true);
-                pop_up.change_arrow_direction(3);
+                pop_up.change_arrow_direction((int) ARROW_DIR.S_ARROW);
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X + 60), (float) (PopUpUI.DEFAULT_ICON_LOC_Y + 85));
                 pop_up.resize(PopUpUI.DEFAULT_REG_SIZE_X, PopUpUI.DEFAULT_REG_SIZE_Y - 170);
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X, PopUpUI.DEFAULT_LOC_Y + 50);
@@ -1200,7 +1200,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_STABLE_TRADE_BUTTON)
             {
                 pop_up.change_icon_enable(true);
-                pop_up.change_arrow_direction(4);
+                pop_up.change_arrow_direction((int) ARROW_DIR.SE_ARROW);
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X + 145), (float) (PopUpUI.DEFAULT_ICON_LOC_Y + 50));
                 pop_up.resize(PopUpUI.DEFAULT_REG_SIZE_X - 80, PopUpUI.DEFAULT_REG_SIZE_Y - 200);
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X + 36, PopUpUI.DEFAULT_LOC_Y + 50);
@@ -1226,7 +1226,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_RACE5)
             {
                 pop_up.change_icon_enable(true);
-                pop_up.change_arrow_direction(2);
+                pop_up.change_arrow_direction((int) ARROW_DIR.NW_ARROW);
                 pop_up.resize(PopUpUI.DEFAULT_REG_SIZE_X - 50, PopUpUI.DEFAULT_REG_SIZE_Y - 130);
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X - 20), (float) PopUpUI.DEFAULT_ICON_LOC_Y);
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X + 20, PopUpUI.DEFAULT_LOC_Y - 20);
@@ -1236,7 +1236,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             else if (tutorialCurrentStage == TUTOR_STAGES.STATE_STABLE_TRAIN)
             {
                 pop_up.change_icon_enable(true);
-                pop_up.change_arrow_direction(6);
+                pop_up.change_arrow_direction((int) ARROW_DIR.E_ARROW);
                 pop_up.resize(PopUpUI.DEFAULT_REG_SIZE_X, PopUpUI.DEFAULT_REG_SIZE_Y - 100);
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X - 10, PopUpUI.DEFAULT_LOC_Y - 10);
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X + 150), (float) (PopUpUI.DEFAULT_ICON_LOC_Y + 20));
@@ -1263,7 +1263,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_IN_APP_PURCHASE_EXPLAIN)
             {
                 pop_up.change_icon_enable(true);
-                pop_up.change_arrow_direction(7);
+                pop_up.change_arrow_direction((int) ARROW_DIR.W_ARROW);
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X - 20), (float) (PopUpUI.DEFAULT_ICON_LOC_Y + 60));
                 pop_up.resize(PopUpUI.DEFAULT_REG_SIZE_X - 100, PopUpUI.DEFAULT_REG_SIZE_Y - 60);
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X + 20, PopUpUI.DEFAULT_LOC_Y + 40);
@@ -1273,7 +1273,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             else if (tutorialCurrentStage == TUTOR_STAGES.STAGE_FEED_TRAIN_REMINDER)
             {
                 pop_up.change_icon_enable(true);
-                pop_up.change_arrow_direction(3);
+                pop_up.change_arrow_direction((int) ARROW_DIR.S_ARROW);
                 pop_up.change_icon_position((float) (PopUpUI.DEFAULT_ICON_LOC_X + 125), (float) (PopUpUI.DEFAULT_ICON_LOC_Y + 160));
                 pop_up.resize(PopUpUI.DEFAULT_REG_SIZE_X - 17, PopUpUI.DEFAULT_REG_SIZE_Y + 90);
                 pop_up.change_position(PopUpUI.DEFAULT_LOC_X + 9, PopUpUI.DEFAULT_LOC_Y - 30);
@@ -1417,58 +1417,58 @@ public class TutorialMgr : UnityEngine.ScriptableObject
 
     private void setup_stages()
     {
-        this.m_stage_advance_types[2] = this.m_stage_first_race_intro_advance_type;
-        this.m_stage_advance_types[3] = this.m_stage_first_race_key_advance_type;
-        this.m_stage_advance_types[4] = this.m_stage_where_is_horse_advance_type;
-        this.m_stage_advance_types[5] = this.m_stage_garage_first_time_advance_type;
-        this.m_stage_advance_types[6] = this.m_stage_garage_need_energy_advance_type;
-        this.m_stage_advance_types[7] = this.m_stage_garage_feed_horse_advance_type;
-        this.m_stage_advance_types[8] = this.m_stage_race2_advance_type;
-        this.m_stage_advance_types[9] = this.m_stage_bonus_intro_advance_type;
-        this.m_stage_advance_types[10] = this.m_stage_level_up_intro_advance_type;
-        this.m_stage_advance_types[11] = this.m_stage_results_advance_type;
-        this.m_stage_advance_types[12] = this.m_stage_golden_apple_advance_type;
-        this.m_stage_advance_types[13] = this.m_stage_golden_horseshoe_advance_type;
-        this.m_stage_advance_types[14] = this.m_stage_golden_horseshoe_use_advance_type;
-        this.m_stage_advance_types[15] = this.m_stage_race3_advance_type;
-        this.m_stage_advance_types[16] = this.m_stage_golden_horseshoe_explain_advance_type;
-        this.m_stage_advance_types[17] = this.m_stage_corral_unlocked_advance_type;
-        this.m_stage_advance_types[18] = this.m_stage_garage_trade_button_advance_type;
-        this.m_stage_advance_types[19] = this.m_stage_horse_buy_explain1_advance_type;
-        this.m_stage_advance_types[20] = this.m_stage_horse_buy_reminder_advance_type;
-        this.m_stage_advance_types[21] = this.m_stage_race4_advance_type;
-        this.m_stage_advance_types[22] = this.m_stage_ability_summary_advance_type;
-        this.m_stage_advance_types[23] = this.m_stage_garage_train_advance_type;
-        this.m_stage_advance_types[24] = this.m_stage_race5_advance_type;
-        this.m_stage_advance_types[25] = this.m_stage_standing_explain_advance_type;
-        this.m_stage_advance_types[26] = this.m_stage_in_app_purchase_explain_advance_type;
-        this.m_stage_advance_types[27] = this.m_stage_feed_train_reminder_advance_type;
-        this.m_stage_play_states[2] = this.m_stage_first_race_intro_play_state;
-        this.m_stage_play_states[3] = this.m_stage_first_race_key_play_state;
-        this.m_stage_play_states[4] = this.m_stage_where_is_horse_play_state;
-        this.m_stage_play_states[5] = this.m_stage_garage_first_play_state;
-        this.m_stage_play_states[6] = this.m_stage_garage_need_energy_play_state;
-        this.m_stage_play_states[7] = this.m_stage_garage_feed_horse_play_state;
-        this.m_stage_play_states[8] = this.m_stage_race2_play_state;
-        this.m_stage_play_states[9] = this.m_stage_bonus_intro_play_state;
-        this.m_stage_play_states[10] = this.m_stage_level_up_intro_play_state;
-        this.m_stage_play_states[11] = this.m_stage_results_play_state;
-        this.m_stage_play_states[12] = this.m_stage_golden_apple_play_state;
-        this.m_stage_play_states[13] = this.m_stage_golden_horseshoe_play_state;
-        this.m_stage_play_states[14] = this.m_stage_golden_horseshoe_use_play_state;
-        this.m_stage_play_states[15] = this.m_stage_race3_play_state;
-        this.m_stage_play_states[16] = this.m_stage_golden_horseshoe_explain_play_state;
-        this.m_stage_play_states[17] = this.m_stage_corral_unlocked_play_state;
-        this.m_stage_play_states[18] = this.m_stage_garage_trade_button_play_state;
-        this.m_stage_play_states[19] = this.m_stage_horse_buy_explain1_play_state;
-        this.m_stage_play_states[20] = this.m_stage_horse_buy_reminder_play_state;
-        this.m_stage_play_states[21] = this.m_stage_race4_play_state;
-        this.m_stage_play_states[22] = this.m_stage_ability_summary_play_state;
-        this.m_stage_play_states[23] = this.m_stage_garage_train_play_state;
-        this.m_stage_play_states[24] = this.m_stage_race5_play_state;
-        this.m_stage_play_states[25] = this.m_stage_standing_explain_play_state;
-        this.m_stage_play_states[26] = this.m_stage_in_app_purchase_explain_play_state;
-        this.m_stage_play_states[27] = this.m_stage_feed_train_reminder_play_state;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_FIRST_RACE_INTRO] = this.m_stage_first_race_intro_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_FIRST_RACE_KEY] = this.m_stage_first_race_key_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_WHERE_IS_HORSE] = this.m_stage_where_is_horse_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_STABLE_FIRST_TIME] = this.m_stage_garage_first_time_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_STABLE_NEED_ENERGY] = this.m_stage_garage_need_energy_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_STABLE_FEED_HORSE] = this.m_stage_garage_feed_horse_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_RACE2] = this.m_stage_race2_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_BONUS_INTRO] = this.m_stage_bonus_intro_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_LEVEL_UP_INTRO] = this.m_stage_level_up_intro_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_RESULTS] = this.m_stage_results_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_GOLDEN_APPLE] = this.m_stage_golden_apple_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_GOLDEN_HORSESHOE] = this.m_stage_golden_horseshoe_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_GOLDEN_HORSESHOE_USE] = this.m_stage_golden_horseshoe_use_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_RACE3] = this.m_stage_race3_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_GOLDEN_HORSESHOE_EXPLAIN] = this.m_stage_golden_horseshoe_explain_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_CORRAL_UNLOCKED] = this.m_stage_corral_unlocked_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_STABLE_TRADE_BUTTON] = this.m_stage_garage_trade_button_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STATE_HORSE_BUY_EXPLAIN1] = this.m_stage_horse_buy_explain1_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STATE_HORSE_BUY_REMINDER] = this.m_stage_horse_buy_reminder_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_RACE4] = this.m_stage_race4_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_ABILITY_SUMMARY] = this.m_stage_ability_summary_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STATE_STABLE_TRAIN] = this.m_stage_garage_train_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_RACE5] = this.m_stage_race5_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_STANDING_EXPLAIN] = this.m_stage_standing_explain_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_IN_APP_PURCHASE_EXPLAIN] = this.m_stage_in_app_purchase_explain_advance_type;
+        this.m_stage_advance_types[(int) TUTOR_STAGES.STAGE_FEED_TRAIN_REMINDER] = this.m_stage_feed_train_reminder_advance_type;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_FIRST_RACE_INTRO] = this.m_stage_first_race_intro_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_FIRST_RACE_KEY] = this.m_stage_first_race_key_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_WHERE_IS_HORSE] = this.m_stage_where_is_horse_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_STABLE_FIRST_TIME] = this.m_stage_garage_first_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_STABLE_NEED_ENERGY] = this.m_stage_garage_need_energy_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_STABLE_FEED_HORSE] = this.m_stage_garage_feed_horse_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_RACE2] = this.m_stage_race2_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_BONUS_INTRO] = this.m_stage_bonus_intro_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_LEVEL_UP_INTRO] = this.m_stage_level_up_intro_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_RESULTS] = this.m_stage_results_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_GOLDEN_APPLE] = this.m_stage_golden_apple_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_GOLDEN_HORSESHOE] = this.m_stage_golden_horseshoe_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_GOLDEN_HORSESHOE_USE] = this.m_stage_golden_horseshoe_use_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_RACE3] = this.m_stage_race3_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_GOLDEN_HORSESHOE_EXPLAIN] = this.m_stage_golden_horseshoe_explain_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_CORRAL_UNLOCKED] = this.m_stage_corral_unlocked_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_STABLE_TRADE_BUTTON] = this.m_stage_garage_trade_button_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STATE_HORSE_BUY_EXPLAIN1] = this.m_stage_horse_buy_explain1_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STATE_HORSE_BUY_REMINDER] = this.m_stage_horse_buy_reminder_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_RACE4] = this.m_stage_race4_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_ABILITY_SUMMARY] = this.m_stage_ability_summary_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STATE_STABLE_TRAIN] = this.m_stage_garage_train_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_RACE5] = this.m_stage_race5_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_STANDING_EXPLAIN] = this.m_stage_standing_explain_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_IN_APP_PURCHASE_EXPLAIN] = this.m_stage_in_app_purchase_explain_play_state;
+        this.m_stage_play_states[(int) TUTOR_STAGES.STAGE_FEED_TRAIN_REMINDER] = this.m_stage_feed_train_reminder_play_state;
     }
 
     /// <summary>
