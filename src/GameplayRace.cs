@@ -42,12 +42,12 @@ public class GameplayRace : MonoBehaviour {
   private static float BONUS_ENERGY = 1;
   private static float HORSESHOE_MULITIPLIER = 2;
 
-  private float[] m_right_side_percentages= new float[2];
-  private bool[] m_right_side_triggered= new bool[2];
+  private float[] m_right_side_percentages= new float[NUM_SIDE_TARGET_PERCENTAGES];
+  private bool[] m_right_side_triggered= new bool[NUM_SIDE_TARGET_PERCENTAGES];
   private int m_current_right_side_target;
 
-  private float[] m_left_side_percentages= new float[2];
-  private bool[] m_left_side_triggered= new bool[2];
+  private float[] m_left_side_percentages= new float[NUM_SIDE_TARGET_PERCENTAGES];
+  private bool[] m_left_side_triggered= new bool[NUM_SIDE_TARGET_PERCENTAGES];
   private int m_current_left_side_target;
 
   public GameObject m_info_message_object;
@@ -844,7 +844,7 @@ public class GameplayRace : MonoBehaviour {
     int random_index = UnityEngine.Random.Range(0,m_gameplay_bonus_colliders.Length);
     GameplayCollider gp_collider = m_gameplay_bonus_colliders[random_index];
     if (gp_collider) {
-      BonusTypes curr_bonus_type = (BonusTypes)UnityEngine.Random.Range(1,5);
+      BonusTypes curr_bonus_type = (BonusTypes)UnityEngine.Random.Range(1,(int)BonusTypes.NUM_BONUS_TYPES);
       gp_collider.change_bonus_type(curr_bonus_type);
       Vector3 new_position = gp_collider.transform.position;
       new_position.y += 0.1f;

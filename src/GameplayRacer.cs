@@ -93,7 +93,7 @@ public class GameplayRacer : MonoBehaviour
 	
 	virtual public void roll_ball_ai(GameplayRace gameplay_race) {
 		// Random.Range with ints excludes the maximum, so this picks enum values 0 to 3.
-		MoveTypes random_move_type = (MoveTypes)UnityEngine.Random.Range(0, 4);
+		MoveTypes random_move_type = (MoveTypes)UnityEngine.Random.Range(0, (int)MoveTypes.NUM_MOVE_TYPES);
 		this.roll_ball_internal(gameplay_race, random_move_type, 0, 1.0f);
 	}
 	

@@ -18,7 +18,7 @@ public class LeagueUI : ScriptableObject {
 	int m_selected_league_info_start_y = MainUI.start_y();
 	int m_spacing_y;
 
-	int m_num_leagues_int = 5;
+	int m_num_leagues_int = (int)LEAGUE_TYPES.NUM_LEAGUES;
 
 	int m_view_rect_size_y = BaseHelperFunctions.resolution_y() - 25;
 	Rect m_view_rect;

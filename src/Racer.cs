@@ -29,7 +29,7 @@ public class Racer : ScriptableObject
 	private float m_logon_energy_gain;
 
 	//TRAINING ABILITIES
-	public float[] m_ability_base_value = new float[8];
+	public float[] m_ability_base_value = new float[(int)RACER_ABILITIES.NUM_ABILITIES];
 	public float m_ability_current_level = 1.0f;
 	public float m_ability_max_level = 10.0f;
 
@@ -461,13 +461,13 @@ public class Racer : ScriptableObject
 			return;
 		}
 		// Indices follow the RACER_ABILITIES order; index 0 is UNITS_PER_HOLE.
-		m_ability_base_value[0] = racer_template.m_units_per_hole;
-		m_ability_base_value[1] = racer_template.m_units_per_run;
-		m_ability_base_value[2] = racer_template.m_units_per_trot;
-		m_ability_base_value[3] = racer_template.m_units_per_walk;
-		m_ability_base_value[4] = racer_template.m_units_chance_percent;
-		m_ability_base_value[5] = racer_template.m_extra_coin_percent;
-		m_ability_base_value[6] = racer_template.m_extra_energy_percent;
-		m_ability_base_value[7] = racer_template.m_extra_xp_percent;
+		m_ability_base_value[(int)RACER_ABILITIES.UNITS_PER_HOLE] = racer_template.m_units_per_hole;
+		m_ability_base_value[(int)RACER_ABILITIES.UNITS_PER_RUN] = racer_template.m_units_per_run;
+		m_ability_base_value[(int)RACER_ABILITIES.UNITS_PER_TROT] = racer_template.m_units_per_trot;
+		m_ability_base_value[(int)RACER_ABILITIES.UNITS_PER_WALK] = racer_template.m_units_per_walk;
+		m_ability_base_value[(int)RACER_ABILITIES.UNITS_CHANCE_PERCENT] = racer_template.m_units_chance_percent;
+		m_ability_base_value[(int)RACER_ABILITIES.EXTRA_COIN_PERCENT] = racer_template.m_extra_coin_percent;
+		m_ability_base_value[(int)RACER_ABILITIES.EXTRA_ENERGY_PERCENT] = racer_template.m_extra_energy_percent;
+		m_ability_base_value[(int)RACER_ABILITIES.EXTRA_XP_PERCENT] = racer_template.m_extra_xp_percent;
 	}
 }
