@@ -155,7 +155,7 @@ public class BaseButton : ScriptableObject {
 	
 	public virtual void change_is_locked(bool is_locked){
 		BaseObject current_object = base_object();
-        if ((bool)current_object)
+        if (current_object)
             current_object.change_is_locked(is_locked);
 	}
 	

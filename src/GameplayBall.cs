@@ -16,7 +16,7 @@ public class GameplayBall : MonoBehaviour {
         }
 
         // Side targets are recognised only by tag.
-        if (!!other_collider.gameObject) {
+        if (other_collider.gameObject) {
             if (other_collider.gameObject.tag == "LeftSideTarget") {
                 // Only the first side target a ball touches shows a message and reports; later
                 // ones only keep the flag set.

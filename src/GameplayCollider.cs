@@ -43,7 +43,7 @@ public class GameplayCollider : MonoBehaviour {
 
         // While the race reports the collider is busy, entries are ignored and no messages appear.
         // Without init there is no race to ask, so this check is skipped.
-        if (!!this.m_gameplay_race) {
+        if (this.m_gameplay_race) {
             if (this.m_gameplay_race.collider_busy()) {
                 return;
             }
@@ -80,10 +80,10 @@ public class GameplayCollider : MonoBehaviour {
         float message_start_speed = 0.3f;
         float message_speed_drag = 0.2f;
 
-        if (!!the_message) {
+        if (the_message) {
             GameplayMessage new_message;
             new_message = m_message_mgr.create_message(the_message, m_message_start_transform.position, message_time_to_live);
-            if (!!new_message) {
+            if (new_message) {
                 // Speed and drag are set after create_message because init there restores the
                 // current speed from the old start speed.
                 new_message.change_start_speed(message_start_speed);
@@ -122,7 +122,7 @@ public class GameplayCollider : MonoBehaviour {
 
             GameplayMessage new_message;
             new_message = m_message_mgr.create_message(the_bonus_message, m_bonus_message_start_transform.position, message_time_to_live);
-            if (!!new_message) {
+            if (new_message) {
                 new_message.change_start_speed(message_start_speed);
                 new_message.change_speed_drag(message_speed_drag);
             }

@@ -18,9 +18,9 @@ public class GameplayMessageMgr : MonoBehaviour {
 
         GameplayMessage new_message = null;
 
-        if (!!the_message) {
+        if (the_message) {
             new_message = the_message.GetComponent(typeof(GameplayMessage)) as GameplayMessage;
-            if (!!new_message) new_message.init(MessageType.MESSAGE_TYPE_BUBBLE, time_to_live);
+            if (new_message) new_message.init(MessageType.MESSAGE_TYPE_BUBBLE, time_to_live);
             // The object is tracked even without a GameplayMessage, and the caller then gets null
             // back.
             m_messages.Add(the_message);
@@ -37,10 +37,10 @@ public class GameplayMessageMgr : MonoBehaviour {
         for (i = 0; i < m_messages.length; ++i) {
             the_message = m_messages[i] as GameObject;
 
-            if (!!the_message) {
+            if (the_message) {
                 message_script = the_message.GetComponent(typeof(GameplayMessage)) as GameplayMessage;
 
-                if (!!message_script) {
+                if (message_script) {
                     message_script.update_gameplay_message(delta_time);
                 }
             }
@@ -60,10 +60,10 @@ public class GameplayMessageMgr : MonoBehaviour {
         for (i = m_messages.length - 1; i >= 0; --i) {
             the_message = m_messages[i] as GameObject;
 
-            if (!!the_message) {
+            if (the_message) {
                 message_script = (the_message.GetComponent(typeof(GameplayMessage)) as GameplayMessage);
 
-                if (!!message_script && !message_script.is_alive()) {
+                if (message_script && !message_script.is_alive()) {
                     // Destroying the object and dropping the entry go together, so the list never
                     // keeps an expired message.
                     Destroy(the_message);

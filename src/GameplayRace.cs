@@ -222,8 +222,8 @@ public class GameplayRace : MonoBehaviour {
           }
 
           for (int i = 0; i < max_size; ++i) {
-            GameplayRacer gameplay_racer = m_gameplay_racers[i] as GameplayRacer;
-            Participant participant = league_instance.participant(participant_permutation[i]) as Participant;
+            GameplayRacer gameplay_racer = m_gameplay_racers[i];
+            Participant participant = league_instance.participant(participant_permutation[i]);
             if (!participant.m_is_ai) Debug.LogError("failed to generate player-free permutation");
             gameplay_racer.change_participant(participant);
           }

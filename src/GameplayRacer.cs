@@ -37,7 +37,7 @@ public class GameplayRacer : MonoBehaviour
 		m_is_player = is_player;
 		m_gameplay_race = gameplay_race;
 		m_finish_position = INVALID_FINISH_POSITION;
-		m_renderer = renderer as Renderer;
+		m_renderer = renderer;
 		// Only a default; reset() replaces the interval with the league's AI roll range.
 		m_roll_ball_time_interval = UnityEngine.Random.Range(1.0f, 3.0f);		
 	}
@@ -125,7 +125,7 @@ public class GameplayRacer : MonoBehaviour
 		float distance_to_add = 0;
 
 		// Bonus race units are converted to real units and then added to the move's base distance.
-		float bonus_distance = (float)gameplay_race.race_units_to_real_units(bonus_race_units);
+		float bonus_distance = gameplay_race.race_units_to_real_units(bonus_race_units);
 		distance_to_add += bonus_distance;
 		
 		if (move_type == MoveTypes.MOVE_WALK) {
@@ -188,7 +188,7 @@ public class GameplayRacer : MonoBehaviour
 	
 	virtual public void change_participant ( string name ,   Texture racer_texture )  {
 		m_name = name;
-		Material our_material = (Material)m_renderer.materials[0];
+		Material our_material = m_renderer.materials[0];
 		our_material.SetTexture("_MainTex", racer_texture);
 	}
 	

@@ -85,7 +85,7 @@ public class Garage : ScriptableObject
 		// first that matches; only a miss in all three is logged.
 		for (int i = 0; i < num_racer_slots(); i++)
 		{
-			Racer r = m_racer_slots[i] as Racer;
+			Racer r = m_racer_slots[i];
 			if (r != null)
 			{
 				bool found_texture = r.setup_texture_from_templates(basic_templates);
@@ -138,7 +138,7 @@ public class Garage : ScriptableObject
 	
 	public virtual Racer racer_slot(int index)
 	{
-		return m_racer_slots[index] as Racer;
+		return m_racer_slots[index];
 	}
 	
 	public virtual int selected_racer_index()
@@ -148,7 +148,7 @@ public class Garage : ScriptableObject
 	
 	public virtual Racer selected_racer()
 	{
-		return m_racer_slots[m_selected_racer] as Racer;
+		return m_racer_slots[m_selected_racer];
 	}
 	
 	public virtual void change_selected_racer(int new_selected)

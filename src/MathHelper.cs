@@ -30,7 +30,7 @@ public class MathHelper : MonoBehaviour {
         float ret = 0;
         // Zero or negative max returns 0 rather than dividing.
         if (current_max > 0)
-            ret = (float)current_value / (float)current_max;
+            ret = current_value / current_max;
         return ret;
     }
 
@@ -47,11 +47,11 @@ public class MathHelper : MonoBehaviour {
     }
 
     public static float hours_to_seconds(float hours) {
-        return (float)(hours * SECONDS_PER_HOUR);
+        return hours * SECONDS_PER_HOUR;
     }
 
     public static float minutes_to_seconds(float minutes) {
-        return (float)(minutes * SECONDS_PER_MINUTE);
+        return minutes * SECONDS_PER_MINUTE;
     }
 
     public static string make_ordinal(int val) {

@@ -365,7 +365,7 @@ public class Player : ScriptableObject
 
 	public virtual void force_level_up(int new_level, Garage garage)
 	{
-		if (!((float)current_level() < (float)new_level))
+		if (!(current_level() < (float)new_level))
 		{
 			return;
 		}
@@ -373,7 +373,7 @@ public class Player : ScriptableObject
 		int num = 0;
 		// Each pass feeds exactly the xp for the next level, which normally gains one level; the
 		// counter stops the loop after at most 11 passes.
-		while ((float)current_level() < (float)new_level)
+		while (current_level() < (float)new_level)
 		{
 			if (!MathHelper.within(checked((int)current_level()), 0, m_level_template.m_xp_to_next.Length))
 			{
@@ -384,7 +384,7 @@ public class Player : ScriptableObject
 			// which case the pass limit ends the loop.
 			gain_xp(xp_to_next(), garage);
 
-			if (!((float)current_level() < (float)new_level))
+			if (!(current_level() < (float)new_level))
 			{
 				break;
 			}

@@ -17,8 +17,8 @@ public class PopUpUI : ScriptableObject
     public static int DEFAULT_REG_SIZE_Y = (int)(Screen.height * 0.42f);
     public static int DEFAULT_XL_SIZE_X = (int)(Screen.width * 0.94f);
     public static int DEFAULT_XL_SIZE_Y = (int)(Screen.height * 0.52f);
-    public static float DEFAULT_SMALL_SIZE_X = (float)(Screen.width * 0.55f);
-    public static float DEFAULT_SMALL_SIZE_Y = (float)(Screen.height * 0.45f);
+    public static float DEFAULT_SMALL_SIZE_X = Screen.width * 0.55f;
+    public static float DEFAULT_SMALL_SIZE_Y = Screen.height * 0.45f;
     /// <summary>
     /// Icon defaults are fixed pixel offsets from the box origin and do not scale with the screen.
     /// </summary>

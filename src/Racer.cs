@@ -426,7 +426,7 @@ public class Racer : ScriptableObject
 		}
 		
 		foreach (RacerTemplate current_template in templates_array) {
-			string template_name = (current_template.m_template_name as string);
+			string template_name = current_template.m_template_name;
 			if (template_name == m_racer_template_name) {
 				m_texture = current_template.texture();
 				return true;
@@ -447,7 +447,7 @@ public class Racer : ScriptableObject
 		}
 		
 		foreach (RacerTemplate current_template in templates_array) {
-			string template_name = (current_template.m_template_name as string);
+			string template_name = current_template.m_template_name;
 			if (template_name == m_racer_template_name) {
 				m_description = current_template.m_description;
 				return true;

@@ -147,7 +147,7 @@ public class RacerButton : ScriptableObject
 		int x = checked(m_racer_button.start_x() + BaseHelperFunctions.compute_size_x(2));
 		// Centres the name label vertically on the top edge, pulled 15 scaled units down.
 		int y = checked(m_racer_button.start_y() - m_name_size_y / 2 + BaseHelperFunctions.compute_size_y(15));
-		if ((bool)m_name_texture)
+		if (m_name_texture)
 		{
 			gUIStyle = UIHelperFunctions.setup_mutable_label_style(m_name_texture);
 		}
@@ -162,7 +162,7 @@ public class RacerButton : ScriptableObject
 			// Energy goes on the upper of two stacked rows; the ability bar sits on the bottom
 			// row.
 			y = checked(m_racer_button.end_y() - m_attribute_label_size_y * 2 - BaseHelperFunctions.compute_size_y(2));
-			if ((bool)m_energy_label_texture && !m_racer.is_empty())
+			if (m_energy_label_texture && !m_racer.is_empty())
 			{
 				UIHelperFunctions.draw_percent_bar(x, y, m_energy_label_size_x, m_energy_label_size_y, m_racer.current_energy(), m_racer.max_energy(), m_energy_label_texture, m_fill_energy_bar_texture);
 			}
@@ -192,7 +192,7 @@ public class RacerButton : ScriptableObject
 			int num = checked(m_racer_button.end_y() - m_next_race_label_size_y);
 			num = checked(num - BaseHelperFunctions.compute_size_y(5));
 			GUI.Label(new Rect(x2, num, m_next_race_label_size_x, m_next_race_label_size_y), new GUIContent(text), gUIStyle);
-			if (m_racer.has_speed_buff() && (bool)m_speed_buff_texture)
+			if (m_racer.has_speed_buff() && m_speed_buff_texture)
 			{
 				x = checked(m_racer_button.end_x() - m_speed_buff_label_size_x);
 				y = m_racer_button.start_y();

@@ -115,13 +115,13 @@ public class RacerTemplateButton : ScriptableObject
 		int num8 = m_start_x;
 		// Two bar rows with a 2-unit gap, stacked up from the bottom edge.
 		int num9 = checked(m_start_y + m_size_y - (num5 * 2 + num7));
-		if ((bool)m_energy_texture && (bool)m_energy_fill_texture)
+		if (m_energy_texture && m_energy_fill_texture)
 		{
 			// Energy is drawn as current equal to max, so the bar is always full for a shop entry.
 			UIHelperFunctions.draw_percent_bar(num8, num9, num6, num5, m_racer_template.m_max_energy, m_racer_template.m_max_energy, m_energy_texture, m_energy_fill_texture);
 		}
 		num9 = checked(num9 + (num5 + num7));
-		if (m_racer_template.m_ability_max_level > 0 && (bool)m_ability_texture)
+		if (m_racer_template.m_ability_max_level > 0 && m_ability_texture)
 		{
 			UIHelperFunctions.draw_percent_bar(num8, num9, num6, num5, m_racer_template.m_ability_starting_level, m_racer_template.m_ability_max_level, m_ability_texture, m_ability_fill_texture);
 		}

@@ -74,7 +74,7 @@ public class StatsUI : ScriptableObject
 		}
 		// The current league decides how many trophies show: every league listed before it counts
 		// as won.
-		string s = league_mgr.current_league_name() as string;
+		string s = league_mgr.current_league_name();
 		// The ad strip and background go first so the labels below draw on top of them.
 		UIHelperFunctions.draw_ad_replacement(m_assets.m_ad_replacement_background);
 		UIHelperFunctions.draw_stats_background(m_assets.m_stats_background);
@@ -137,35 +137,35 @@ public class StatsUI : ScriptableObject
 			{
 				// find_template_league must return a template for every name here, otherwise
 				// m_victory_trophy throws on null.
-				LeagueTemplate template_league = league_mgr.find_template_league("Copper") as LeagueTemplate;
+				LeagueTemplate template_league = league_mgr.find_template_league("Copper");
 				Texture victory_trophy = template_league.m_victory_trophy;
 				style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
 				GUI.Label(new Rect(x, y_cord, fb_x, fb_y), new GUIContent(string.Empty), style);
 				if (s != "Bronze")
 				{
 					x += fb_x + xp;
-					template_league = league_mgr.find_template_league("Bronze") as LeagueTemplate;
+					template_league = league_mgr.find_template_league("Bronze");
 					victory_trophy = template_league.m_victory_trophy;
 					style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
 					GUI.Label(new Rect(x, y_cord, fb_x, fb_y), new GUIContent(string.Empty), style);
 					if (s != "Silver")
 					{
 						x += fb_x + xp;
-						template_league = league_mgr.find_template_league("Silver") as LeagueTemplate;
+						template_league = league_mgr.find_template_league("Silver");
 						victory_trophy = template_league.m_victory_trophy;
 						style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
 						GUI.Label(new Rect(x, y_cord, fb_x, fb_y), new GUIContent(string.Empty), style);
 						if (s != "Gold")
 						{
 							x += fb_x + xp;
-							template_league = league_mgr.find_template_league("Gold") as LeagueTemplate;
+							template_league = league_mgr.find_template_league("Gold");
 							victory_trophy = template_league.m_victory_trophy;
 							style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
 							GUI.Label(new Rect(x, y_cord, fb_x, fb_y), new GUIContent(string.Empty), style);
 							if (s != "Platinum")
 							{
 								x += fb_x + xp;
-								template_league = league_mgr.find_template_league("Platinum") as LeagueTemplate;
+								template_league = league_mgr.find_template_league("Platinum");
 								victory_trophy = template_league.m_victory_trophy;
 								style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
 								GUI.Label(new Rect(x, y_cord, fb_x, fb_y), new GUIContent(string.Empty), style);
@@ -177,35 +177,35 @@ public class StatsUI : ScriptableObject
 									int y2 = MainUI.start_y() + BaseHelperFunctions.compute_size_y(75);
 									x = x2;
 									xp = BaseHelperFunctions.compute_size_x(1);
-									template_league = league_mgr.find_template_league("Sapphire") as LeagueTemplate;
+									template_league = league_mgr.find_template_league("Sapphire");
 									victory_trophy = template_league.m_victory_trophy;
 									style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
 									GUI.Label(new Rect(x, y2, fb_x, fb_y), new GUIContent(string.Empty), style);
 									if (s != "Emerald")
 									{
 										x += fb_x + xp;
-										template_league = league_mgr.find_template_league("Emerald") as LeagueTemplate;
+										template_league = league_mgr.find_template_league("Emerald");
 										victory_trophy = template_league.m_victory_trophy;
 										style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
 										GUI.Label(new Rect(x, y2, fb_x, fb_y), new GUIContent(string.Empty), style);
 										if (s != "Ruby")
 										{
 											x += fb_x + xp;
-											template_league = league_mgr.find_template_league("Ruby") as LeagueTemplate;
+											template_league = league_mgr.find_template_league("Ruby");
 											victory_trophy = template_league.m_victory_trophy;
 											style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
 											GUI.Label(new Rect(x, y2, fb_x, fb_y), new GUIContent(string.Empty), style);
 											if (s != "Jade")
 											{
 												x += fb_x + xp;
-												template_league = league_mgr.find_template_league("Jade") as LeagueTemplate;
+												template_league = league_mgr.find_template_league("Jade");
 												victory_trophy = template_league.m_victory_trophy;
 												style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
 												GUI.Label(new Rect(x, y2, fb_x, fb_y), new GUIContent(string.Empty), style);
 												if (s != "Diamond")
 												{
 													x += fb_x + xp;
-													template_league = league_mgr.find_template_league("Diamond") as LeagueTemplate;
+													template_league = league_mgr.find_template_league("Diamond");
 													victory_trophy = template_league.m_victory_trophy;
 													style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
 													GUI.Label(new Rect(x, y2, fb_x, fb_y), new GUIContent(string.Empty), style);
@@ -219,28 +219,28 @@ public class StatsUI : ScriptableObject
 													if (s != "Football")
 													{
 														x += fb_x + xp;
-														template_league = league_mgr.find_template_league("Football") as LeagueTemplate;
+														template_league = league_mgr.find_template_league("Football");
 														victory_trophy = template_league.m_victory_trophy;
 														style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
 														GUI.Label(new Rect(x, y3, fb_x, fb_y), new GUIContent(string.Empty), style);
 														if (s != "Soccer")
 														{
 															x += fb_x + xp;
-															template_league = league_mgr.find_template_league("Soccer") as LeagueTemplate;
+															template_league = league_mgr.find_template_league("Soccer");
 															victory_trophy = template_league.m_victory_trophy;
 															style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
 															GUI.Label(new Rect(x, y3, fb_x, fb_y), new GUIContent(string.Empty), style);
 															if (s != "Hockey")
 															{
 																x += fb_x + xp;
-																template_league = league_mgr.find_template_league("Hockey") as LeagueTemplate;
+																template_league = league_mgr.find_template_league("Hockey");
 																victory_trophy = template_league.m_victory_trophy;
 																style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
 																GUI.Label(new Rect(x, y3, fb_x, fb_y), new GUIContent(string.Empty), style);
 																if (s != "Boxing")
 																{
 																	x += fb_x + xp;
-																	template_league = league_mgr.find_template_league("Boxing") as LeagueTemplate;
+																	template_league = league_mgr.find_template_league("Boxing");
 																	victory_trophy = template_league.m_victory_trophy;
 																	style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
 																	GUI.Label(new Rect(x, y3, fb_x, fb_y), new GUIContent(string.Empty), style);
@@ -252,7 +252,7 @@ public class StatsUI : ScriptableObject
 																		return;
 																	}
 																	x += fb_x + xp;
-																	template_league = league_mgr.find_template_league("Basketball") as LeagueTemplate;
+																	template_league = league_mgr.find_template_league("Basketball");
 																	victory_trophy = template_league.m_victory_trophy;
 																	style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
 																	GUI.Label(new Rect(x, y3, fb_x, fb_y), new GUIContent(string.Empty), style);

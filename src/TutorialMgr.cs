@@ -169,9 +169,9 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     /// </summary>
     public virtual void init(PopUpUI pop_up, MainUI main_ui)
     {
-        if (!(bool) ((UnityEngine.Object) main_ui))
+        if (!main_ui)
         {
-            UnityEngine.Debug.LogError((object) "invalid main passed into tutorial mgr init");
+            UnityEngine.Debug.LogError("invalid main passed into tutorial mgr init");
         }
         else
         {
@@ -216,11 +216,11 @@ public class TutorialMgr : UnityEngine.ScriptableObject
                 // XP is withheld during the first race so that leveling is taught later, where
                 // ensure_level_up forces it.
                 gameplay_logic.change_gameplay_xp_gain_enabled(false);
-                if (tutorial_stage() == TUTOR_STAGES.STAGE_FIRST_RACE_KEY && (rolls == NUM_ROLLS_FOR_KEY_POP_UP || !((double) time < (double) NUM_SECONDS_FOR_KEY_POP_UP)))
+                if (tutorial_stage() == TUTOR_STAGES.STAGE_FIRST_RACE_KEY && (rolls == NUM_ROLLS_FOR_KEY_POP_UP || !(time < NUM_SECONDS_FOR_KEY_POP_UP)))
                 {
                     this.change_current_tutor_play_state(TUTOR_PLAY_STATES.TUTOR_PLAY);
                 }
-                if (tutorial_stage() == TUTOR_STAGES.STAGE_WHERE_IS_HORSE && (rolls == NUM_ROLLS_FOR_WHERE_IS_YOUR_HORSE || !((double) time < (double) NUM_SECONDS_FOR_WHERE_IS_YOUR_HORSE)))
+                if (tutorial_stage() == TUTOR_STAGES.STAGE_WHERE_IS_HORSE && (rolls == NUM_ROLLS_FOR_WHERE_IS_YOUR_HORSE || !(time < NUM_SECONDS_FOR_WHERE_IS_YOUR_HORSE)))
                 {
                     this.change_current_tutor_play_state(TUTOR_PLAY_STATES.TUTOR_PLAY);
                 }
@@ -229,7 +229,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             {
                 gameplay_logic.change_gameplay_xp_gain_enabled(true);
             }
-            if (tutorial_stage() == TUTOR_STAGES.STAGE_BONUS_INTRO && (rolls == NUM_ROLLS_BONUS_INTRO || !((double) time < (double) NUM_SECONDS_BONUS_INTRO)))
+            if (tutorial_stage() == TUTOR_STAGES.STAGE_BONUS_INTRO && (rolls == NUM_ROLLS_BONUS_INTRO || !(time < NUM_SECONDS_BONUS_INTRO)))
             {
                 this.change_current_tutor_play_state(TUTOR_PLAY_STATES.TUTOR_PLAY);
             }
@@ -249,11 +249,11 @@ public class TutorialMgr : UnityEngine.ScriptableObject
             {
                 this.change_current_tutor_play_state(TUTOR_PLAY_STATES.TUTOR_PLAY);
             }
-            if (tutorial_stage() == TUTOR_STAGES.STAGE_GOLDEN_HORSESHOE_EXPLAIN && (rolls == NUM_ROLLS_HORSESHOE_EXPLAIN || !((double) time < (double) NUM_SECONDS_HORSESHOE_EXPLAIN)))
+            if (tutorial_stage() == TUTOR_STAGES.STAGE_GOLDEN_HORSESHOE_EXPLAIN && (rolls == NUM_ROLLS_HORSESHOE_EXPLAIN || !(time < NUM_SECONDS_HORSESHOE_EXPLAIN)))
             {
                 this.change_current_tutor_play_state(TUTOR_PLAY_STATES.TUTOR_PLAY);
             }
-            if (tutorial_stage() == TUTOR_STAGES.STAGE_ABILITY_SUMMARY && (rolls == NUM_ROLLS_ABILITY_EXPLAIN || !((double) time < (double) NUM_SECONDS_ABILITY_EXPLAIN)))
+            if (tutorial_stage() == TUTOR_STAGES.STAGE_ABILITY_SUMMARY && (rolls == NUM_ROLLS_ABILITY_EXPLAIN || !(time < NUM_SECONDS_ABILITY_EXPLAIN)))
             {
                 this.change_current_tutor_play_state(TUTOR_PLAY_STATES.TUTOR_PLAY);
             }
@@ -438,7 +438,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
         {
             garage_ui.change_to_selected_racer(0, garage);
             racer = garage.racer_slot(0);
-            if ((bool) ((UnityEngine.Object) racer))
+            if (racer)
             {
                 // Energy is set one feeding short of the league fee. For example, with a fee of 10
                 // and feeding giving 4, the horse starts at 6. It can't race until fed once, which
@@ -447,7 +447,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
                 racer.change_current_energy((float) start_energy);
             }
             else
-                UnityEngine.Debug.LogError((object) "invalid racer selected on garage ui");
+                UnityEngine.Debug.LogError("invalid racer selected on garage ui");
             handle_garage_first_time_buttons(context_buttons, racer_buttons, golden_apple_button, golden_horseshoe_button);
             return true;
         }
@@ -469,9 +469,9 @@ public class TutorialMgr : UnityEngine.ScriptableObject
         {
             garage_ui.change_to_selected_racer(0, garage);
             racer = garage.racer_slot(0);
-            if (!(bool) ((UnityEngine.Object) racer))
+            if (!racer)
             {
-                UnityEngine.Debug.LogError((object) "Invalid racer");
+                UnityEngine.Debug.LogError("Invalid racer");
                 return true;
             }
             // The energy is refilled to exactly the fee so the player can race immediately.
@@ -621,8 +621,8 @@ public class TutorialMgr : UnityEngine.ScriptableObject
         }
         else
         {
-            if ((object) horse_template_buttons == null)
-                UnityEngine.Debug.LogWarning((object) "We have an invalid template array!");
+            if (horse_template_buttons == null)
+                UnityEngine.Debug.LogWarning("We have an invalid template array!");
             // Opening horse selection starts the buy lesson unless it has already been passed.
             ensure_tutorial_stage(TUTOR_STAGES.STATE_HORSE_BUY_EXPLAIN1);
             int lowest_price = game_logic.find_lowest_price_from_templates(horse_template_buttons);
@@ -863,19 +863,19 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     {
         context_button.change_slide_hide(false);
         context_button.change_is_locked(false);
-        BaseButton baseButton = context_button.base_button() as BaseButton;
+        BaseButton baseButton = context_button.base_button();
         // A button without a base button or object is logged and left half reset. Slide-hide and
         // lock have already been cleared above.
-        if (!(bool) ((UnityEngine.Object) baseButton))
+        if (!baseButton)
         {
-            UnityEngine.Debug.LogError((object) "invalid base_button");
+            UnityEngine.Debug.LogError("invalid base_button");
         }
         else
         {
-            BaseObject baseObject = baseButton.base_object() as BaseObject;
-            if (!(bool) ((UnityEngine.Object) baseObject))
+            BaseObject baseObject = baseButton.base_object();
+            if (!baseObject)
             {
-                UnityEngine.Debug.LogError((object) "invalid base_object");
+                UnityEngine.Debug.LogError("invalid base_object");
             }
             else
             {
@@ -1313,13 +1313,13 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     {
         if (tutorials_disabled())
             return;
-        if (!(bool) ((UnityEngine.Object) game_logic))
-            UnityEngine.Debug.LogError((object) "Invalid game passed into handle_checkpoints");
-        else if (!(bool) ((UnityEngine.Object) garage))
-            UnityEngine.Debug.LogError((object) "Invalid garage passed into handle_checkpoints");
-        else if (!(bool) ((UnityEngine.Object) player))
+        if (!game_logic)
+            UnityEngine.Debug.LogError("Invalid game passed into handle_checkpoints");
+        else if (!garage)
+            UnityEngine.Debug.LogError("Invalid garage passed into handle_checkpoints");
+        else if (!player)
         {
-            UnityEngine.Debug.LogError((object) "Invalid player passed into handle_checkpoints");
+            UnityEngine.Debug.LogError("Invalid player passed into handle_checkpoints");
         }
         else
         {
@@ -1351,7 +1351,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
         game_logic.change_num_total_races(1);
         game_logic.reset_times_fed();
         Racer racer = garage.racer_slot(0);
-        if ((bool) ((UnityEngine.Object) racer))
+        if (racer)
             racer.reset_feed_cooldown();
         player.reset_xp();
         player.reset_level();
@@ -1364,7 +1364,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
         // stored energy is topped up so that using the apple is the only way to race.
         game_logic.change_num_total_races(2);
         Racer racer = garage.racer_slot(0);
-        if ((bool) ((UnityEngine.Object) racer))
+        if (racer)
         {
             racer.reset_energy();
             racer.change_speed_buff(false);
@@ -1385,7 +1385,7 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     {
         game_logic.change_num_total_races(3);
         Racer racer = garage.racer_slot(1);
-        if ((bool) ((UnityEngine.Object) racer))
+        if (racer)
             racer.change_current_energy(racer.max_energy());
         this.change_tutorial_stage_internal((TUTOR_STAGES) this.checkpoint3);
     }
@@ -1394,13 +1394,13 @@ public class TutorialMgr : UnityEngine.ScriptableObject
     {
         game_logic.change_num_total_races(4);
         Racer racer = garage.racer_slot(1);
-        if ((bool) ((UnityEngine.Object) racer))
+        if (racer)
         {
             racer.change_ability_level(1);
             racer.reset_train_cooldown();
             // Racer 1 is raised to at least one league fee of energy so it can enter the next race
             // after the training lesson. Energy above the fee is left as it is.
-            if ((double) racer.current_energy() < (double) game_logic.league_energy_fee())
+            if (racer.current_energy() < game_logic.league_energy_fee())
                 racer.change_current_energy((float) game_logic.league_energy_fee());
         }
         game_logic.reset_times_trained();

@@ -190,7 +190,7 @@ public class UIHelperFunctions : MonoBehaviour
 
 	public static void update_done_button()
 	{
-		if ((bool)m_done_base_button)
+		if (m_done_base_button)
 		{
 			m_done_base_button.update_base_button();
 		}
@@ -219,13 +219,13 @@ public class UIHelperFunctions : MonoBehaviour
 			if (m_done_base_button == null)
 			{
 				m_done_base_button = ScriptableObject.CreateInstance("BaseButton") as BaseButton;
-				if ((bool)m_done_base_object)
+				if (m_done_base_object)
 				{
 					m_done_base_button.init(start_x, start_y, start_x + size_x, start_y + size_y, m_done_base_object);
 					m_done_base_button.change_pulsate(pulsate: true);
 				}
 			}
-			if ((bool)m_done_base_button)
+			if (m_done_base_button)
 			{
 				if (has_helptext)
 				{
@@ -239,12 +239,12 @@ public class UIHelperFunctions : MonoBehaviour
 				m_done_base_button.change_pulsate(pulsate: true);
 			}
 			bool ret = false;
-			if ((bool)m_done_base_button)
+			if (m_done_base_button)
 			{
 				GUIStyle style = setup_mutable_button_style(done_texture);
 				ret = m_done_base_button.on_base_button_ui(new GUIContent(string.Empty), style);
 			}
-			if (ret && (bool)done_sound)
+			if (ret && done_sound)
 			{
 				done_sound.Play();
 			}
