@@ -194,7 +194,7 @@ public class FirstPlayUI : ScriptableObject
 				// is committed.
 				if(is_horse_selected() && UIHelperFunctions.done_button(m_assets.m_done_texture, m_assets.m_done_button_sound, false))
 				{
-					string m_selected_racer_name = m_selected_racer_template.m_display_name;
+					string selected_racer_name = m_selected_racer_template.m_display_name;
 					
 					Racer selected_garage_racer = garage.selected_racer();
 					if(selected_garage_racer)
@@ -204,7 +204,7 @@ public class FirstPlayUI : ScriptableObject
 						if(selected_garage_racer.is_empty())
 						{
 							Participant participant = new Participant();
-							participant.init_player_participant(m_selected_racer_name);
+							participant.init_player_participant(selected_racer_name);
 							
 							league_instance.append_participant(participant);
 							league_instance.sort_participants();
@@ -214,7 +214,7 @@ public class FirstPlayUI : ScriptableObject
 							// The old name must be read before the template change below, since
 							// the lookup uses it.
 							string racer_name = selected_garage_racer.racer_name();
-							league_instance.replace_participant(racer_name, m_selected_racer_name);
+							league_instance.replace_participant(racer_name, selected_racer_name);
 						}
 						
 						// change the racer template

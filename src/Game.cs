@@ -75,7 +75,7 @@ public class Game : ScriptableObject {
     public int total_times_trained(){ return m_total_times_trained; }
     public void increment_times_trained(){ m_total_times_trained++; }	
     public void reset_times_trained(){ m_total_times_trained=0; }	
-    public void change_recieved_league_bonus( bool @bool ){ m_recieved_league_bonus = @bool; }	
+    public void change_recieved_league_bonus( bool new_value ){ m_recieved_league_bonus = new_value; }	
     public bool recieved_league_bonus( ){ return m_recieved_league_bonus;  }	
 	
     /// <summary>
@@ -102,10 +102,9 @@ public class Game : ScriptableObject {
         seconds_elapsed += ( (Convert.ToInt16(the_time[2])-Convert.ToInt16(time[2])) );        
 		
 		seconds_elapsed = (seconds_elapsed <= 0 ) ? 0 : seconds_elapsed;
-		// This is the energy gained, not seconds. At 1 energy per 600 seconds, 3600 seconds
-		// elapsed gives 6 energy.
-		float seconds_to_full_cycle = (float)seconds_elapsed * seconds_to_energy(the_player);
-		garage.process_update_tick(seconds_to_full_cycle, seconds_elapsed, true);		
+		// At 1 energy per 600 seconds, 3600 seconds elapsed gives 6 energy.
+		float energy_to_add = (float)seconds_elapsed * seconds_to_energy(the_player);
+		garage.process_update_tick(energy_to_add, seconds_elapsed, true);		
 		
 	}	
 	

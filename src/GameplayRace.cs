@@ -549,18 +549,18 @@ public class GameplayRace : MonoBehaviour {
 
         AudioSource ball_in_hole_sound = find_random_ball_in_hole_sound();
 
-        int temp_xp_tuple = (int)compute_walk_xp(league_template);
+        int xp_to_gain = (int)compute_walk_xp(league_template);
         switch (move_type) {
           case MoveTypes.MOVE_WALK:
-          temp_xp_tuple = (int)compute_walk_xp(league_template);
+          xp_to_gain = (int)compute_walk_xp(league_template);
           break;
 
           case MoveTypes.MOVE_TROT:
-          temp_xp_tuple = (int)compute_trot_xp(league_template);
+          xp_to_gain = (int)compute_trot_xp(league_template);
           break;
 
           case MoveTypes.MOVE_RUN:
-          temp_xp_tuple = (int)compute_run_xp(league_template);
+          xp_to_gain = (int)compute_run_xp(league_template);
           break;
         }
 
@@ -574,7 +574,7 @@ public class GameplayRace : MonoBehaviour {
             break;
 
           case BonusTypes.BONUS_XP:
-            temp_xp_tuple += (int)compute_bonus_xp(league_template);
+            xp_to_gain += (int)compute_bonus_xp(league_template);
             found_bonus = true;
             break;
 
@@ -595,9 +595,9 @@ public class GameplayRace : MonoBehaviour {
             break;
         }
 
-        if (!gameplay_xp_gain_enabled()) temp_xp_tuple = xp_gotten;
-        temp_xp_tuple = (int)(temp_xp_tuple*side_target_bonus);
-        int num_up = m_player.gain_xp(temp_xp_tuple,m_garage);
+        if (!gameplay_xp_gain_enabled()) xp_to_gain = xp_gotten;
+        xp_to_gain = (int)(xp_to_gain*side_target_bonus);
+        int num_up = m_player.gain_xp(xp_to_gain,m_garage);
         if (num_up > 0) {
           m_message_mgr.create_message(m_level_up_message,m_countdown_message_start_transform.position,2);
           if (m_level_up_sound) m_level_up_sound.Play();

@@ -520,8 +520,8 @@ public class GarageUI : ScriptableObject
 			// Horse shoe
 			style = UIHelperFunctions.setup_mutable_button_style(m_assets.m_horshoe_buff_texture, TextAnchor.MiddleCenter, ImagePosition.ImageLeft, 
 				padding_x, padding_y);
-			int player_current_ponies_in_bank = the_player.horseshoes();
-			content = new GUIContent(string.Empty + player_current_ponies_in_bank);
+			int player_current_horseshoes = the_player.horseshoes();
+			content = new GUIContent(string.Empty + player_current_horseshoes);
 			
 			if(m_golden_horseshoe_button.on_context_button_ui(content, style))
 			{

@@ -90,9 +90,9 @@ public class MathHelper : MonoBehaviour {
         for(int count=0; count < return_array.Length; ++count ){
             // Picks and removes a random remaining element, so each value appears once; the input
             // array is emptied.
-            int value = Random.Range(0, int_array.length );
-            return_array[count] = (int)int_array[ value ];
-            int_array.RemoveAt(value);
+            int random_index = Random.Range(0, int_array.length );
+            return_array[count] = (int)int_array[ random_index ];
+            int_array.RemoveAt(random_index);
         }
         return return_array ;
     }

@@ -370,7 +370,7 @@ public class Player : ScriptableObject
 			return;
 		}
 
-		int num = 0;
+		int num_passes = 0;
 		// Each pass feeds exactly the xp for the next level, which normally gains one level; the
 		// counter stops the loop after at most 11 passes.
 		while (current_level() < (float)new_level)
@@ -388,12 +388,12 @@ public class Player : ScriptableObject
 			{
 				break;
 			}
-			if (num >= 10)
+			if (num_passes >= 10)
 			{
 				Debug.LogError("force_level_up safeguard hit");
 				break;
 			}
-			num = checked(num + 1);
+			num_passes = checked(num_passes + 1);
 
 		}
 	}
@@ -421,16 +421,15 @@ public class Player : ScriptableObject
 		level_reward.m_amount_horseshoe = 0;
 		level_reward.m_amount_energy = 0f;
 		level_reward.m_amount_coin = 0;
-		int num = 0;
-		num = 0;
-		while (num < m_level_count)
+		int i = 0;
+		while (i < m_level_count)
 		{
 			// Example: current level 7 with m_level_count 2 sums rewards[7] and rewards[6].
-			RewardGeneric rewardGeneric = (RewardGeneric)m_level_template.m_level_rewards[checked(checked((int)current_level()) - num)].GetComponent(typeof(RewardGeneric));
+			RewardGeneric rewardGeneric = (RewardGeneric)m_level_template.m_level_rewards[checked(checked((int)current_level()) - i)].GetComponent(typeof(RewardGeneric));
 			level_reward.m_amount_horseshoe = checked(level_reward.m_amount_horseshoe + rewardGeneric.m_amount_horseshoe);
 			level_reward.m_amount_energy += rewardGeneric.m_amount_energy;
 			level_reward.m_amount_coin = checked(level_reward.m_amount_coin + rewardGeneric.m_amount_coin);
-			num = checked(num + 1);
+			i = checked(i + 1);
 		}
 	}
 

@@ -50,21 +50,21 @@ public class QuitUI : ScriptableObject
     {
         UIHelperFunctions.draw_background(m_assets.m_background_texture);
 
-        int x = BaseHelperFunctions.compute_size_x(10);
+        int margin = BaseHelperFunctions.compute_size_x(10);
         // The box starts below the ad area with a margin, and spans the screen width less a margin
         // on each side.
-        int size_y = (int)(BaseHelperFunctions.ad_size() + x);
-        int size_x = BaseHelperFunctions.resolution_x() - 2 * x;
-        int size_z = BaseHelperFunctions.resolution_y() - size_y - x;
+        int box_y = (int)(BaseHelperFunctions.ad_size() + margin);
+        int box_width = BaseHelperFunctions.resolution_x() - 2 * margin;
+        int box_height = BaseHelperFunctions.resolution_y() - box_y - margin;
         String text = "Quit\nHorse Frenzy?";
         int label_x = BaseHelperFunctions.compute_size_x(160);
         int label_y = BaseHelperFunctions.compute_size_y(64);
-        int label_pos_x = size_x / 2 - label_x / 2;
+        int label_pos_x = box_width / 2 - label_x / 2;
         int label_pos_y = BaseHelperFunctions.compute_size_y(130);
 
         GUIStyle label_style = null;
 
-        UIHelperFunctions.begin_big_box_group(x, size_y, size_x, size_z, m_assets.m_background_box);
+        UIHelperFunctions.begin_big_box_group(margin, box_y, box_width, box_height, m_assets.m_background_box);
         label_style = UIHelperFunctions.setup_mutable_label_style(m_assets.m_name_holder_texture, Color.black);
         // The label is drawn inside the box group, so its position is relative to the box, not the
         // screen.

@@ -45,26 +45,26 @@ public class RaceResultsUI : ScriptableObject
         GUIStyle placement_skin = UIHelperFunctions.find_gui_style("default_button");
 
         // LOCATIONS
-        int x = BaseHelperFunctions.compute_size_either(10);
+        int margin = BaseHelperFunctions.compute_size_either(10);
         // The box starts below the main display area start, with a margin.
-        int size_y = (int)(MainUI.display_area_start_y() + x);
-        int size_x = Screen.width - 2 * x;
-        int size_z = Screen.height - size_y - x;
+        int box_y = (int)(MainUI.display_area_start_y() + margin);
+        int box_width = Screen.width - 2 * margin;
+        int box_height = Screen.height - box_y - margin;
 
         int result_size_x = BaseHelperFunctions.compute_size_x(256);
         int result_size_y = BaseHelperFunctions.compute_size_y(256);
 
-        int result_pos_x = (size_x - result_size_x) / 2;
+        int result_pos_x = (box_width - result_size_x) / 2;
         // Results chart sits a third of the way down the free box height rather than centred.
-        int result_pos_y = (size_z - result_size_y) / 3;
+        int result_pos_y = (box_height - result_size_y) / 3;
 
         int results_rel_x = BaseHelperFunctions.compute_size_x(10);
         int results_start_y = BaseHelperFunctions.compute_size_y(55);
         int results_size_y = BaseHelperFunctions.compute_size_y(145);
 
-        int level_up_start_x = BaseHelperFunctions.compute_size_x(96);
-        int level_up_start_y = BaseHelperFunctions.compute_size_y(96);
-        int level_up_pos_x = (size_x - level_up_start_x) / 2;
+        int place_image_size_x = BaseHelperFunctions.compute_size_x(96);
+        int place_image_size_y = BaseHelperFunctions.compute_size_y(96);
+        int place_image_start_x = (box_width - place_image_size_x) / 2;
 
         int place_image_start_y = BaseHelperFunctions.compute_size_y(0);
         int ribbon_image_start_y = BaseHelperFunctions.compute_size_y(4);
@@ -86,12 +86,12 @@ public class RaceResultsUI : ScriptableObject
 
         if(game_logic.is_race_result_screen_up())
         {
-            UIHelperFunctions.begin_big_box_group(x, size_y, size_x, size_z, m_assets.m_race_big_box);
+            UIHelperFunctions.begin_big_box_group(margin, box_y, box_width, box_height, m_assets.m_race_big_box);
 
             // Big Horseshoes that display the place
             if (MathHelper.within(league_results.m_race_position - 1, 0, m_assets.m_place_textures.Length))
             {
-                GUI.DrawTexture(new Rect(level_up_pos_x, place_image_start_y, level_up_start_x, level_up_start_y),
+                GUI.DrawTexture(new Rect(place_image_start_x, place_image_start_y, place_image_size_x, place_image_size_y),
                     m_assets.m_place_textures[league_results.m_race_position - 1]);
             }
             else { Debug.LogError("league_results.m_race_position-1 out of bounds: " + (league_results.m_race_position - 1)
@@ -115,7 +115,7 @@ public class RaceResultsUI : ScriptableObject
                 }
                 GUI.DrawTexture(new Rect(ribbon_offset_x - ribbon_size_x / 2, ribbon_image_start_y, ribbon_size_x, ribbon_size_y),
                     icon_to_draw);
-                GUI.DrawTexture(new Rect(size_x - ribbon_offset_x - ribbon_size_x / 2, ribbon_image_start_y, ribbon_size_x, ribbon_size_y),
+                GUI.DrawTexture(new Rect(box_width - ribbon_offset_x - ribbon_size_x / 2, ribbon_image_start_y, ribbon_size_x, ribbon_size_y),
                     icon_to_draw);
             }
 
@@ -123,7 +123,7 @@ public class RaceResultsUI : ScriptableObject
             display_race_results(new Rect(result_pos_x + results_rel_x, result_pos_y + results_start_y,
                 result_size_x - 2 * results_rel_x, results_size_y), league_mgr, garage.selected_racer(), gameplay_race, league_results);
             // Only updates a local that is not read again.
-            size_y += result_size_y;
+            box_y += result_size_y;
 
             // Level Up Results
             if (league_results.m_levels_gained > 0)
@@ -133,10 +133,10 @@ public class RaceResultsUI : ScriptableObject
                 // A gain of exactly one level uses the singular message.
                 String reward_str = league_results.m_levels_gained <= 1 ? "You've gained a level!"
                     : "You've gained " + league_results.m_levels_gained + " levels!";
-                GUI.Label(new Rect(0, level_up_end_y, size_x, level_up_msg_size_y), reward_str, label_style);
+                GUI.Label(new Rect(0, level_up_end_y, box_width, level_up_msg_size_y), reward_str, label_style);
             }
 
-            UIHelperFunctions.draw_reward(league_results.m_total_level_rewards_gained, size_x / 2, reward_start_y,
+            UIHelperFunctions.draw_reward(league_results.m_total_level_rewards_gained, box_width / 2, reward_start_y,
                 m_assets.m_horseshoe_texture, m_assets.m_energy_texture, m_assets.m_coins_texture);
 
 
@@ -182,31 +182,31 @@ public class RaceResultsUI : ScriptableObject
         int racer_name_offset_x = (int)(pos.width * 5 / 7);
         // Row height is the table height split evenly over the racers. With zero racers this
         // divides by zero.
-        int rely_y = (int)(pos.height / num_participants);
+        int row_height = (int)(pos.height / num_participants);
 
-        int coin_size_y = rely_y / 2;
+        int coin_size_y = row_height / 2;
 
         int coin_start_x = 10;
-        int height_diff = (rely_y - coin_size_y) / 2;
+        int height_diff = (row_height - coin_size_y) / 2;
 
         LeagueTemplate league_template = league_mgr.current_league_template();
         if(league_template == null) { return; }
 
-        int m_place;
+        int place_index;
         LeagueInstance league_instance = league_mgr.league_instance();
         if (league_instance == null) { Debug.LogError("Invalid league instance"); return; }
 
-        for (m_place = 0; m_place < num_participants; ++m_place)
+        for (place_index = 0; place_index < num_participants; ++place_index)
         {
             // Setting the style for the racer
             GUIStyle label_style = null;
             String racer_name_label = null;
 
             // The payout table must have at least as many entries as there are racers.
-            String prize_label = "" + league_template.m_coin_payout[m_place];
+            String prize_label = "" + league_template.m_coin_payout[place_index];
 
             // The player's row is highlighted in red and shows the player's racer name.
-            if (m_place == league_results.m_race_position - 1)
+            if (place_index == league_results.m_race_position - 1)
             {
                 label_style = UIHelperFunctions.setup_mutable_label_style(m_assets.m_race_highlight, Color.red);
                 racer_name_label = player_racer.racer_name();
@@ -227,16 +227,16 @@ public class RaceResultsUI : ScriptableObject
                         float distance = gameplay_racer.total_distance_moved(), other_distance = other_racer.total_distance_moved();
                         if(!other_racer.has_valid_finish_position() && (other_distance > distance || (other_distance == distance && j < i))) { place++; }
                     }
-                    if(place == m_place) { racer_name_label = gameplay_racer.racer_name(); }
+                    if(place == place_index) { racer_name_label = gameplay_racer.racer_name(); }
                 }
             }
 
-            String place_label = MathHelper.make_ordinal(m_place + 1);
-            int cur_y = (int)(pos.y + m_place * rely_y);
+            String place_label = MathHelper.make_ordinal(place_index + 1);
+            int cur_y = (int)(pos.y + place_index * row_height);
 
-            GUI.Label(new Rect(pos.x, cur_y, place_offset_x, rely_y), new GUIContent(place_label), label_style);
-            GUI.Label(new Rect(pos.x + place_offset_x, cur_y, racer_name_offset_x, rely_y), new GUIContent(racer_name_label), label_style);
-            GUI.Label(new Rect(pos.x + place_offset_x + racer_name_offset_x, cur_y, pos.width - racer_name_offset_x - place_offset_x, rely_y),
+            GUI.Label(new Rect(pos.x, cur_y, place_offset_x, row_height), new GUIContent(place_label), label_style);
+            GUI.Label(new Rect(pos.x + place_offset_x, cur_y, racer_name_offset_x, row_height), new GUIContent(racer_name_label), label_style);
+            GUI.Label(new Rect(pos.x + place_offset_x + racer_name_offset_x, cur_y, pos.width - racer_name_offset_x - place_offset_x, row_height),
                 new GUIContent(prize_label), label_style);
 
             // The coin icon sits just left of the payout column, vertically centred in its row.

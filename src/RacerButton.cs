@@ -143,19 +143,19 @@ public class RacerButton : ScriptableObject
 		// always reports false.
 		bool result = m_racer_button.on_base_toggle_ui(m_selected);
 		on_gui_style = null;
-		GUIStyle gUIStyle = null;
+		GUIStyle label_style = null;
 		int x = checked(m_racer_button.start_x() + BaseHelperFunctions.compute_size_x(2));
 		// Centres the name label vertically on the top edge, pulled 15 scaled units down.
 		int y = checked(m_racer_button.start_y() - m_name_size_y / 2 + BaseHelperFunctions.compute_size_y(15));
 		if (m_name_texture)
 		{
-			gUIStyle = UIHelperFunctions.setup_mutable_label_style(m_name_texture);
+			label_style = UIHelperFunctions.setup_mutable_label_style(m_name_texture);
 		}
 		if (!m_racer.is_empty())
 		{
-			GUI.Label(new Rect(x, y, m_name_size_x, m_name_size_y), new GUIContent(m_racer.racer_name(), m_name_texture), gUIStyle);
+			GUI.Label(new Rect(x, y, m_name_size_x, m_name_size_y), new GUIContent(m_racer.racer_name(), m_name_texture), label_style);
 		}
-		gUIStyle = null;
+		label_style = null;
 		if (!m_racer.base_object().is_locked())
 		{
 			x = checked(m_racer_button.start_x() + BaseHelperFunctions.compute_size_x(15));
@@ -173,7 +173,7 @@ public class RacerButton : ScriptableObject
 				UIHelperFunctions.draw_percent_bar(x, y, m_attribute_label_size_x, m_attribute_label_size_y, m_racer.ability_current_level(), m_racer.ability_max_level(), m_attribute_label_texture, m_fill_ability_bar_texture);
 			}
 			string text = string.Empty;
-			gUIStyle = UIHelperFunctions.setup_mutable_label_style(m_time_to_race_texture, Color.white, TextAnchor.UpperCenter);
+			label_style = UIHelperFunctions.setup_mutable_label_style(m_time_to_race_texture, Color.white, TextAnchor.UpperCenter);
 			// A positive countdown shows as text on the timer texture; otherwise the ready texture
 			// is shown for a real racer and a bare label for an empty slot.
 			if (time_to_next_race > 0)
@@ -182,16 +182,16 @@ public class RacerButton : ScriptableObject
 			}
 			else if (!m_racer.is_empty())
 			{
-				gUIStyle = UIHelperFunctions.setup_mutable_label_style(m_ready_to_race_texture);
+				label_style = UIHelperFunctions.setup_mutable_label_style(m_ready_to_race_texture);
 			}
 			else
 			{
-				gUIStyle = UIHelperFunctions.setup_mutable_label_style(null);
+				label_style = UIHelperFunctions.setup_mutable_label_style(null);
 			}
-			int x2 = checked(checked(m_racer_button.end_x() - m_next_race_label_size_x) - BaseHelperFunctions.compute_size_x(5));
-			int num = checked(m_racer_button.end_y() - m_next_race_label_size_y);
-			num = checked(num - BaseHelperFunctions.compute_size_y(5));
-			GUI.Label(new Rect(x2, num, m_next_race_label_size_x, m_next_race_label_size_y), new GUIContent(text), gUIStyle);
+			int next_race_label_x = checked(checked(m_racer_button.end_x() - m_next_race_label_size_x) - BaseHelperFunctions.compute_size_x(5));
+			int next_race_label_y = checked(m_racer_button.end_y() - m_next_race_label_size_y);
+			next_race_label_y = checked(next_race_label_y - BaseHelperFunctions.compute_size_y(5));
+			GUI.Label(new Rect(next_race_label_x, next_race_label_y, m_next_race_label_size_x, m_next_race_label_size_y), new GUIContent(text), label_style);
 			if (m_racer.has_speed_buff() && m_speed_buff_texture)
 			{
 				x = checked(m_racer_button.end_x() - m_speed_buff_label_size_x);

@@ -165,15 +165,15 @@ public class RacerSelectionUI : ScriptableObject {
 		m_selected_template = null;
 		m_current_horse_selected = 0;
 		
-		RacerTemplate r;
+		RacerTemplate racer_template;
 		for (int i = 0; i < m_racer_templates.length; ++i) {
-			r = m_racer_templates[i] as RacerTemplate;
+			racer_template = m_racer_templates[i] as RacerTemplate;
 			
 			// scan through ignore list, and abort if found
 			bool is_ignore = false;
 			for (int j = 0; j < templates_to_ignore.length; ++j) {
 				string ignore_me = templates_to_ignore[j] as string;
-				if (ignore_me == r.m_template_name) {
+				if (ignore_me == racer_template.m_template_name) {
 					is_ignore = true;
 					break;		
 				}
@@ -200,7 +200,7 @@ public class RacerSelectionUI : ScriptableObject {
 				
 				// Templates the player cannot buy yet are still listed, but are shown as level
 				// locked.
-				if (the_player.can_buy_horse(r) == false)
+				if (the_player.can_buy_horse(racer_template) == false)
 					horse_template_button.change_is_level_locked(true);
 
 				horse_template_button.change_audio_source(m_assets.m_horse_selected_sound);

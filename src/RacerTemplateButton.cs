@@ -99,58 +99,58 @@ public class RacerTemplateButton : ScriptableObject
 		m_racer_template_button.change_button_style(on_gui_style);
 		bool result = m_racer_template_button.on_base_toggle_ui(m_selected);
 		on_gui_style = null;
-		int num = BaseHelperFunctions.compute_size_x(130);
-		int num2 = BaseHelperFunctions.compute_size_y(30);
-		int num3 = checked(m_start_x + BaseHelperFunctions.compute_size_x(5));
-		int num4 = m_start_y;
+		int name_size_x = BaseHelperFunctions.compute_size_x(130);
+		int name_size_y = BaseHelperFunctions.compute_size_y(30);
+		int name_start_x = checked(m_start_x + BaseHelperFunctions.compute_size_x(5));
+		int name_start_y = m_start_y;
 		if (m_center_racer_name)
 		{
-			num3 = checked(m_start_x + m_size_x / 2 - num / 2);
+			name_start_x = checked(m_start_x + m_size_x / 2 - name_size_x / 2);
 		}
 		on_gui_style = UIHelperFunctions.setup_mutable_label_style(m_racer_name_texture);
-		GUI.Label(new Rect(num3, num4, num, num2), new GUIContent(m_racer_template.m_display_name), on_gui_style);
-		int num5 = BaseHelperFunctions.compute_size_y(15);
-		int num6 = BaseHelperFunctions.compute_size_x(100);
-		int num7 = BaseHelperFunctions.compute_size_y(2);
-		int num8 = m_start_x;
+		GUI.Label(new Rect(name_start_x, name_start_y, name_size_x, name_size_y), new GUIContent(m_racer_template.m_display_name), on_gui_style);
+		int bar_size_y = BaseHelperFunctions.compute_size_y(15);
+		int bar_size_x = BaseHelperFunctions.compute_size_x(100);
+		int bar_gap_y = BaseHelperFunctions.compute_size_y(2);
+		int bar_start_x = m_start_x;
 		// Two bar rows with a 2-unit gap, stacked up from the bottom edge.
-		int num9 = checked(m_start_y + m_size_y - (num5 * 2 + num7));
+		int bar_start_y = checked(m_start_y + m_size_y - (bar_size_y * 2 + bar_gap_y));
 		if (m_energy_texture && m_energy_fill_texture)
 		{
 			// Energy is drawn as current equal to max, so the bar is always full for a shop entry.
-			UIHelperFunctions.draw_percent_bar(num8, num9, num6, num5, m_racer_template.m_max_energy, m_racer_template.m_max_energy, m_energy_texture, m_energy_fill_texture);
+			UIHelperFunctions.draw_percent_bar(bar_start_x, bar_start_y, bar_size_x, bar_size_y, m_racer_template.m_max_energy, m_racer_template.m_max_energy, m_energy_texture, m_energy_fill_texture);
 		}
-		num9 = checked(num9 + (num5 + num7));
+		bar_start_y = checked(bar_start_y + (bar_size_y + bar_gap_y));
 		if (m_racer_template.m_ability_max_level > 0 && m_ability_texture)
 		{
-			UIHelperFunctions.draw_percent_bar(num8, num9, num6, num5, m_racer_template.m_ability_starting_level, m_racer_template.m_ability_max_level, m_ability_texture, m_ability_fill_texture);
+			UIHelperFunctions.draw_percent_bar(bar_start_x, bar_start_y, bar_size_x, bar_size_y, m_racer_template.m_ability_starting_level, m_racer_template.m_ability_max_level, m_ability_texture, m_ability_fill_texture);
 		}
 		// Free templates, with a cost of zero or less, show no price tag.
 		if (m_racer_template.m_buy_cost > 0)
 		{
-			int num10 = BaseHelperFunctions.compute_size_y(25);
-			int num11 = BaseHelperFunctions.compute_size_x(64);
-			int num12 = BaseHelperFunctions.compute_size_y(40);
-			int x = checked(checked(m_start_x + m_size_x) - (num11 + num10));
-			int num13 = checked(m_start_y + m_size_y - (num12 + num10));
+			int price_margin = BaseHelperFunctions.compute_size_y(25);
+			int price_size_x = BaseHelperFunctions.compute_size_x(64);
+			int price_size_y = BaseHelperFunctions.compute_size_y(40);
+			int price_start_x = checked(checked(m_start_x + m_size_x) - (price_size_x + price_margin));
+			int price_start_y = checked(m_start_y + m_size_y - (price_size_y + price_margin));
 			string text = RuntimeServices.op_Addition(string.Empty, m_racer_template.m_buy_cost);
-			int num14 = BaseHelperFunctions.compute_size_x(2);
-			GUI.DrawTexture(new Rect(x, num13, num11, num12), m_price_texture);
+			int price_inset_x = BaseHelperFunctions.compute_size_x(2);
+			GUI.DrawTexture(new Rect(price_start_x, price_start_y, price_size_x, price_size_y), m_price_texture);
 			on_gui_style = UIHelperFunctions.setup_mutable_label_style(m_price_texture, TextAnchor.MiddleLeft, ImagePosition.ImageLeft);
 			// The coin icon, left-aligned, and the price text, right-aligned, share one rect,
 			// inset 2 units each side.
-			GUI.Label(checked(new Rect(x + num14, num13, num11 - 2 * num14, num12)), new GUIContent(m_coin_texture), on_gui_style);
+			GUI.Label(checked(new Rect(price_start_x + price_inset_x, price_start_y, price_size_x - 2 * price_inset_x, price_size_y)), new GUIContent(m_coin_texture), on_gui_style);
 			on_gui_style = UIHelperFunctions.setup_mutable_label_style(null, TextAnchor.MiddleRight);
-			GUI.Label(checked(new Rect(x + num14, num13, num11 - 2 * num14, num12)), new GUIContent(text), on_gui_style);
+			GUI.Label(checked(new Rect(price_start_x + price_inset_x, price_start_y, price_size_x - 2 * price_inset_x, price_size_y)), new GUIContent(text), on_gui_style);
 		}
-		int num15 = BaseHelperFunctions.compute_size_x(90);
-		int num16 = BaseHelperFunctions.compute_size_y(34);
+		int level_lock_size_x = BaseHelperFunctions.compute_size_x(90);
+		int level_lock_size_y = BaseHelperFunctions.compute_size_y(34);
 		// The lock banner is only drawn; clicks are still reported, so purchase rules such as
 		// Player.can_buy_horse must be checked by the caller.
 		if (m_is_level_locked)
 		{
 			on_gui_style = UIHelperFunctions.setup_mutable_label_style(m_level_lock_bg_texture, Color.white);
-			GUI.Label(checked(new Rect(m_start_x + m_size_x - num15, m_start_y + m_size_y - num16, num15, num16)), new GUIContent(RuntimeServices.op_Addition("Unlocks at level ", m_racer_template.m_unlock_level)), on_gui_style);
+			GUI.Label(checked(new Rect(m_start_x + m_size_x - level_lock_size_x, m_start_y + m_size_y - level_lock_size_y, level_lock_size_x, level_lock_size_y)), new GUIContent(RuntimeServices.op_Addition("Unlocks at level ", m_racer_template.m_unlock_level)), on_gui_style);
 		}
 		return result;
 	}

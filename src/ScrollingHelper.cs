@@ -55,10 +55,10 @@ public class ScrollingHelper : ScriptableObject {
 	/// </summary>
 	public void update_scrolling_helper(){
 		if( InputTools.touch_count() > 0 ){
-			Vector2 tmp = InputTools.touch_delta_position(0);
-			m_total_distanced_scrolled += new Vector2( Mathf.Abs(tmp.x), Mathf.Abs(tmp.y) );
+			Vector2 touch_delta = InputTools.touch_delta_position(0);
+			m_total_distanced_scrolled += new Vector2( Mathf.Abs(touch_delta.x), Mathf.Abs(touch_delta.y) );
 			if( InputTools.touch_phase(0) == TouchPhase.Moved ){
-				m_scroll_speed = tmp;
+				m_scroll_speed = touch_delta;
 			}
 		}else{
 			// The scrolled distance is reset only while no finger is down, so has_scrolled reports

@@ -74,16 +74,16 @@ public class StatsUI : ScriptableObject
 		}
 		// The current league decides how many trophies show: every league listed before it counts
 		// as won.
-		string s = league_mgr.current_league_name();
+		string league_name = league_mgr.current_league_name();
 		// The ad strip and background go first so the labels below draw on top of them.
 		UIHelperFunctions.draw_ad_replacement(m_assets.m_ad_replacement_background);
 		UIHelperFunctions.draw_stats_background(m_assets.m_stats_background);
 		checked
 		{
 			// Trophy cells are 50 by 50 scaled units, set 4 units apart on the first row.
-			int fb_x = BaseHelperFunctions.compute_size_x(50);
-			int fb_y = BaseHelperFunctions.compute_size_y(50);
-			int xp = BaseHelperFunctions.compute_size_x(4);
+			int trophy_size_x = BaseHelperFunctions.compute_size_x(50);
+			int trophy_size_y = BaseHelperFunctions.compute_size_y(50);
+			int trophy_spacer_x = BaseHelperFunctions.compute_size_x(4);
 			int x_cord = BaseHelperFunctions.compute_size_x(28);
 			int y_cord = MainUI.start_y() + BaseHelperFunctions.compute_size_y(30);
 			int x = x_cord;
@@ -133,129 +133,129 @@ public class StatsUI : ScriptableObject
 			}
 			// Each nested check draws one more trophy and stops at the current league, so a player
 			// in Gold sees Copper, Bronze and Silver.
-			if (s != "Copper")
+			if (league_name != "Copper")
 			{
 				// find_template_league must return a template for every name here, otherwise
 				// m_victory_trophy throws on null.
 				LeagueTemplate template_league = league_mgr.find_template_league("Copper");
 				Texture victory_trophy = template_league.m_victory_trophy;
 				style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
-				GUI.Label(new Rect(x, y_cord, fb_x, fb_y), new GUIContent(string.Empty), style);
-				if (s != "Bronze")
+				GUI.Label(new Rect(x, y_cord, trophy_size_x, trophy_size_y), new GUIContent(string.Empty), style);
+				if (league_name != "Bronze")
 				{
-					x += fb_x + xp;
+					x += trophy_size_x + trophy_spacer_x;
 					template_league = league_mgr.find_template_league("Bronze");
 					victory_trophy = template_league.m_victory_trophy;
 					style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
-					GUI.Label(new Rect(x, y_cord, fb_x, fb_y), new GUIContent(string.Empty), style);
-					if (s != "Silver")
+					GUI.Label(new Rect(x, y_cord, trophy_size_x, trophy_size_y), new GUIContent(string.Empty), style);
+					if (league_name != "Silver")
 					{
-						x += fb_x + xp;
+						x += trophy_size_x + trophy_spacer_x;
 						template_league = league_mgr.find_template_league("Silver");
 						victory_trophy = template_league.m_victory_trophy;
 						style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
-						GUI.Label(new Rect(x, y_cord, fb_x, fb_y), new GUIContent(string.Empty), style);
-						if (s != "Gold")
+						GUI.Label(new Rect(x, y_cord, trophy_size_x, trophy_size_y), new GUIContent(string.Empty), style);
+						if (league_name != "Gold")
 						{
-							x += fb_x + xp;
+							x += trophy_size_x + trophy_spacer_x;
 							template_league = league_mgr.find_template_league("Gold");
 							victory_trophy = template_league.m_victory_trophy;
 							style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
-							GUI.Label(new Rect(x, y_cord, fb_x, fb_y), new GUIContent(string.Empty), style);
-							if (s != "Platinum")
+							GUI.Label(new Rect(x, y_cord, trophy_size_x, trophy_size_y), new GUIContent(string.Empty), style);
+							if (league_name != "Platinum")
 							{
-								x += fb_x + xp;
+								x += trophy_size_x + trophy_spacer_x;
 								template_league = league_mgr.find_template_league("Platinum");
 								victory_trophy = template_league.m_victory_trophy;
 								style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
-								GUI.Label(new Rect(x, y_cord, fb_x, fb_y), new GUIContent(string.Empty), style);
-								if (s != "Sapphire")
+								GUI.Label(new Rect(x, y_cord, trophy_size_x, trophy_size_y), new GUIContent(string.Empty), style);
+								if (league_name != "Sapphire")
 								{
 									// Sapphire begins a second row, 75 units down and 6 units
 									// right, with a tighter 1-unit gap.
 									int x2 = x_cord + BaseHelperFunctions.compute_size_x(6);
 									int y2 = MainUI.start_y() + BaseHelperFunctions.compute_size_y(75);
 									x = x2;
-									xp = BaseHelperFunctions.compute_size_x(1);
+									trophy_spacer_x = BaseHelperFunctions.compute_size_x(1);
 									template_league = league_mgr.find_template_league("Sapphire");
 									victory_trophy = template_league.m_victory_trophy;
 									style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
-									GUI.Label(new Rect(x, y2, fb_x, fb_y), new GUIContent(string.Empty), style);
-									if (s != "Emerald")
+									GUI.Label(new Rect(x, y2, trophy_size_x, trophy_size_y), new GUIContent(string.Empty), style);
+									if (league_name != "Emerald")
 									{
-										x += fb_x + xp;
+										x += trophy_size_x + trophy_spacer_x;
 										template_league = league_mgr.find_template_league("Emerald");
 										victory_trophy = template_league.m_victory_trophy;
 										style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
-										GUI.Label(new Rect(x, y2, fb_x, fb_y), new GUIContent(string.Empty), style);
-										if (s != "Ruby")
+										GUI.Label(new Rect(x, y2, trophy_size_x, trophy_size_y), new GUIContent(string.Empty), style);
+										if (league_name != "Ruby")
 										{
-											x += fb_x + xp;
+											x += trophy_size_x + trophy_spacer_x;
 											template_league = league_mgr.find_template_league("Ruby");
 											victory_trophy = template_league.m_victory_trophy;
 											style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
-											GUI.Label(new Rect(x, y2, fb_x, fb_y), new GUIContent(string.Empty), style);
-											if (s != "Jade")
+											GUI.Label(new Rect(x, y2, trophy_size_x, trophy_size_y), new GUIContent(string.Empty), style);
+											if (league_name != "Jade")
 											{
-												x += fb_x + xp;
+												x += trophy_size_x + trophy_spacer_x;
 												template_league = league_mgr.find_template_league("Jade");
 												victory_trophy = template_league.m_victory_trophy;
 												style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
-												GUI.Label(new Rect(x, y2, fb_x, fb_y), new GUIContent(string.Empty), style);
-												if (s != "Diamond")
+												GUI.Label(new Rect(x, y2, trophy_size_x, trophy_size_y), new GUIContent(string.Empty), style);
+												if (league_name != "Diamond")
 												{
-													x += fb_x + xp;
+													x += trophy_size_x + trophy_spacer_x;
 													template_league = league_mgr.find_template_league("Diamond");
 													victory_trophy = template_league.m_victory_trophy;
 													style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
-													GUI.Label(new Rect(x, y2, fb_x, fb_y), new GUIContent(string.Empty), style);
+													GUI.Label(new Rect(x, y2, trophy_size_x, trophy_size_y), new GUIContent(string.Empty), style);
 													// The third row starts 50 units left of the first,
 													// but each trophy adds its width before drawing, so
 													// the first lands near x_cord + 2.
 													int x3 = x_cord + BaseHelperFunctions.compute_size_x(-50);
 													int y3 = MainUI.start_y() + BaseHelperFunctions.compute_size_y(147);
 													x = x3;
-													xp = BaseHelperFunctions.compute_size_x(2);
-													if (s != "Football")
+													trophy_spacer_x = BaseHelperFunctions.compute_size_x(2);
+													if (league_name != "Football")
 													{
-														x += fb_x + xp;
+														x += trophy_size_x + trophy_spacer_x;
 														template_league = league_mgr.find_template_league("Football");
 														victory_trophy = template_league.m_victory_trophy;
 														style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
-														GUI.Label(new Rect(x, y3, fb_x, fb_y), new GUIContent(string.Empty), style);
-														if (s != "Soccer")
+														GUI.Label(new Rect(x, y3, trophy_size_x, trophy_size_y), new GUIContent(string.Empty), style);
+														if (league_name != "Soccer")
 														{
-															x += fb_x + xp;
+															x += trophy_size_x + trophy_spacer_x;
 															template_league = league_mgr.find_template_league("Soccer");
 															victory_trophy = template_league.m_victory_trophy;
 															style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
-															GUI.Label(new Rect(x, y3, fb_x, fb_y), new GUIContent(string.Empty), style);
-															if (s != "Hockey")
+															GUI.Label(new Rect(x, y3, trophy_size_x, trophy_size_y), new GUIContent(string.Empty), style);
+															if (league_name != "Hockey")
 															{
-																x += fb_x + xp;
+																x += trophy_size_x + trophy_spacer_x;
 																template_league = league_mgr.find_template_league("Hockey");
 																victory_trophy = template_league.m_victory_trophy;
 																style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
-																GUI.Label(new Rect(x, y3, fb_x, fb_y), new GUIContent(string.Empty), style);
-																if (s != "Boxing")
+																GUI.Label(new Rect(x, y3, trophy_size_x, trophy_size_y), new GUIContent(string.Empty), style);
+																if (league_name != "Boxing")
 																{
-																	x += fb_x + xp;
+																	x += trophy_size_x + trophy_spacer_x;
 																	template_league = league_mgr.find_template_league("Boxing");
 																	victory_trophy = template_league.m_victory_trophy;
 																	style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
-																	GUI.Label(new Rect(x, y3, fb_x, fb_y), new GUIContent(string.Empty), style);
+																	GUI.Label(new Rect(x, y3, trophy_size_x, trophy_size_y), new GUIContent(string.Empty), style);
 																	// A player in Basketball sees its own trophy only
 																	// after the league bonus is received; any other
 																	// league past Boxing shows it at once.
-																	if (s == "Basketball" && !game_logic.recieved_league_bonus())
+																	if (league_name == "Basketball" && !game_logic.recieved_league_bonus())
 																	{
 																		return;
 																	}
-																	x += fb_x + xp;
+																	x += trophy_size_x + trophy_spacer_x;
 																	template_league = league_mgr.find_template_league("Basketball");
 																	victory_trophy = template_league.m_victory_trophy;
 																	style = UIHelperFunctions.setup_mutable_label_style(victory_trophy);
-																	GUI.Label(new Rect(x, y3, fb_x, fb_y), new GUIContent(string.Empty), style);
+																	GUI.Label(new Rect(x, y3, trophy_size_x, trophy_size_y), new GUIContent(string.Empty), style);
 																}
 															}
 														}

@@ -349,11 +349,11 @@ public class UIHelperFunctions : MonoBehaviour
 		string text = "(" + val + "/" + max + ")";
 		GUIStyle style = setup_mutable_label_style(background_texture);
 		GUI.Label(new Rect(start_x, start_y, size_x, size_y), new GUIContent(string.Empty), style);
-		float orig = MathHelper.compute_percent(current_value, max_value);
+		float percent = MathHelper.compute_percent(current_value, max_value);
 		style = setup_mutable_label_style(fill_texture);
 		// The fill width is size_x times the percent from compute_percent, so with 0.5 and 200
 		// pixels it is 100 pixels wide.
-		GUI.Label(new Rect(start_x, start_y, (float)size_x * orig, size_y), new GUIContent(string.Empty), style);
+		GUI.Label(new Rect(start_x, start_y, (float)size_x * percent, size_y), new GUIContent(string.Empty), style);
 		style = setup_mutable_label_style(null, TextAnchor.UpperCenter, ImagePosition.TextOnly);
 		GUI.Label(new Rect(start_x, start_y, size_x, size_y), new GUIContent(text), style);
 	}
