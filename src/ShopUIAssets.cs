@@ -3,7 +3,7 @@ using Boo.Lang.Runtime;
 using UnityEngine;
 
 /// <summary>
-/// Inspector-assigned textures and sounds for the shop screen; nothing in these files reads them.
+/// Inspector-assigned textures and sounds for the shop screen.
 /// </summary>
 [Serializable]
 public class ShopUIAssets : MonoBehaviour
